@@ -1,0 +1,5 @@
+public enum LightShaftsShadowmapMode
+{
+    Dynamic = 0,
+    Static = 1
+}
