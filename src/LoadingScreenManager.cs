@@ -350,7 +350,7 @@ public class LoadingScreenManager : MonoBehaviour
 
 			// Announcer sound and text share one random index, so ann_texts must be at least as
 			// long as ann_snds.
-			int temp = Random.Range(0,ann_snds.Length);
+			temp = Random.Range(0,ann_snds.Length);
 			GetComponent<AudioSource>().clip = ann_snds[temp];
 			GetComponent<AudioSource>().Play();
 			text_loading.text = ann_texts[temp];

@@ -2898,7 +2898,7 @@ public class arc_manager : MonoBehaviour
             // The arena index is passed as the scene to load, which the gamemode_by_build_index
             // lookups elsewhere also assume. The gamemode manager's arena is set first, so it
             // matches the scene being loaded.
-            LoadingScreenManager.LoadScene(arena, gm_manager.GetComponent<gamemodes>().time_at_start);
+            LoadingScreenManager.LoadScene(arena, gm_manager.GetComponent<gamemodes>().time_at_start, arena_info.name_by_build_index[arena]);
             GameObject lm = GameObject.Find("loading_manager");
             lm.GetComponent<LoadingScreenManager>().Load_Starter();
             LoadPrefabsIntoGamemode(false);

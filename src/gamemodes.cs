@@ -420,13 +420,13 @@ public class gamemodes : MonoBehaviour {
 					pause_objects.GetComponent<pause_menu>().DisableRestart();
 				}
 				if (arcActive || (advActive && (advItemType > 1))) {
-					pause_objects.GetComponent<pause_menu>().DisableScore();
+					pause_objects.GetComponent<pause_menu>().DisableScore(false);
 				}
 				if (advActive && (arena == 11 || arena == 12 || arena == 22 || arena == 34)) {
-					pause_objects.GetComponent<pause_menu>().DisableScore();
+					pause_objects.GetComponent<pause_menu>().DisableScore(false);
 				}
 				if (arena == 39) {
-					pause_objects.GetComponent<pause_menu>().DisableScore();
+					pause_objects.GetComponent<pause_menu>().DisableScore(false);
 				}
 				// The warp room allows no restart, score or rules in the pause menu. Only real
 				// arenas reset the fade speed.

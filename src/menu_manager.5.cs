@@ -21,7 +21,8 @@ public partial class menu_manager : MonoBehaviour
 		tourney = 7,
 		credits = 8,
 		intro = 9,
-		tourney_end = 10
+		tourney_end = 10,
+		loading = 0
 	}
 
 	/// <summary>

@@ -1,0 +1,192 @@
+// Stand-in for Unity's physics: colliders, Rigidbody, CharacterController and the Physics queries.
+// Nothing is simulated: bodies keep the velocity and forces they are given; queries answer from
+// the colliders present by their bounds; collision and trigger messages come from whoever plays
+// the physics engine's part (Engine.Send).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public Rigidbody attachedRigidbody
+        {
+            get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
+        }
+        internal virtual Vector3 Extents() { return Vector3.Scale(transform.lossyScale, Vector3.one) * 0.5f; }
+        internal Vector3 Min() { return transform.position - Abs(Extents()); }
+        internal Vector3 Max() { return transform.position + Abs(Extents()); }
+        static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+        internal override Vector3 Extents() { return Vector3.Scale(transform.lossyScale, size) * 0.5f; }
+    }
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+        internal override Vector3 Extents() { return Vector3.one * radius * Math.Abs(transform.lossyScale.x); }
+    }
+    public class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f, height = 2f;
+        internal override Vector3 Extents() { Vector3 s = transform.lossyScale; return new Vector3(radius * s.x, height * 0.5f * s.y, radius * s.z); }
+    }
+    public class MeshCollider : Collider { }
+
+    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+
+    public class CharacterController : Collider
+    {
+        public float slopeLimit = 45f, stepOffset = 0.3f, radius = 0.5f, height = 2f;
+        public Vector3 velocity { get; private set; }
+        internal override Vector3 Extents() { Vector3 s = transform.lossyScale; return new Vector3(radius * s.x, height * 0.5f * s.y, radius * s.z); }
+        public CollisionFlags Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+            return CollisionFlags.None;
+        }
+    }
+
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f, drag, angularDrag = 0.05f;
+        public bool useGravity = true, isKinematic;
+        public RigidbodyConstraints constraints;
+
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
+        }
+        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
+        public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
+        public void AddRelativeTorque(Vector3 torque) { angularVelocity += transform.TransformDirection(torque) / mass * Time.fixedDeltaTime; }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+        {
+            Vector3 d = transform.position - explosionPosition;
+            float dist = d.magnitude;
+            if (explosionRadius > 0f && dist > explosionRadius) return;
+            float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
+            Vector3 dir = (d.normalized + Vector3.up * upwardsModifier).normalized;
+            AddForce(dir * f, mode);
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Collision(Collider other) { collider = other; }
+    }
+
+    public class ControllerColliderHit
+    {
+        public CharacterController controller;
+        public Collider collider;
+        public Vector3 moveDirection;
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        public static void IgnoreCollision(Collider a, Collider b) { ignored.Add(new KeyValuePair<Collider, Collider>(a, b)); }
+
+        static IEnumerable<Collider> All()
+        {
+            return Engine.FindAll(typeof(Collider)).Cast<Collider>().Where(c => c.enabled);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            return SphereCast(origin, 0f, direction, out hitInfo, maxDistance);
+        }
+
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            Vector3 d = direction.normalized;
+            float best = maxDistance;
+            bool hit = false;
+            foreach (Collider c in All())
+            {
+                Vector3 r = Vector3.one * radius;
+                float t;
+                if (!Slab(origin, d, c.Min() - r, c.Max() + r, out t) || t > best) continue;
+                best = t; hit = true;
+                hitInfo = new RaycastHit { collider = c, point = origin + d * t, distance = t };
+            }
+            return hit;
+        }
+
+        static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)
+        {
+            float tmin = 0f, tmax = float.MaxValue;
+            float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { min.x, min.y, min.z }, maxs = { max.x, max.y, max.z };
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(ds[i]) < 1E-8f)
+                {
+                    if (os[i] < mins[i] || os[i] > maxs[i]) { t = 0f; return false; }
+                    continue;
+                }
+                float t1 = (mins[i] - os[i]) / ds[i], t2 = (maxs[i] - os[i]) / ds[i];
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) { t = 0f; return false; }
+            }
+            t = tmin;
+            return true;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            return All().Where(c =>
+            {
+                Vector3 min = c.Min(), max = c.Max();
+                Vector3 p = new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
+                return (p - position).sqrMagnitude <= radius * radius;
+            }).ToArray();
+        }
+    }
+}
