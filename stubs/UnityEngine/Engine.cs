@@ -179,8 +179,34 @@ namespace UnityEngine
             if (keep == null) foreach (GameObject go in scene.objects.ToArray()) if (go.transform.parent == null) Wake(go);
         }
 
+        /// <summary>
+        /// Gives null serialized fields the values Unity's serializer gives them: empty arrays, lists
+        /// and strings, and new instances of serializable classes.
+        /// </summary>
+        public static void FillSerialized(object o, int depth)
+        {
+            for (Type k = o.GetType(); k != null && k.Assembly != typeof(Engine).Assembly && k != typeof(object); k = k.BaseType)
+                foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || f.GetValue(o) != null) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    Type t = f.FieldType;
+                    if (t == typeof(string)) f.SetValue(o, "");
+                    else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+                    else if (depth < 6 && t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                             && t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object n = Activator.CreateInstance(t);
+                        FillSerialized(n, depth + 1);
+                        f.SetValue(o, n);
+                    }
+                }
+        }
+
         internal static void Added(Component c)
         {
+            FillSerialized(c, 0);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             behaviours.Add(mb);

@@ -52,9 +52,9 @@ namespace UnityEngine
         {
             HashSet<string> now = new HashSet<string>(held);
             now.UnionWith(pressed);
-            pressed.Clear();
             downNow.Clear(); upNow.Clear();
-            foreach (string b in now) if (!wasHeld.Contains(b)) downNow.Add(b);
+            foreach (string b in now) if (!wasHeld.Contains(b) || pressed.Contains(b)) downNow.Add(b);
+            pressed.Clear();
             foreach (string b in wasHeld) if (!now.Contains(b)) upNow.Add(b);
             wasHeld.Clear(); wasHeld.UnionWith(now);
             typedNow = typed; typed = "";

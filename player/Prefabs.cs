@@ -1,0 +1,105 @@
+// The prefab assets the boot scene hands to the game (gamemode_manager and the characters), made
+// as the editor would hold them: blank clips, sprites and materials stand in for the art.
+using UnityEngine;
+using UnityEngine.UI;
+using static Build;
+
+public static class Prefabs
+{
+    public const int Arenas = 41;
+
+    /// <summary>The gamemode_manager prefab that menu_manager instantiates on a fresh launch.</summary>
+    public static GameObject GamemodeManager()
+    {
+        GameObject go = Engine.Prefab("gamemode_manager");
+        Add<AudioSource>(go);
+        gamemodes gm = go.AddComponent<gamemodes>();
+        gm.globalVoiceBanks = new VoiceBank[12];
+        gm.globalCharIcons = new CharIconBank[12];
+        for (int i = 0; i < 12; i++)
+        {
+            gm.globalVoiceBanks[i] = new VoiceBank();
+            Engine.FillSerialized(gm.globalVoiceBanks[i], 0);
+            gm.globalCharIcons[i] = new CharIconBank { name = char_info.name[i], icons = Sprites(2) };
+        }
+        AnnouncerBank ann = new AnnouncerBank();
+        Engine.FillSerialized(ann, 0);
+        ann.ann_character = new AnnouncerCharacter[12];
+        for (int i = 0; i < 12; i++) ann.ann_character[i] = new AnnouncerCharacter { name = char_info.name[i], line = Clips("ann", 5) };
+        ann.ann_fail = Clips("fail", 2); ann.ann_win_one = Clips("win", 2); ann.ann_team = Clips("team", 2); ann.ann_time_out = Clips("timeout", 2);
+        ann.ann_win = Clip("win"); ann.ann_tie = Clip("tie"); ann.ann_go = Clip("go"); ann.ann_you = Clip("you");
+        ann.ann_1 = Clip("1"); ann.ann_2 = Clip("2"); ann.ann_3 = Clip("3"); ann.ann_perfect_win = Clip("perfect");
+        gm.globalAnnouncerBank = ann;
+        gm.globalArenaIcons = new ArenaIconBank[Arenas];
+        gm.globalArenaColorTop = new Color[Arenas];
+        gm.globalArenaColorBottom = new Color[Arenas];
+        for (int i = 0; i < Arenas; i++)
+        {
+            gm.globalArenaIcons[i] = new ArenaIconBank { name = arena_info.name_by_build_index[i], icons = Sprites(4) };
+            gm.globalArenaColorTop[i] = Color.yellow;
+            gm.globalArenaColorBottom[i] = Color.red;
+        }
+        gm.globalArenaRandomIcons = Sprites(12);
+        gm.Cosmetics = new CosmeticItem[60];
+        for (int i = 0; i < gm.Cosmetics.Length; i++) gm.Cosmetics[i] = new CosmeticItem { name = "ITEM " + i };
+        gm.failSound = Clip("fail"); gm.menuAcceptSound = Clip("accept"); gm.menuBackSound = Clip("back"); gm.menuNextSound = Clip("next");
+        gm.medal_bronze = new Material((Material)null); gm.medal_silver = new Material((Material)null); gm.medal_gold = new Material((Material)null);
+
+        gm.canvas = Obj("canvas", go.transform, false);
+        gm.canvas.AddComponent<RawImage>();
+        gm.canvas_overlay = Obj("canvas_overlay", go.transform).AddComponent<RawImage>();
+        gm.canvas_overlay.material = new Material((Material)null);
+        gm.canvas_overlay.material.SetFloat("_Cutoff", -0.25f);
+        gm.popup_canvas = Obj("popup_canvas", go.transform);
+        gm.popup_canvas.AddComponent<Canvas>();
+        gm.popup_prefab = Popup();
+        gm.popup_icons = Sprites(30);
+        return go;
+    }
+
+    static GameObject Popup()
+    {
+        GameObject p = Engine.Prefab("popup");
+        popup_script s = p.AddComponent<popup_script>();
+        s.rect = Add<RectTransform>(p);
+        s.text_main = Label("text_main", p.transform);
+        GameObject icon = Obj("icon_main", p.transform);
+        s.icon_main = icon.AddComponent<Image>();
+        icon.AddComponent<Canvas>();
+        return p;
+    }
+
+    /// <summary>The twelve characters' prefab sets; each mode's array holds one prefab per costume.</summary>
+    public static Prefabs_Chars[] Characters()
+    {
+        Prefabs_Chars[] all = new Prefabs_Chars[12];
+        for (int c = 0; c < 12; c++)
+        {
+            all[c] = new Prefabs_Chars { name = char_info.name[c] };
+            Engine.FillSerialized(all[c], 0);
+            all[c].prefab_crate = new GameObject[5];
+            for (int k = 0; k < 5; k++) all[c].prefab_crate[k] = CrateFighter(char_info.name[c] + "_" + k);
+        }
+        return all;
+    }
+
+    /// <summary>A crate-arena fighter as the menus and the crate arenas use it.</summary>
+    public static GameObject CrateFighter(string name)
+    {
+        GameObject p = Engine.Prefab(name);
+        p.tag = "Player";
+        p.AddComponent<CharacterController>();
+        p.AddComponent<AudioSource>();
+        p.AddComponent<Animation>();
+        arena_crate_controller cont = p.AddComponent<arena_crate_controller>();
+        cont.idleAnimation = new AnimationClip { name = "idle" };
+        cont.winAnimation = new AnimationClip { name = "win" };
+        cont.tauntAnimation = new AnimationClip { name = "taunt" };
+        p.GetComponent<Animation>().clip = cont.idleAnimation;
+        p.AddComponent<arena_crate_ai>();
+        p.AddComponent<podium_model>();
+        Obj("playershadow", p.transform).AddComponent<Projector>();
+        Obj("mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
+        return p;
+    }
+}
