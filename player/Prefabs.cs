@@ -41,7 +41,12 @@ public static class Prefabs
         }
         gm.globalArenaRandomIcons = Sprites(12);
         gm.Cosmetics = new CosmeticItem[60];
-        for (int i = 0; i < gm.Cosmetics.Length; i++) gm.Cosmetics[i] = new CosmeticItem { name = "ITEM " + i };
+        GameObject blank = Engine.Prefab("cosmetic");
+        for (int i = 0; i < gm.Cosmetics.Length; i++)
+        {
+            gm.Cosmetics[i] = new CosmeticItem { name = "ITEM " + i };
+            for (int c = 0; c < 12; c++) { gm.Cosmetics[i].prefab[c] = blank; gm.Cosmetics[i].transform[c] = new CosmeticItem.ItemTransform(); }
+        }
         gm.failSound = Clip("fail"); gm.menuAcceptSound = Clip("accept"); gm.menuBackSound = Clip("back"); gm.menuNextSound = Clip("next");
         gm.medal_bronze = new Material((Material)null); gm.medal_silver = new Material((Material)null); gm.medal_gold = new Material((Material)null);
 
@@ -78,13 +83,16 @@ public static class Prefabs
             all[c] = new Prefabs_Chars { name = char_info.name[c] };
             Engine.FillSerialized(all[c], 0);
             all[c].prefab_crate = new GameObject[5];
-            for (int k = 0; k < 5; k++) all[c].prefab_crate[k] = CrateFighter(char_info.name[c] + "_" + k);
+            for (int k = 0; k < 5; k++) all[c].prefab_crate[k] = CrateFighter(char_info.name[c] + "_" + k, c + 1, k);
         }
         return all;
     }
 
     /// <summary>A crate-arena fighter as the menus and the crate arenas use it.</summary>
-    public static GameObject CrateFighter(string name)
+    static readonly string[] bones = { "Bip001 R Forearm", "Bip001 R Hand", "Bip001 L Forearm", "Bip001 L Hand", "Bip001 Head", "Head",
+        "RH2", "RH2_1", "RH3", "LH2", "LH2_1", "LH3", "HD2", "HD2_1" };
+
+    public static GameObject CrateFighter(string name, int character, int costume)
     {
         GameObject p = Engine.Prefab(name);
         p.tag = "Player";
@@ -92,6 +100,15 @@ public static class Prefabs
         p.AddComponent<AudioSource>();
         p.AddComponent<Animation>();
         arena_crate_controller cont = p.AddComponent<arena_crate_controller>();
+        cont.Char = character;
+        cont.Costume = costume;
+        cont.voice = Obj("voice", p.transform).AddComponent<AudioSource>();
+        foreach (string b in bones) Obj(b, p.transform);
+        cont.malletPrefab = Engine.Prefab("mallet");
+        cont.shieldPrefab = Engine.Prefab("shield");
+        cont.angelPrefab = Engine.Prefab("angel");
+        cont.pulsePrefab = Engine.Prefab("pulse");
+        cont.jumpSound = Clip("jump"); cont.attackSound = Clip("attack"); cont.pickupSound = Clip("pickup"); cont.throwSound = Clip("throw");
         cont.idleAnimation = new AnimationClip { name = "idle" };
         cont.winAnimation = new AnimationClip { name = "win" };
         cont.tauntAnimation = new AnimationClip { name = "taunt" };
