@@ -103,6 +103,7 @@ public static class Hub
         m.main_podium = Obj("main_podium", null, typeof(MeshRenderer));
         m.main_podium.AddComponent<menu_spawner_main>().gm_man = m;
         m.main_podium.GetComponent<menu_spawner_main>().rect = Add<RectTransform>(m.main_podium);
+        Obj("model", m.main_podium.transform);
         m.podium_bases = new GameObject[4];
         m.Selectors = new GameObject[4];
         m.costume_menus = new GameObject[4];

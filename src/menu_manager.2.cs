@@ -3043,11 +3043,11 @@ public partial class menu_manager : MonoBehaviour {
                                         }
                                     }
                                 }
-                                if(!itemFound && options_manager.holidayMode && item_info.Give_Item()) {
-                                    item_info.inventory[item_info.inventory.Count-1].ID = 36;
-                                    for(int j = 0; j < 12; j++) {
-                                        item_info.inventory[item_info.inventory.Count-1].equipped[j] = true;
-                                    }
+                            }
+                            if(!itemFound && options_manager.holidayMode && item_info.Give_Item()) {
+                                item_info.inventory[item_info.inventory.Count-1].ID = 36;
+                                for(int j = 0; j < 12; j++) {
+                                    item_info.inventory[item_info.inventory.Count-1].equipped[j] = true;
                                 }
                             }
                         }

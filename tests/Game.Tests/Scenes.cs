@@ -90,7 +90,7 @@ public static class Scenes
             Input.SetAxis(axis, value);
             Engine.Frame();
             Input.SetAxis(axis, 0f);
-            Engine.Run(0.3f);
+            Engine.Run(0.6f);
         }
     }
     public static void Down(int times = 1) { Axis("Vertical1", -1f, times); }
