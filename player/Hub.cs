@@ -75,9 +75,9 @@ public static class Hub
         m.net_menu_objects = Obj("net_menu_objects", ui, false);
         m.arena_select_objects = Obj("arena_select_objects", ui, false);
         m.tourney_select_objects = Obj("tourney_select_objects", ui, false);
-        m.battle_screen_icons = Many("battle_icon_", m.arena_select_objects.transform, 7, typeof(RawImage));
+        m.battle_screen_icons = Many("battle_icon_", m.arena_select_objects.transform, 7, typeof(SpriteRenderer));
         m.battle_screen_text = Many("battle_text_", m.arena_select_objects.transform, 3, typeof(Text), typeof(Gradient));
-        m.tourney_screen_icons = Many("tourney_icon_", m.tourney_select_objects.transform, 5, typeof(RawImage));
+        m.tourney_screen_icons = Many("tourney_icon_", m.tourney_select_objects.transform, 5, typeof(SpriteRenderer));
         m.tourney_screen_text = Many("tourney_text_", m.tourney_select_objects.transform, 2, typeof(Text), typeof(Gradient));
         m.tourney_end_objects = Obj("tourney_end_objects", ui, false);
         m.tourney_end_text = Many("tourney_end_text_", m.tourney_end_objects.transform, 4, typeof(Text), typeof(Gradient));

@@ -185,6 +185,32 @@ public class HubTests
         Assert.Empty(Engine.errors);
     }
 
+    [Fact]
+    public void CharacterSelectPutsThePicksAndDistinctCpuPlayersIntoGamemodes()
+    {
+        Fresh();
+        menu_manager m = NewProfile("ALICE", "BOB");
+        Choose(m, 5);
+        Assert.Equal(15, m.menu);
+        Choose(m, 3);
+        Assert.Equal(17, m.menu);
+        Confirm();
+        Assert.Equal(36, m.menu);
+        Confirm();
+        Confirm();
+        gamemodes gm = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+        int picked = gm.playerChars[1];
+        Assert.InRange(picked, 1, 12);
+        Assert.True(m.costume_menus[0].activeSelf);
+        Confirm();
+        Engine.Run(3f);
+        Assert.False(gm.playerAI[1]);
+        Assert.True(gm.playerAI[2] && gm.playerAI[3] && gm.playerAI[4]);
+        Assert.Equal(4, gm.playerChars.Skip(1).Distinct().Count());
+        Assert.All(gm.playerPrefabs.Skip(1), p => Assert.NotNull(p));
+        Assert.Same(m.prefabs_players[picked - 1].prefab_crate[gm.playerCostumes[1]], gm.playerPrefabs[1]);
+    }
+
     /// <summary>Moves the cursor to an entry (down, then across for the main grid) and confirms it.</summary>
     static void Choose(menu_manager m, int entry, bool confirm = true)
     {

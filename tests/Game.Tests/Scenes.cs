@@ -80,7 +80,7 @@ public static class Scenes
         return BootToProfiles();
     }
 
-    public static void Press(string button) { Input.Press(button); Engine.Run(0.1f); }
+    public static void Press(string button) { Input.Press(button); Engine.Run(1f); }
     public static void Confirm() { Press("Jump1"); }
     public static void Back() { Press("taunt1"); }
     public static void Axis(string axis, float value, int times = 1)
