@@ -1495,7 +1495,7 @@ public partial class menu_manager : MonoBehaviour {
                     gm_manager.playerChars = new int[5];
                     gm_manager.isLocal = true;
                     gm_manager.skill = 4;
-                    gm_manager.playerCount = 1;
+                    gm_manager.playerCount = LocalPlayers;
                     gm_manager.score_limit = 1;
                     menu = 41;
                 }

@@ -499,7 +499,7 @@ public partial class menu_manager : MonoBehaviour
                 }
             }
         }
-        menu = (int)Menu_Type.tourney_end;
+        menu = 38;
         // ending[i] holds the place of player i+1, with 1 as best. It starts at 0, meaning no
         // place assigned yet.
         int[] ending = new int[4];

@@ -888,8 +888,8 @@ public class round_behaviour : MonoBehaviour
                                  floor.transform.position.z - 1.25f + Random.Range(-0.2f, 0.2f));
             spotBR = new Vector3(floor.transform.position.x + 1.25f + Random.Range(-0.2f, 0.2f),
                                  floor.transform.position.y - 0.5f,
-                                 floor.transform.position.z - 1.25f + Random.Range(-0.2f, 0.2f));
-            spotBL = new Vector3(floor.transform.position.x + 1.25f + Random.Range(-0.2f, 0.2f),
+                                 floor.transform.position.z + 1.25f + Random.Range(-0.2f, 0.2f));
+            spotBL = new Vector3(floor.transform.position.x - 1.25f + Random.Range(-0.2f, 0.2f),
                                  floor.transform.position.y - 0.5f,
                                  floor.transform.position.z + 1.25f + Random.Range(-0.2f, 0.2f));
 
@@ -1059,12 +1059,12 @@ public class round_behaviour : MonoBehaviour
                 spotTR = new Vector3(floor.transform.position.x + 1.25f,
                                      floor.transform.position.y - 0.5f,
                                      floor.transform.position.z - 1.25f);
-                spotBL = new Vector3(floor.transform.position.x + 1.25f,
+                spotBL = new Vector3(floor.transform.position.x - 1.25f,
                                      floor.transform.position.y - 0.5f,
                                      floor.transform.position.z + 1.25f);
                 spotBR = new Vector3(floor.transform.position.x + 1.25f,
                                      floor.transform.position.y - 0.5f,
-                                     floor.transform.position.z - 1.25f);
+                                     floor.transform.position.z + 1.25f);
 
                 //Set the Y position so the raycast has the same height and determines if an object is near
                 //a valid spawn point
@@ -1340,12 +1340,12 @@ public class round_behaviour : MonoBehaviour
             spotTR = new Vector3(floor.transform.position.x + 1.25f,
                                  floor.transform.position.y - 0.5f,
                                  floor.transform.position.z - 1.25f);
-            spotBL = new Vector3(floor.transform.position.x + 1.25f,
+            spotBL = new Vector3(floor.transform.position.x - 1.25f,
                                  floor.transform.position.y - 0.5f,
                                  floor.transform.position.z + 1.25f);
             spotBR = new Vector3(floor.transform.position.x + 1.25f,
                                  floor.transform.position.y - 0.5f,
-                                 floor.transform.position.z - 1.25f);
+                                 floor.transform.position.z + 1.25f);
 
             spotTL.y = -.5f;
             spotTR.y = -.5f;

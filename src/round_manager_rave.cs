@@ -133,11 +133,11 @@ public class round_manager_rave : MonoBehaviour
 			// positions are present from the first Beat.
 			if(CheckMod("MORE CHAINS"))
 			{
-				maxChain[arenaType] += 2;
+				maxActive[arenaType] += 2;
 			}
 			if(CheckMod("LONG CHAINS"))
 			{
-				maxActive[arenaType] += 2;
+				maxChain[arenaType] += 2;
 			}
 		}
 		
@@ -1284,6 +1284,8 @@ public class round_manager_rave : MonoBehaviour
 					DecideWin();
 				}
 			}
+			PowerupCheck();
+			CrateCheck();
 		}
 	}
 	

@@ -516,7 +516,7 @@ public class round_manager_royale : MonoBehaviour
         Vector3 ULeft = new Vector3(floor_target.transform.position.x - 1.25f + Random.Range(-.2f, .2f), floor_target.transform.position.y - .5f, floor_target.transform.position.z - 1.25f + Random.Range(-.2f, .2f));
         Vector3 URight = new Vector3(floor_target.transform.position.x + 1.25f + Random.Range(-.2f, .2f), floor_target.transform.position.y - .5f, floor_target.transform.position.z - 1.25f + Random.Range(-.2f, .2f));
         Vector3 BRight = new Vector3(floor_target.transform.position.x + 1.25f + Random.Range(-.2f, .2f), floor_target.transform.position.y - .5f, floor_target.transform.position.z + 1.25f + Random.Range(-.2f, .2f));
-        Vector3 BLeft = new Vector3(floor_target.transform.position.x + 1.25f + Random.Range(-.2f, .2f), floor_target.transform.position.y - .5f, floor_target.transform.position.z - 1.25f + Random.Range(-.2f, .2f));
+        Vector3 BLeft = new Vector3(floor_target.transform.position.x - 1.25f + Random.Range(-.2f, .2f), floor_target.transform.position.y - .5f, floor_target.transform.position.z + 1.25f + Random.Range(-.2f, .2f));
 
         // Rays start just under the floor surface and cast upward, so anything standing above the
         // corner point marks the tile as blocked.
@@ -670,7 +670,7 @@ public class round_manager_royale : MonoBehaviour
             Vector3 ULeftw = new Vector3(floor_target2.transform.position.x - 1.25f, floor_target2.transform.position.y - .5f, floor_target2.transform.position.z - 1.25f);
             Vector3 URightw = new Vector3(floor_target2.transform.position.x + 1.25f, floor_target2.transform.position.y - .5f, floor_target2.transform.position.z - 1.25f);
             Vector3 BRightw = new Vector3(floor_target2.transform.position.x + 1.25f, floor_target2.transform.position.y - .5f, floor_target2.transform.position.z + 1.25f);
-            Vector3 BLeftw = new Vector3(floor_target2.transform.position.x + 1.25f, floor_target2.transform.position.y - .5f, floor_target2.transform.position.z - 1.25f);
+            Vector3 BLeftw = new Vector3(floor_target2.transform.position.x - 1.25f, floor_target2.transform.position.y - .5f, floor_target2.transform.position.z + 1.25f);
 
             ULeftw.y = -.5f;
             URightw.y = -.5f;
@@ -1102,7 +1102,7 @@ public class round_manager_royale : MonoBehaviour
             }
             else
             {
-                aud.clip = char_info.ann_character[selfChar, gm_manager.playerCostumes[won - 1]];
+                aud.clip = char_info.ann_character[selfChar, gm_manager.playerCostumes[won]];
             }
             aud.PlayDelayed(1);
         }
