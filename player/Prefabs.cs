@@ -88,6 +88,16 @@ public static class Prefabs
         return all;
     }
 
+    /// <summary>Blank placeholder clips for each animation and sound a script holds.</summary>
+    public static void Fill(object script)
+    {
+        foreach (System.Reflection.FieldInfo f in script.GetType().GetFields())
+        {
+            if (f.FieldType == typeof(AnimationClip) && f.GetValue(script) == null) f.SetValue(script, new AnimationClip { name = f.Name });
+            if (f.FieldType == typeof(AudioClip) && f.GetValue(script) == null) f.SetValue(script, Clip(f.Name));
+        }
+    }
+
     /// <summary>A crate-arena fighter as the menus and the crate arenas use it.</summary>
     static readonly string[] bones = { "Bip001 R Forearm", "Bip001 R Hand", "Bip001 L Forearm", "Bip001 L Hand", "Bip001 Head", "Head",
         "RH2", "RH2_1", "RH3", "LH2", "LH2_1", "LH3", "HD2", "HD2_1" };
@@ -108,14 +118,13 @@ public static class Prefabs
         cont.shieldPrefab = Engine.Prefab("shield");
         cont.angelPrefab = Engine.Prefab("angel");
         cont.pulsePrefab = Engine.Prefab("pulse");
-        cont.jumpSound = Clip("jump"); cont.attackSound = Clip("attack"); cont.pickupSound = Clip("pickup"); cont.throwSound = Clip("throw");
-        cont.idleAnimation = new AnimationClip { name = "idle" };
-        cont.winAnimation = new AnimationClip { name = "win" };
-        cont.tauntAnimation = new AnimationClip { name = "taunt" };
+        Fill(cont);
         p.GetComponent<Animation>().clip = cont.idleAnimation;
         p.AddComponent<arena_crate_ai>();
         p.AddComponent<podium_model>();
-        Obj("playershadow", p.transform).AddComponent<Projector>();
+        GameObject shadow = Obj("playershadow", p.transform);
+        shadow.AddComponent<Projector>().material = new Material((Material)null);
+        shadow.AddComponent<player_shadow>().textures = new Texture[] { new Texture(), new Texture(), new Texture(), new Texture(), new Texture() };
         Obj("mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
         return p;
     }

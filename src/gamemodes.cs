@@ -1477,10 +1477,9 @@ public class gamemodes : MonoBehaviour {
 			}
 			return true;
 		}
-		// The limit is checked on playerScore[won]. In team battles the point went to
-		// playerScore[winner], so a team win scored through slot 2 or 4 is read from the other
-		// slot.
-		if (playerScore[won] >= score_limit) {
+		// The limit is checked on the slot that took the point, which in team battles is the
+		// team's slot 1 or 3.
+		if (playerScore[winner] >= score_limit) {
 			if (winner == 1) {
 				if (advActive) {
 					Item_Get(new_item);

@@ -46,10 +46,23 @@ namespace UnityEngine
         public float slopeLimit = 45f, stepOffset = 0.3f, radius = 0.5f, height = 2f;
         public Vector3 velocity { get; private set; }
         internal override Vector3 Extents() { Vector3 s = transform.lossyScale; return new Vector3(radius * s.x, height * 0.5f * s.y, radius * s.z); }
+        /// <summary>
+        /// Moves by the motion; a downward move stops on the top of a solid collider below, and
+        /// then reports CollidedBelow.
+        /// </summary>
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position += motion;
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+            Vector3 start = transform.position;
+            transform.position = start + motion;
+            if (motion.y > 0f) return CollisionFlags.None;
+            float half = Extents().y;
+            RaycastHit hit;
+            if (Physics.CastBelow(this, start + new Vector3(motion.x, 0f, motion.z), half - motion.y + 0.01f, out hit))
+            {
+                transform.position = new Vector3(transform.position.x, hit.point.y + half, transform.position.z);
+                return CollisionFlags.CollidedBelow;
+            }
             return CollisionFlags.None;
         }
     }
@@ -177,6 +190,22 @@ namespace UnityEngine
             }
             t = tmin;
             return true;
+        }
+
+        internal static bool CastBelow(Collider self, Vector3 origin, float distance, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            float best = distance;
+            bool hit = false;
+            foreach (Collider c in All())
+            {
+                float t;
+                if (c == self || c.isTrigger || c.transform.IsChildOf(self.transform)) continue;
+                if (!Slab(origin, Vector3.down, c.Min(), c.Max(), out t) || t > best) continue;
+                best = t; hit = true;
+                hitInfo = new RaycastHit { collider = c, point = origin + Vector3.down * t, distance = t };
+            }
+            return hit;
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

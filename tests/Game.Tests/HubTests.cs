@@ -7,7 +7,7 @@ using static Scenes;
 
 public class HubTests
 {
-    static menu_manager NewProfile(string name, string partner)
+    public static menu_manager NewProfile(string name, string partner)
     {
         menu_manager m = BootToProfiles();
         Confirm();
@@ -18,7 +18,7 @@ public class HubTests
         return m;
     }
 
-    static bool ErrorSounded(menu_manager m)
+    public static bool ErrorSounded(menu_manager m)
     {
         AudioSource a = m.GetComponent<AudioSource>();
         return a.clip == m.menuErrorSound && a.isPlaying;
@@ -212,7 +212,7 @@ public class HubTests
     }
 
     /// <summary>Moves the cursor to an entry (down, then across for the main grid) and confirms it.</summary>
-    static void Choose(menu_manager m, int entry, bool confirm = true)
+    public static void Choose(menu_manager m, int entry, bool confirm = true)
     {
         for (int i = 0; i < 4 && m.selection != entry; i++)
         {

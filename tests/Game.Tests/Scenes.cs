@@ -108,5 +108,16 @@ public static class Scenes
         Engine.Frame();
     }
 
+    /// <summary>Runs the loading screen to its end, paging through the tutorial when it shows.</summary>
+    public static void ThroughLoading()
+    {
+        for (int i = 0; i < 20 && (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1 || i < 2); i++)
+        {
+            Engine.Run(1f);
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1) Input.Press("Jump1");
+        }
+        Engine.Run(1f);
+    }
+
     public static string Saves(string file) { return Path.Combine(Application.dataPath, "saves", file); }
 }

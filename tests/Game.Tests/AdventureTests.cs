@@ -1,0 +1,190 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Scenes;
+using static HubTests;
+
+public class AdventureTests
+{
+    static gamemodes Gm() { return GameObject.Find("gamemode_manager").GetComponent<gamemodes>(); }
+    static wr_manager Room() { return GameObject.Find("warp_room_manager").GetComponent<wr_manager>(); }
+
+    /// <summary>From a new profile: ADVENTURE, NEW GAME, ORIGINAL, solo, a character, to the warp room.</summary>
+    static wr_manager NewAdventure(bool randomized = false, string seed = "")
+    {
+        menu_manager m = NewProfile("ALICE", "BOB");
+        Rigs.RegisterLoading();
+        Rigs.RegisterWarpRoom();
+        Choose(m, 1);
+        Assert.Equal(18, m.menu);
+        Choose(m, 4);
+        Assert.Equal(42, m.menu);
+        if (randomized) TypeInto(m.input_single, seed);
+        Choose(m, randomized ? 5 : 4);
+        Assert.Equal(19, m.menu);
+        Choose(m, 4);
+        Confirm();
+        Confirm();
+        ThroughLoading();
+        Assert.Equal(16, SceneManager.GetActiveScene().buildIndex);
+        return Room();
+    }
+
+    [Fact]
+    public void NewGameReachesTheWarpRoomWithThePlayerAndLoadGameReadsTheSave()
+    {
+        Fresh();
+        wr_manager w = NewAdventure();
+        Assert.NotNull(w.playerObject);
+        Assert.Equal(1, w.playerObject.GetComponent<arena_crate_controller>().playerUsing);
+        Assert.True(Gm().advActive);
+        Assert.True(File.Exists(Saves("adventure_1.sav")));
+        int character = Gm().playerChars[1];
+        Assert.Empty(Engine.errors);
+
+        menu_manager m = Restart();
+        Rigs.RegisterLoading();
+        Rigs.RegisterWarpRoom();
+        Confirm();
+        Choose(m, 1);
+        Choose(m, 5);
+        ThroughLoading();
+        Assert.Equal(16, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(character, Gm().playerChars[1]);
+        Assert.NotNull(Room().playerObject);
+    }
+
+    [Fact]
+    public void APadOffersItsChallengesAndConfirmLoadsTheArenaWithTheChallengeRules()
+    {
+        Fresh();
+        wr_manager w = NewAdventure();
+        gamemodes gm = Gm();
+        Rigs.Enter(GameObject.Find("pad_1"), w.playerObject);
+        Assert.True(w.adv_sel_active);
+        Assert.Equal(1, w.selected_arena);
+        Assert.False(w.playerObject.GetComponent<arena_crate_controller>().isControllable);
+
+        Input.Press("pause1");
+        Engine.Run(0.2f);
+        Assert.False(w.cam.pause_objects.activeSelf);
+
+        Right();
+        Assert.Equal(1, w.adv_selection);
+        Confirm();
+        Assert.Equal("locked", w.GetComponent<AudioSource>().clip.name);
+        Assert.Equal(16, SceneManager.GetActiveScene().buildIndex);
+        Left();
+        Confirm();
+        Assert.Equal(arena_info.indexes_adventure[1], gm.arena);
+        Assert.Equal("crate", gm.gamemode);
+        Assert.Equal(0, gm.advItemType);
+        Assert.Equal(2, gm.score_limit);
+        Assert.Equal(90, gm.time_limit);
+        ThroughLoading();
+        Assert.Equal(arena_info.indexes_adventure[1], SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void BackClosesTheSelectionAndAShutDoorCallsLockedDoor()
+    {
+        Fresh();
+        wr_manager w = NewAdventure();
+        Rigs.Enter(GameObject.Find("pad_0"), w.playerObject);
+        Back();
+        Assert.False(w.adv_sel_active);
+        Engine.Run(3f);
+        Assert.True(w.playerObject.GetComponent<arena_crate_controller>().isControllable);
+        Input.Press("pause1");
+        Engine.Run(0.2f);
+        Assert.True(w.cam.pause_objects.activeSelf);
+        Input.Press("pause1");
+        Engine.Run(0.2f);
+
+        Assert.False(w.doors[0].isSolidDoor);
+        Assert.True(w.doors[1].isSolidDoor);
+        Rigs.Enter(GameObject.Find("door_1"), w.playerObject);
+        Assert.Equal("locked", w.GetComponent<AudioSource>().clip.name);
+        Assert.NotEqual(7, w.cam.modeOverride);
+        Rigs.Enter(GameObject.Find("door_0"), w.playerObject);
+        Assert.Equal(6, w.cam.modeOverride);
+        Assert.Equal(w.cam_placements[5].position, w.cam.targetOverride);
+    }
+
+    [Fact]
+    public void ARandomizedSeedShufflesTheArenasButNotTheBosses()
+    {
+        Fresh();
+        wr_manager w = NewAdventure(true, "1234");
+        Assert.True(Gm().adv_randomized);
+        Assert.Equal(1234, Gm().adv_rand_seed);
+        int moved = 0;
+        for (int pad = 0; pad < arena_info.indexes_adventure.Length; pad++)
+        {
+            Rigs.Enter(GameObject.Find("pad_" + pad), w.playerObject);
+            int arena = Gm().arena;
+            if (System.Array.IndexOf(arena_info.indexes_bosses, arena_info.indexes_adventure[pad]) >= 0)
+                Assert.Equal(arena_info.indexes_adventure[pad], arena);
+            else if (arena != arena_info.indexes_adventure[pad]) moved++;
+            Assert.Equal(System.Array.IndexOf(arena_info.indexes_adventure, arena), w.selected_arena);
+            Rigs.Exit(GameObject.Find("pad_" + pad), w.playerObject);
+            Assert.False(w.adv_sel_active);
+        }
+        Assert.True(moved > 0);
+    }
+
+    /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
+    static void BareArena(int build)
+    {
+        Engine.Register(build, "arena", () =>
+        {
+            GameObject mgr = Build.Obj("game_manager", null, typeof(AudioSource));
+            mgr.AddComponent<round_behaviour>().enabled = false;
+            Rigs.CameraRig(mgr).enabled = false;
+        });
+    }
+
+    [Fact]
+    public void WinningTheTrophyAwardsItOpensTheNextItemsAndReturnsToTheWarpRoom()
+    {
+        Fresh();
+        wr_manager w = NewAdventure();
+        gamemodes gm = Gm();
+        int arena = arena_info.indexes_adventure[3];
+        BareArena(arena);
+        Rigs.Enter(GameObject.Find("pad_3"), w.playerObject);
+        Confirm();
+        ThroughLoading();
+        Assert.Equal(arena, SceneManager.GetActiveScene().buildIndex);
+
+        Assert.False(gm.DisplayScoreboard(1));
+        Assert.Equal(1, gm.items[3, 0]);
+        Assert.True(gm.DisplayScoreboard(1));
+        Assert.Equal(2, gm.items[3, 0]);
+        Assert.Equal(1, gm.items[3, 1]);
+        Assert.Equal(1, gm.items[3, 3]);
+        gm.QuitArena();
+        ThroughLoading();
+        Assert.Equal(16, SceneManager.GetActiveScene().buildIndex);
+        Assert.NotNull(Room().playerObject);
+
+        save_load_handling.Load_Game(1);
+        Assert.Equal(2, save_load_handling.savedGames[0].Items[3, 0]);
+        save_load_handling.savedGames.Clear();
+    }
+
+    [Fact]
+    public void ItemGetNeverLowersAnItemAndAWarpTrophyOpensItsWarps()
+    {
+        Fresh();
+        wr_manager w = NewAdventure();
+        gamemodes gm = Gm();
+        gm.items[9, 0] = 4;
+        gm.arena = arena_info.indexes_adventure[9];
+        gm.SetChallenge(0);
+        Assert.True(gm.DisplayScoreboard(1));
+        Assert.Equal(4, gm.items[9, 0]);
+        Assert.True(gm.Warps_Unlocked[1]);
+    }
+}
