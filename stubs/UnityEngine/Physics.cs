@@ -165,11 +165,18 @@ namespace UnityEngine
             {
                 Vector3 r = Vector3.one * radius;
                 float t;
+                // As in Unity, a collider that holds the ray's origin is not reported.
+                if (Inside(origin, c.Min(), c.Max())) continue;
                 if (!Slab(origin, d, c.Min() - r, c.Max() + r, out t) || t > best) continue;
                 best = t; hit = true;
                 hitInfo = new RaycastHit { collider = c, point = origin + d * t, distance = t };
             }
             return hit;
+        }
+
+        static bool Inside(Vector3 p, Vector3 min, Vector3 max)
+        {
+            return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
         }
 
         static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)

@@ -119,5 +119,11 @@ public static class Scenes
         Engine.Run(1f);
     }
 
+    /// <summary>The distinct places where the game's scripts threw, for a readable failure.</summary>
+    public static string Errors()
+    {
+        return string.Join("\n", Engine.errors.Select(e => e.GetType().Name + " " + (e.StackTrace ?? "").Split('\n')[0].Trim()).Distinct());
+    }
+
     public static string Saves(string file) { return Path.Combine(Application.dataPath, "saves", file); }
 }

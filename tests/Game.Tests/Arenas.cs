@@ -1,0 +1,119 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using static Build;
+
+/// <summary>
+/// Arena scenes for the tests: the objects each round manager looks up, its prefabs with blank art,
+/// and the helpers that play the physics engine's part.
+/// </summary>
+public static class Arenas
+{
+    /// <summary>
+    /// Gives a script the blank art a scene holds for it: clips, textures, materials and sprites,
+    /// and an empty prefab for each prefab field left unset (explosions carry explosion_script).
+    /// </summary>
+    public static void Art(object script)
+    {
+        Prefabs.Fill(script);
+        foreach (FieldInfo f in script.GetType().GetFields())
+        {
+            if (f.GetValue(script) != null && !(f.GetValue(script) is Array a && a.Length == 0)) continue;
+            Type t = f.FieldType;
+            if (t == typeof(AudioClip[])) f.SetValue(script, Clips(f.Name, 2));
+            else if (t == typeof(Texture) || t == typeof(Texture2D)) f.SetValue(script, new Texture2D(1, 1));
+            else if (t == typeof(Texture[])) f.SetValue(script, new Texture[] { new Texture(), new Texture(), new Texture() });
+            else if (t == typeof(Material)) f.SetValue(script, new Material((Material)null));
+            else if (t == typeof(Sprite)) f.SetValue(script, new Sprite());
+            else if (t == typeof(Sprite[])) f.SetValue(script, Sprites(12));
+            else if (t == typeof(GameObject) && f.Name.ToLower().Contains("expl")) f.SetValue(script, Explosion(f.Name));
+            else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
+            else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform));
+            else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
+        }
+    }
+
+    static GameObject Explosion(string name)
+    {
+        GameObject p = Engine.Prefab(name);
+        p.AddComponent<AudioSource>();
+        explosion_script e = p.AddComponent<explosion_script>();
+        Art(e);
+        e.gibs = Obj("gibs", p.transform, typeof(ParticleSystem));
+        return p;
+    }
+
+    /// <summary>A prefab with the usual physical parts and the script, its art filled.</summary>
+    public static GameObject Prefab<T>(string name, string tag) where T : MonoBehaviour
+    {
+        GameObject p = Engine.Prefab(name);
+        p.tag = tag;
+        p.AddComponent<MeshRenderer>();
+        p.AddComponent<BoxCollider>();
+        p.AddComponent<Rigidbody>();
+        p.AddComponent<AudioSource>();
+        p.AddComponent<NetworkView>();
+        Art(p.AddComponent<T>());
+        return p;
+    }
+
+    /// <summary>A grid of floor tiles tagged "Floor", 5 units each, tops at height 0.</summary>
+    public static void FloorGrid(int n)
+    {
+        for (int x = 0; x < n; x++)
+            for (int z = 0; z < n; z++)
+            {
+                GameObject tile = Rigs.Floor("floor_" + x + "_" + z, new Vector3((x - n / 2f + 0.5f) * 5f, 0f, (z - n / 2f + 0.5f) * 5f), 5f);
+                tile.tag = "Floor";
+                tile.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+                tile.transform.localScale = new Vector3(5f, 1f, 5f);
+            }
+    }
+
+    public static void Spawns(string prefix, float spread)
+    {
+        Vector3[] at = { new Vector3(-spread, 1f, -spread), new Vector3(spread, 1f, spread), new Vector3(-spread, 1f, spread), new Vector3(spread, 1f, -spread) };
+        for (int i = 0; i < 4; i++) Obj(prefix + (i + 1), null).transform.position = at[i];
+    }
+
+    public static GameObject Timer()
+    {
+        GameObject t = Obj("gui_time", null, typeof(Text), typeof(Outline), typeof(AudioSource));
+        Art(t.AddComponent<game_timer_new>());
+        return t;
+    }
+
+    public static GameObject[] Countdown()
+    {
+        return Many("countdown_", null, 4);
+    }
+
+    /// <summary>BASH: round_behaviour on game_manager with its crates, wumpa and the camera rig.</summary>
+    public static round_behaviour Crate(int arenaType = 0)
+    {
+        GameObject go = Obj("game_manager", null, typeof(AudioSource));
+        round_behaviour r = go.AddComponent<round_behaviour>();
+        r.ArenaType = arenaType;
+        r.crate_norm_prefab = Prefab<crate_behaviour>("crate_basic", "crate");
+        r.crate_TNT_prefab = Prefab<crate_TNT_script>("crate_TNT", "crate");
+        r.crate_nitro_prefab = Prefab<crate_nitro_script>("crate_nitro", "crate");
+        r.crate_powerup_prefab = Prefab<crate_powerup>("crate_powerup", "crate");
+        r.prefab_wumpa = Prefab<wumpa_pickup>("wumpa", "wumpa");
+        r.prefab_wumpa_gold = Prefab<wumpa_pickup>("wumpa_gold", "wumpa");
+        r.countdown_objects = Countdown();
+        Art(r);
+        FloorGrid(6);
+        Spawns("charspawn", 10f);
+        Timer();
+        Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
+        Rigs.CameraRig(go);
+        return r;
+    }
+
+    /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
+    public static void Fall(GameObject fighter)
+    {
+        Engine.Send(fighter, "OnControllerColliderHit", new ControllerColliderHit { collider = GameObject.Find("Death_plane").GetComponent<Collider>(), controller = fighter.GetComponent<CharacterController>() });
+    }
+}
