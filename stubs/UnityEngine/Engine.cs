@@ -19,6 +19,8 @@ namespace UnityEngine
         /// <summary>Host names the WWW class sends elsewhere, e.g. "scores.example" to "http://127.0.0.1:5005".</summary>
         public static readonly Dictionary<string, string> hosts = new Dictionary<string, string>();
         public static bool quitRequested;
+        /// <summary>Counts changes to the set of objects and components, for the queries' caches.</summary>
+        internal static int version;
 
         internal static readonly Dictionary<int, KeyValuePair<string, Action>> builders = new Dictionary<int, KeyValuePair<string, Action>>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -26,7 +28,7 @@ namespace UnityEngine
         class Invocation { public MonoBehaviour mb; public string method; public float due, repeat; }
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedAccum;
 
         /// <summary>Forgets every object, scene, input and clock: a fresh start of the engine.</summary>
@@ -132,7 +134,7 @@ namespace UnityEngine
 
         static MethodInfo Method(Type t, string name)
         {
-            string key = t.FullName + ":" + name;
+            (Type, string) key = (t, name);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type k = t; k != null && m == null; k = k.BaseType)
@@ -207,6 +209,7 @@ namespace UnityEngine
         internal static void Added(Component c)
         {
             FillSerialized(c, 0);
+            version++;
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             behaviours.Add(mb);
@@ -229,10 +232,11 @@ namespace UnityEngine
             foreach (Transform t in go.transform.Children()) Wake(t.gameObject);
         }
 
-        internal static void Activated(GameObject go) { Wake(go); }
+        internal static void Activated(GameObject go) { version++; Wake(go); }
 
         internal static void Deactivating(GameObject go)
         {
+            version++;
             if (!go.activeInHierarchy) return;
             foreach (Transform t in go.transform.Children()) Deactivating(t.gameObject);
             foreach (Component c in go.components.ToArray())
@@ -292,6 +296,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            version++;
             GameObject go = obj as GameObject;
             if (go != null)
             {
@@ -327,9 +332,12 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> LiveObjects()
         {
-            foreach (Scene.Data s in SceneManager.loaded.Concat(new[] { SceneManager.dontDestroy }).ToArray())
-                foreach (GameObject go in s.objects.ToArray())
-                    if (!go.destroyed) yield return go;
+            for (int i = 0; i <= SceneManager.loaded.Count; i++)
+            {
+                List<GameObject> objects = i < SceneManager.loaded.Count ? SceneManager.loaded[i].objects : SceneManager.dontDestroy.objects;
+                for (int j = 0; j < objects.Count; j++)
+                    if (!objects[j].destroyed) yield return objects[j];
+            }
         }
 
         internal static List<Object> FindAll(Type type)
@@ -362,6 +370,7 @@ namespace UnityEngine
             }
             finally { building = keep; }
             copy.name = srcGo.name + "(Clone)";
+            version++;
             Transform tr = copy.transform;
             if (parent != null) tr.SetParent(parent, false);
             if (placed) { tr.position = position; tr.rotation = rotation; }

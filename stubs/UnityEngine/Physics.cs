@@ -142,10 +142,22 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider a, Collider b) { ignored.Add(new KeyValuePair<Collider, Collider>(a, b)); }
 
+        static List<Collider> cache = new List<Collider>();
+        static int cacheFrame = -1, cacheVersion = -1;
+
         static IEnumerable<Collider> All()
         {
-            return Engine.FindAll(typeof(Collider)).Cast<Collider>().Where(c => c.enabled);
+            if (cacheFrame != Time.frameCount || cacheVersion != Engine.version)
+            {
+                cache = Engine.FindAll(typeof(Collider)).Cast<Collider>().ToList();
+                cacheFrame = Time.frameCount;
+                cacheVersion = Engine.version;
+            }
+            live.Clear();
+            foreach (Collider c in cache) if (c.enabled && !c.destroyed && c.gameObject.activeInHierarchy) live.Add(c);
+            return live;
         }
+        static readonly List<Collider> live = new List<Collider>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance); }
@@ -182,21 +194,18 @@ namespace UnityEngine
         static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)
         {
             float tmin = 0f, tmax = float.MaxValue;
-            float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { min.x, min.y, min.z }, maxs = { max.x, max.y, max.z };
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(ds[i]) < 1E-8f)
-                {
-                    if (os[i] < mins[i] || os[i] > maxs[i]) { t = 0f; return false; }
-                    continue;
-                }
-                float t1 = (mins[i] - os[i]) / ds[i], t2 = (maxs[i] - os[i]) / ds[i];
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
-                if (tmin > tmax) { t = 0f; return false; }
-            }
-            t = tmin;
-            return true;
+            t = 0f;
+            return Axis(o.x, d.x, min.x, max.x, ref tmin, ref tmax) && Axis(o.y, d.y, min.y, max.y, ref tmin, ref tmax)
+                && Axis(o.z, d.z, min.z, max.z, ref tmin, ref tmax) && (t = tmin) >= 0f;
+        }
+
+        static bool Axis(float o, float d, float min, float max, ref float tmin, ref float tmax)
+        {
+            if (Math.Abs(d) < 1E-8f) return o >= min && o <= max;
+            float t1 = (min - o) / d, t2 = (max - o) / d;
+            if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+            tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
+            return tmin <= tmax;
         }
 
         internal static bool CastBelow(Collider self, Vector3 origin, float distance, out RaycastHit hitInfo)
@@ -217,12 +226,14 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return All().Where(c =>
+            List<Collider> found = new List<Collider>();
+            foreach (Collider c in All())
             {
                 Vector3 min = c.Min(), max = c.Max();
                 Vector3 p = new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
-                return (p - position).sqrMagnitude <= radius * radius;
-            }).ToArray();
+                if ((p - position).sqrMagnitude <= radius * radius) found.Add(c);
+            }
+            return found.ToArray();
         }
     }
 }

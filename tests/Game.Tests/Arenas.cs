@@ -86,7 +86,7 @@ public static class Arenas
 
     public static GameObject[] Countdown()
     {
-        return Many("countdown_", null, 4);
+        return Many("countdown_", null, 5);
     }
 
     /// <summary>BASH: round_behaviour on game_manager with its crates, wumpa and the camera rig.</summary>
@@ -103,7 +103,8 @@ public static class Arenas
         r.prefab_wumpa_gold = Prefab<wumpa_pickup>("wumpa_gold", "wumpa");
         r.countdown_objects = Countdown();
         Art(r);
-        FloorGrid(6);
+        r.maxBoxes = 6; r.maxBasicBoxes = 3; r.maxTNTBoxes = 2; r.maxNitroBoxes = 1;
+        FloorGrid(8);
         Spawns("charspawn", 10f);
         Timer();
         Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
