@@ -31,6 +31,7 @@ public static class Arenas
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform));
             else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
+            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && script is Component holder) f.SetValue(script, Obj(f.Name, holder.transform).AddComponent(t));
         }
     }
 
@@ -110,6 +111,28 @@ public static class Arenas
         Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
         Rigs.CameraRig(go);
         return r;
+    }
+
+    /// <summary>The cutscene viewer's scene (build 38): its manager and camera with the pause page.</summary>
+    public static cutscene_manager Cutscene()
+    {
+        GameObject go = Obj("cutscene_manager", null);
+        cutscene_manager m = go.AddComponent<cutscene_manager>();
+        Art(m);
+        m.cs_flashback_video.clip = new UnityEngine.Video.VideoClip { length = 43.0 };
+        GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(AudioSource));
+        cam.tag = "MainCamera";
+        cutscene_camera c = cam.AddComponent<cutscene_camera>();
+        c.manager = m;
+        c.pause_object = Obj("pause_objects", cam.transform, false);
+        c.pause_object.AddComponent<AudioSource>();
+        pause_menu p = c.pause_object.AddComponent<pause_menu>();
+        p.is_cutscene = true;
+        p.cs_manager = m;
+        p.menus = Many("pause_page_", c.pause_object.transform, 3);
+        Art(p);
+        Art(c);
+        return m;
     }
 
     /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
