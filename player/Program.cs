@@ -23,11 +23,24 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        // The leaderboard's stand-in server answers the arcade menu's rank requests; the game's
+        // host is pointed at it. LEADERBOARD_KEY is the key it checks the posted times against.
+        using LeaderboardServer scores = new LeaderboardServer(FreePort(), Environment.GetEnvironmentVariable("LEADERBOARD_KEY") ?? "YOUR_SECRET_KEY");
         Boot(Path.Combine(AppContext.BaseDirectory, "data"), Console.Out);
+        Engine.hosts["scores.example"] = scores.Address;
         string line;
         while (!Engine.quitRequested && (line = Console.In.ReadLine()) != null)
             Command(line);
         return 0;
+    }
+
+    public static int FreePort()
+    {
+        System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
     }
 
     /// <summary>Starts the engine on the boot scene with the game's data folder.</summary>

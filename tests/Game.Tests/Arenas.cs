@@ -31,7 +31,7 @@ public static class Arenas
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform));
             else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
-            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && script is Component holder) f.SetValue(script, Obj(f.Name, holder.transform).AddComponent(t));
+            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly == typeof(Component).Assembly && script is Component holder) f.SetValue(script, Obj(f.Name, holder.transform).AddComponent(t));
         }
     }
 
