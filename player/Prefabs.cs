@@ -84,6 +84,8 @@ public static class Prefabs
             Engine.FillSerialized(all[c], 0);
             all[c].prefab_crate = new GameObject[5];
             for (int k = 0; k < 5; k++) all[c].prefab_crate[k] = CrateFighter(char_info.name[c] + "_" + k, c + 1, k);
+            // The other modes' fighters are placeholders: their arenas are not built here.
+            all[c].prefab_balls = all[c].prefab_pogo = all[c].prefab_polar = all[c].prefab_tank = all[c].prefab_dash = all[c].prefab_rave = all[c].prefab_crate;
         }
         return all;
     }

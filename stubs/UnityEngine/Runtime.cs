@@ -162,6 +162,12 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
         {
             AsyncOperation op = new AsyncOperation { buildIndex = sceneBuildIndex, mode = mode };
+            // As in Unity, an additive load lists its scene at once, not loaded until it is done.
+            if (mode == LoadSceneMode.Additive)
+            {
+                op.target = new Scene.Data { buildIndex = sceneBuildIndex, name = Engine.builders.ContainsKey(sceneBuildIndex) ? Engine.builders[sceneBuildIndex].Key : "scene " + sceneBuildIndex };
+                loaded.Add(op.target);
+            }
             pending.Add(op);
             return op;
         }
@@ -184,18 +190,19 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>Loads at once: Single replaces every scene but the DontDestroyOnLoad objects.</summary>
-        internal static Scene.Data LoadNow(int buildIndex, LoadSceneMode mode)
+        internal static Scene.Data LoadNow(int buildIndex, LoadSceneMode mode, Scene.Data into = null)
         {
             KeyValuePair<string, Action> b;
             Engine.builders.TryGetValue(buildIndex, out b);
-            Scene.Data s = new Scene.Data { buildIndex = buildIndex, name = b.Key ?? ("scene " + buildIndex), isLoaded = true };
+            Scene.Data s = into ?? new Scene.Data { buildIndex = buildIndex, name = b.Key ?? ("scene " + buildIndex) };
+            s.isLoaded = true;
             if (mode == LoadSceneMode.Single)
             {
                 foreach (Scene.Data old in loaded.ToArray()) Unload(old);
                 active = s;
                 Time.levelLoadTime = Time.time;
             }
-            loaded.Add(s);
+            if (!loaded.Contains(s)) loaded.Add(s);
             if (b.Value != null) Engine.BuildInto(s, b.Value);
             return s;
         }
@@ -207,7 +214,7 @@ namespace UnityEngine.SceneManagement
             if (op.progress < 0.9f) { op.progress = 0.9f; return; }
             if (!op.allowSceneActivation) return;
             pending.RemoveAt(0);
-            LoadNow(op.buildIndex, op.mode);
+            LoadNow(op.buildIndex, op.mode, op.target);
             op.progress = 1f;
             op.isDone = true;
         }
@@ -220,6 +227,7 @@ namespace UnityEngine
     {
         internal int buildIndex;
         internal SceneManagement.LoadSceneMode mode;
+        internal SceneManagement.Scene.Data target;
         public bool allowSceneActivation = true;
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }

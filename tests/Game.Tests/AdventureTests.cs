@@ -137,12 +137,7 @@ public class AdventureTests
     /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
     static void BareArena(int build)
     {
-        Engine.Register(build, "arena", () =>
-        {
-            GameObject mgr = Build.Obj("game_manager", null, typeof(AudioSource));
-            mgr.AddComponent<round_behaviour>().enabled = false;
-            Rigs.CameraRig(mgr).enabled = false;
-        });
+        Engine.Register(build, "arena", () => Arenas.Bare());
     }
 
     [Fact]

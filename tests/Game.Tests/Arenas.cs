@@ -113,6 +113,82 @@ public static class Arenas
         return r;
     }
 
+    static GameObject[] Icons(string name, Transform parent, int n)
+    {
+        GameObject[] icons = Many(name, parent, n, typeof(RawImage));
+        foreach (GameObject i in icons) Obj("mark", i.transform);
+        return icons;
+    }
+
+    /// <summary>The arcade hub (build 28): arc_manager on arcade_manager, its plan's icons and texts, the
+    /// arcade loading screen and the leaderboard text.</summary>
+    public static arc_manager ArcadeHub()
+    {
+        Rigs.Loading();
+        LoadingScreenManager l = GameObject.Find("loading_manager").GetComponent<LoadingScreenManager>();
+        l.isArcade = true;
+        l.loadSceneMode = UnityEngine.SceneManagement.LoadSceneMode.Additive;
+        loadscreen_camera lc = GameObject.Find("loader_cam").GetComponent<loadscreen_camera>();
+        lc.isArcade = true;
+        lc.arc_bottom = Add<RectTransform>(Obj("arc_bottom", null));
+        lc.arc_top = Add<RectTransform>(Obj("arc_top", null));
+
+        GameObject go = Obj("arcade_manager", null, typeof(AudioSource));
+        arc_manager a = go.AddComponent<arc_manager>();
+        a.cameraControl = lc;
+        a.tut_man = GameObject.Find("tutorial").GetComponent<tutorial_manager>();
+        a.arc_randomizer_interaction_text = Obj("arc_interaction", go.transform, typeof(TextPic));
+        Obj("arc_menu_control", a.arc_randomizer_interaction_text.transform, typeof(TextPic)).AddComponent<arc_menu_control>().game_manager = go;
+        a.arc_text_interact = a.arc_randomizer_interaction_text.GetComponent<TextPic>();
+        a.arc_randomizer_selection_frame = Obj("arc_frame", go.transform, typeof(SpriteRenderer));
+        a.arc_randomizer_selection_frame.AddComponent<arc_levelselect_flicker>().menu_manager = a;
+        a.arc_splits_left = Many("split_left_", go.transform, 8);
+        a.arc_splits_right = Many("split_right_", go.transform, 8);
+        a.arc_level_icons_solo = Icons("icon_solo_", go.transform, 2);
+        a.arc_level_icons_left = Icons("icon_left_", go.transform, 8);
+        a.arc_level_icons_right = Icons("icon_right_", go.transform, 8);
+        a.arc_level_icons_center = Icons("icon_center_", go.transform, 8);
+        a.arc_texts = new Text[10];
+        for (int i = 0; i < 10; i++)
+        {
+            GameObject t = Obj("arc_text_" + i, go.transform, typeof(TextPic), typeof(Gradient));
+            a.arc_texts[i] = t.GetComponent<TextPic>();
+            if (i == 3 || i == 4 || i == 8 || i == 9)
+            {
+                arc_text_randomizer r = t.AddComponent<arc_text_randomizer>();
+                r.game_manager = a;
+                r.content_type = i == 3 ? 0 : i == 4 ? 1 : i - 6;
+            }
+        }
+        a.character_icons = new Image[4];
+        a.character_icon_rect = new RectTransform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            a.character_icons[i] = Obj("char_icon_" + i, go.transform).AddComponent<Image>();
+            a.character_icon_rect[i] = a.character_icons[i].rectTransform;
+        }
+        a.arc_rank_colors_top = new Color[10];
+        a.arc_rank_colors_bottom = new Color[10];
+        a.arc_rank_materials = new Material[10];
+        a.arc_rank_gem_materials = new Material[10];
+        for (int i = 0; i < 10; i++) { a.arc_rank_materials[i] = new Material((Material)null); a.arc_rank_gem_materials[i] = new Material((Material)null); }
+        a.announcer = Obj("announcer", null, typeof(AudioSource)).GetComponent<AudioSource>();
+        Prefabs.Fill(a.announcer.gameObject.AddComponent<menu_announcer>());
+        a.arc_relic = Obj("arc_relic", go.transform, typeof(MeshRenderer));
+        Art(a);
+        Obj("arcade_lb_text", null, typeof(Text)).AddComponent<arc_leaderboards>();
+        Art(Obj("gui_arcade_timer", null, typeof(Text), typeof(Gradient), typeof(AudioSource)).AddComponent<arc_timer>());
+        return a;
+    }
+
+    /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
+    public static void Bare()
+    {
+        GameObject mgr = Obj("game_manager", null, typeof(AudioSource));
+        mgr.AddComponent<round_behaviour>().enabled = false;
+        Rigs.CameraRig(mgr).enabled = false;
+    }
+
     /// <summary>The cutscene viewer's scene (build 38): its manager and camera with the pause page.</summary>
     public static cutscene_manager Cutscene()
     {

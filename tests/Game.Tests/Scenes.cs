@@ -122,7 +122,7 @@ public static class Scenes
     /// <summary>The distinct places where the game's scripts threw, for a readable failure.</summary>
     public static string Errors()
     {
-        return string.Join("\n", Engine.errors.Select(e => e.GetType().Name + " " + (e.StackTrace ?? "").Split('\n')[0].Trim()).Distinct());
+        return string.Join("\n", Engine.errors.Select(e => e.GetType().Name + " " + string.Join(" < ", (e.StackTrace ?? "").Split('\n').Take(3).Select(l => l.Trim()))).Distinct());
     }
 
     public static string Saves(string file) { return Path.Combine(Application.dataPath, "saves", file); }
