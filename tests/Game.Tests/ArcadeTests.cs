@@ -55,4 +55,68 @@ public class ArcadeTests
         Assert.Equal(1, SceneManager.sceneCount);
         Assert.True(Engine.errors.Count == 0, Errors());
     }
+
+    /// <summary>Rolls the current level, enters it and pages through its tutorial to the arena.</summary>
+    static void EnterLevel(arc_manager a)
+    {
+        Press("Jump1");
+        Engine.Run(6f);
+        Press("Jump1");
+        Engine.Run(2f);
+        for (int page = 0; page < 3; page++) Press("Jump1");
+        Engine.Run(3f);
+        Assert.Equal(2, SceneManager.sceneCount);
+    }
+
+    [Fact]
+    public void WinningTheBossLevelEndsTheRunWithRecordRankUnlocksAndPostedTime()
+    {
+        Fresh();
+        using LeaderboardServer server = new LeaderboardServer(Program.FreePort(), "YOUR_SECRET_KEY");
+        arc_manager a = ToArcadeHub(false);
+        Engine.hosts["scores.example"] = server.Address;
+        gamemodes gm = Gm();
+        gm.arc_level = 10;
+        gm.arc_level_real = 10;
+        Engine.Run(2f);
+        EnterLevel(a);
+        gm.arc_timer = 200f;
+        gm.Arcade_Progress(true);
+        Engine.Run(6f);
+        Assert.True(gm.arc_victory);
+        Assert.Equal(200f, options_manager.arcade_records[0]);
+        Assert.Equal("2. - GOLD", a.arc_texts[3].text);
+        Assert.True(options_manager.costumes_unlocked[gm.playerChars[1] - 1, 3]);
+        Assert.True(options_manager.secretChar_2_unlocked);
+        Assert.Equal("RANK: #1", GameObject.Find("arcade_lb_text").GetComponent<Text>().text);
+        Assert.Equal("world_record", a.announcer.clip.name);
+        option_saveload.Options_Loader();
+        Assert.Equal(200f, options_manager.arcade_records[0]);
+    }
+
+    [Fact]
+    public void ALossEndsTheRunAndEndlessLoopsPastTheTenthLevel()
+    {
+        Fresh();
+        arc_manager a = ToArcadeHub(true);
+        gamemodes gm = Gm();
+        Assert.Equal("endurance", gm.arc_mode);
+        gm.arc_level = 10;
+        gm.arc_level_real = 10;
+        Engine.Run(2f);
+        EnterLevel(a);
+        gm.Arcade_Progress(true);
+        Engine.Run(6f);
+        Assert.Equal(1, gm.arc_level);
+        Assert.Equal(11, gm.arc_level_real);
+        Assert.False(gm.arc_victory);
+
+        gm.arc_mode = "short";
+        Engine.Run(5f);
+        EnterLevel(a);
+        gm.Arcade_Progress(false);
+        Engine.Run(6f);
+        Assert.True(gm.arc_game_over);
+        Assert.Equal(28, SceneManager.GetActiveScene().buildIndex);
+    }
 }

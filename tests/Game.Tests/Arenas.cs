@@ -175,9 +175,14 @@ public static class Arenas
         a.announcer = Obj("announcer", null, typeof(AudioSource)).GetComponent<AudioSource>();
         Prefabs.Fill(a.announcer.gameObject.AddComponent<menu_announcer>());
         a.arc_relic = Obj("arc_relic", go.transform, typeof(MeshRenderer));
+        a.arc_randomizer_lb_group = Obj("arc_lb_group", go.transform, false);
+        Obj("arcade_lb_text", a.arc_randomizer_lb_group.transform, typeof(Text)).AddComponent<arc_leaderboards>();
         Art(a);
-        Obj("arcade_lb_text", null, typeof(Text)).AddComponent<arc_leaderboards>();
         Art(Obj("gui_arcade_timer", null, typeof(Text), typeof(Gradient), typeof(AudioSource)).AddComponent<arc_timer>());
+        // The arcade hub keeps its objects under "wrapper": arc_manager clears any other root.
+        Transform wrapper = GameObject.Find("wrapper").transform;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (t.parent == null && t != wrapper) t.SetParent(wrapper, true);
         return a;
     }
 
