@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+public class CrateTests
+{
+    static round_behaviour Round() { return GameObject.Find("game_manager").GetComponent<round_behaviour>(); }
+    static arena_crate_controller Fighter(int p) { return Round().playerObjects[p].GetComponent<arena_crate_controller>(); }
+
+    [Fact]
+    public void AtTheTimeLimitTheBestHealthWinsAndATopTieGivesFive()
+    {
+        gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate());
+        Match.Clock(10);
+        Match.Countdown();
+        Fighter(1).Health = 4; Fighter(2).Health = 9; Fighter(3).Health = 6; Fighter(4).Health = 2;
+        Engine.Run(10f);
+        Assert.Equal(2, Round().won);
+        Engine.Run(5f);
+        Assert.Equal(1, gm.playerScore[2]);
+
+        Match.Start(3, "crate", () => Arenas.Crate());
+        Match.Clock(10);
+        Match.Countdown();
+        Fighter(1).Health = 7; Fighter(2).Health = 7; Fighter(3).Health = 1; Fighter(4).Health = 1;
+        Engine.Run(10f);
+        Assert.Equal(5, Round().won);
+    }
+
+    [Fact]
+    public void ATeamWinFoldsOntoItsFirstSlotAndEndsTheMatchAtTheLimit()
+    {
+        gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate(), humans: 2, scoreLimit: 1, team: true);
+        Match.Countdown();
+        Arenas.Fall(Round().playerObjects[1]);
+        Arenas.Fall(Round().playerObjects[3]);
+        Arenas.Fall(Round().playerObjects[4]);
+        Engine.Run(5f);
+        Assert.Equal(1, Round().won);
+        Assert.Equal(1, gm.playerScore[1]);
+        Assert.True(Round().gameEnding);
+    }
+
+    [Fact]
+    public void HitsTakeHealthAndTheLastOneStandingWins()
+    {
+        gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate());
+        Match.Countdown();
+        arena_crate_controller f = Fighter(3);
+        float before = f.Health;
+        f.DamagePlayer(2, f.transform.position + Vector3.right, false);
+        Assert.Equal(before - 2, f.Health);
+        Arenas.Fall(Round().playerObjects[1]);
+        Arenas.Fall(Round().playerObjects[2]);
+        Arenas.Fall(Round().playerObjects[4]);
+        Engine.Run(5f);
+        Assert.Equal(3, Round().won);
+        Assert.Equal(1, gm.playerScore[3]);
+    }
+}
