@@ -39,9 +39,12 @@ public static class Arenas
     {
         GameObject p = Engine.Prefab(name);
         p.AddComponent<AudioSource>();
+        p.AddComponent<SphereCollider>().isTrigger = true;
         explosion_script e = p.AddComponent<explosion_script>();
+        e.gibs = Obj("gibs", p.transform, typeof(ParticleSystem), typeof(ParticleSystemRenderer));
+        e.smoke = Obj("smoke", p.transform, typeof(SpriteRenderer));
+        e.smoke1 = Obj("smoke1", p.transform, typeof(SpriteRenderer));
         Art(e);
-        e.gibs = Obj("gibs", p.transform, typeof(ParticleSystem));
         return p;
     }
 
@@ -51,7 +54,7 @@ public static class Arenas
         GameObject p = Engine.Prefab(name);
         p.tag = tag;
         p.AddComponent<MeshRenderer>();
-        p.AddComponent<BoxCollider>();
+        if (typeof(T) == typeof(wumpa_pickup)) p.AddComponent<SphereCollider>().isTrigger = true; else p.AddComponent<BoxCollider>();
         p.AddComponent<Rigidbody>();
         p.AddComponent<AudioSource>();
         p.AddComponent<NetworkView>();
@@ -214,6 +217,36 @@ public static class Arenas
         Art(p);
         Art(c);
         return m;
+    }
+
+    /// <summary>
+    /// An arena of the crate family around the given round manager: its prefabs and art, the
+    /// countdown, the floor, the spawns, the clock, the death plane and the camera rig.
+    /// </summary>
+    public static T Family<T>(string managerName) where T : MonoBehaviour
+    {
+        GameObject go = Obj(managerName, null, typeof(AudioSource));
+        T r = go.AddComponent<T>();
+        FieldInfo countdown = typeof(T).GetField("countdown_objects");
+        if (countdown != null) countdown.SetValue(r, Countdown());
+        foreach (FieldInfo f in typeof(T).GetFields())
+        {
+            if (f.FieldType != typeof(GameObject) || f.GetValue(r) != null) continue;
+            string n = f.Name.ToLower();
+            if (n.Contains("crate") && n.Contains("tnt")) f.SetValue(r, Prefab<crate_TNT_script>("crate_TNT", "crate"));
+            else if (n.Contains("crate") && n.Contains("nitro")) f.SetValue(r, Prefab<crate_nitro_script>("crate_nitro", "crate"));
+            else if (n.Contains("crate") && n.Contains("power")) f.SetValue(r, Prefab<crate_powerup>("crate_powerup", "crate"));
+            else if (n.Contains("crate")) f.SetValue(r, Prefab<crate_behaviour>("crate_basic", "crate"));
+            else if (n.Contains("balloon")) { GameObject b = Prefab<wumpa_pickup>(f.Name, "wumpa"); b.GetComponent<wumpa_pickup>().isBalloon = true; f.SetValue(r, b); }
+            else if (n.Contains("wumpa")) f.SetValue(r, Prefab<wumpa_pickup>(f.Name, "wumpa"));
+        }
+        Art(r);
+        FloorGrid(8);
+        Spawns("charspawn", 10f);
+        Timer();
+        Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
+        Rigs.CameraRig(go);
+        return r;
     }
 
     /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
