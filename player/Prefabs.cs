@@ -120,6 +120,9 @@ public static class Prefabs
         cont.shieldPrefab = Engine.Prefab("shield");
         cont.angelPrefab = Engine.Prefab("angel");
         cont.pulsePrefab = Engine.Prefab("pulse");
+        cont.pulsePrefab.AddComponent<SphereCollider>().isTrigger = true;
+        cont.pulsePrefab.AddComponent<AudioSource>();
+        Fill(cont.pulsePrefab.AddComponent<ring_deployed>());
         Fill(cont);
         p.GetComponent<Animation>().clip = cont.idleAnimation;
         p.AddComponent<arena_crate_ai>();

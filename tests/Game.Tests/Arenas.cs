@@ -21,18 +21,28 @@ public static class Arenas
         {
             if (f.GetValue(script) != null && !(f.GetValue(script) is Array a && a.Length == 0)) continue;
             Type t = f.FieldType;
-            if (t == typeof(AudioClip[])) f.SetValue(script, Clips(f.Name, 2));
+            if (t == typeof(AudioClip[])) f.SetValue(script, Clips(f.Name, 4));
             else if (t == typeof(Texture) || t == typeof(Texture2D)) f.SetValue(script, new Texture2D(1, 1));
             else if (t == typeof(Texture[])) f.SetValue(script, new Texture[] { new Texture(), new Texture(), new Texture() });
             else if (t == typeof(Material)) f.SetValue(script, new Material((Material)null));
             else if (t == typeof(Sprite)) f.SetValue(script, new Sprite());
             else if (t == typeof(Sprite[])) f.SetValue(script, Sprites(12));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("expl")) f.SetValue(script, Explosion(f.Name));
+            else if (t == typeof(GameObject) && f.Name.ToLower().Contains("score_pop")) f.SetValue(script, ScorePop());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform));
             else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly == typeof(Component).Assembly && script is Component holder) f.SetValue(script, Obj(f.Name, holder.transform).AddComponent(t));
         }
+    }
+
+    static GameObject ScorePop()
+    {
+        GameObject p = Engine.Prefab("score_pop");
+        p.AddComponent<TextMesh>();
+        p.AddComponent<MeshRenderer>();
+        Art(p.AddComponent<score_pop>());
+        return p;
     }
 
     static GameObject Explosion(string name)
@@ -235,8 +245,10 @@ public static class Arenas
             string n = f.Name.ToLower();
             if (n.Contains("crate") && n.Contains("tnt")) f.SetValue(r, Prefab<crate_TNT_script>("crate_TNT", "crate"));
             else if (n.Contains("crate") && n.Contains("nitro")) f.SetValue(r, Prefab<crate_nitro_script>("crate_nitro", "crate"));
-            else if (n.Contains("crate") && n.Contains("power")) f.SetValue(r, Prefab<crate_powerup>("crate_powerup", "crate"));
+            else if (n.Contains("crate") && n.Contains("power") || n == "crateprefab") f.SetValue(r, Prefab<crate_powerup>("crate_powerup", "crate"));
             else if (n.Contains("crate")) f.SetValue(r, Prefab<crate_behaviour>("crate_basic", "crate"));
+            else if (n.Contains("mush")) f.SetValue(r, Prefab<mush_object>("mush", "wumpa"));
+            else if (n.Contains("pulse")) { GameObject pulse = Prefab<ring_deployed>("pulse", "Untagged"); pulse.AddComponent<SphereCollider>().isTrigger = true; f.SetValue(r, pulse); }
             else if (n.Contains("balloon")) { GameObject b = Prefab<wumpa_pickup>(f.Name, "wumpa"); b.GetComponent<wumpa_pickup>().isBalloon = true; f.SetValue(r, b); }
             else if (n.Contains("wumpa")) f.SetValue(r, Prefab<wumpa_pickup>(f.Name, "wumpa"));
         }
