@@ -40,6 +40,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.ResetInput();
             AudioSource.all.Clear();
+            Physics.colliders.Clear();
             Random.rng = new System.Random(1);
             quitRequested = false;
             fixedAccum = 0f;

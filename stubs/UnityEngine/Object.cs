@@ -124,6 +124,7 @@ namespace UnityEngine
         {
             c.go = this;
             components.Add(c);
+            if (c is Collider) Physics.colliders.Add((Collider)c);
             return c;
         }
 

@@ -142,22 +142,24 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider a, Collider b) { ignored.Add(new KeyValuePair<Collider, Collider>(a, b)); }
 
-        static List<Collider> cache = new List<Collider>();
-        static int cacheFrame = -1, cacheVersion = -1;
+        /// <summary>Every collider ever added; the destroyed ones are dropped as queries meet them.</summary>
+        internal static readonly List<Collider> colliders = new List<Collider>();
+        static readonly List<Collider> live = new List<Collider>();
+        static int liveFrame = -1, liveVersion = -1;
 
-        static IEnumerable<Collider> All()
+        /// <summary>The enabled colliders of active objects, gathered once a frame and when objects change.</summary>
+        static List<Collider> All()
         {
-            if (cacheFrame != Time.frameCount || cacheVersion != Engine.version)
+            if (liveFrame != Time.frameCount || liveVersion != Engine.version)
             {
-                cache = Engine.FindAll(typeof(Collider)).Cast<Collider>().ToList();
-                cacheFrame = Time.frameCount;
-                cacheVersion = Engine.version;
+                colliders.RemoveAll(c => c.destroyed);
+                live.Clear();
+                foreach (Collider c in colliders) if (c.enabled && c.gameObject.activeInHierarchy) live.Add(c);
+                liveFrame = Time.frameCount;
+                liveVersion = Engine.version;
             }
-            live.Clear();
-            foreach (Collider c in cache) if (c.enabled && !c.destroyed && c.gameObject.activeInHierarchy) live.Add(c);
             return live;
         }
-        static readonly List<Collider> live = new List<Collider>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance); }

@@ -76,4 +76,41 @@ public class FamilyTests
         Assert.Equal(1, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
+
+    static round_manager_royale Royale()
+    {
+        round_manager_royale r = Arenas.Family<round_manager_royale>("round_manager_royale");
+        r.gui_rank_txt = Build.Many("rank_", null, 4, typeof(UnityEngine.UI.Text)).Select(g => g.GetComponent<UnityEngine.UI.Text>()).ToArray();
+        r.gui_left_txt = Build.Label("left", null);
+        r.game_timer = GameObject.Find("gui_time").GetComponent<game_timer_new>();
+        r.grav_set = Build.Obj("gravity", null).AddComponent<gravity_setter>();
+        return r;
+    }
+
+    [Fact]
+    public void BashRoyaleCountsTheFightersLeftAndTheLastHumanStandingWins()
+    {
+        gamemodes gm = Match.Start(39, "crate", () => Royale(), count: 1);
+        round_manager_royale r = GameObject.Find("round_manager_royale").GetComponent<round_manager_royale>();
+        Match.Countdown();
+        Assert.Equal(100, r.playerObjects.Count(p => p != null));
+        Assert.False(r.playerObjects[0].GetComponent<arena_crate_controller>().isAI);
+        for (int p = 1; p < 100; p++) Arenas.Fall(r.playerObjects[p]);
+        Engine.Run(4f);
+        Assert.Equal("1 LEFT", r.gui_left_txt.text);
+        Assert.Equal(1, r.won);
+        Assert.Equal("RANK: #1", r.gui_rank_txt[0].text);
+    }
+
+    [Fact]
+    public void BashRoyaleWithAllHumansOutIsAFail()
+    {
+        gamemodes gm = Match.Start(39, "crate", () => Royale(), count: 1);
+        round_manager_royale r = GameObject.Find("round_manager_royale").GetComponent<round_manager_royale>();
+        Match.Countdown();
+        Arenas.Fall(r.playerObjects[0]);
+        Engine.Run(4f);
+        Assert.Equal(6, r.won);
+        Assert.Equal("RANK: #100", r.gui_rank_txt[0].text);
+    }
 }

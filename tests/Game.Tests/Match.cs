@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Match
 {
-    public static gamemodes Start(int build, string gamemode, Action scene, int humans = 1, int scoreLimit = 3, bool team = false, Func<int, GameObject> fighter = null)
+    public static gamemodes Start(int build, string gamemode, Action scene, int humans = 1, int scoreLimit = 3, bool team = false, Func<int, GameObject> fighter = null, int count = 4)
     {
         Scenes.Fresh();
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(Prefabs.GamemodeManager(), Vector3.zero, Quaternion.identity);
@@ -19,7 +19,7 @@ public static class Match
         Engine.Frame();
         gm.gamemode = gamemode;
         gm.arena = build;
-        gm.playerCount = 4;
+        gm.playerCount = count;
         gm.score_limit = scoreLimit;
         gm.skill = 1;
         gm.isTeamBattle = team;
