@@ -29,11 +29,22 @@ public static class Arenas
             else if (t == typeof(Sprite[])) f.SetValue(script, Sprites(12));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("expl")) f.SetValue(script, Explosion(f.Name));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("score_pop")) f.SetValue(script, ScorePop());
+            else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab") && (f.Name.Contains("shield") || f.Name.Contains("magnet"))) f.SetValue(script, Glued(f.Name));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
-            else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform));
+            else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform, typeof(MeshRenderer)));
             else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly == typeof(Component).Assembly && script is Component holder) f.SetValue(script, Obj(f.Name, holder.transform).AddComponent(t));
         }
+    }
+
+    static GameObject Glued(string name)
+    {
+        GameObject p = Engine.Prefab(name);
+        p.AddComponent<MeshRenderer>();
+        p.AddComponent<SphereCollider>().isTrigger = true;
+        p.AddComponent<AudioSource>();
+        Art(p.AddComponent<glue_script>());
+        return p;
     }
 
     static GameObject ScorePop()
@@ -258,6 +269,61 @@ public static class Arenas
         Timer();
         Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
         Rigs.CameraRig(go);
+        return r;
+    }
+
+    /// <summary>A fighter prefab of another mode: its controller and CPU script with their parts and art.</summary>
+    public static GameObject Fighter<TController, TAi>(string name, int character) where TController : MonoBehaviour where TAi : MonoBehaviour
+    {
+        GameObject p = Engine.Prefab(name);
+        p.tag = "Player";
+        p.AddComponent<CharacterController>();
+        p.AddComponent<AudioSource>();
+        p.AddComponent<Animation>();
+        p.AddComponent<NetworkView>();
+        GameObject shadow = Obj("playershadow", p.transform);
+        shadow.AddComponent<Projector>().material = new Material((Material)null);
+        Art(shadow.AddComponent<player_shadow>());
+        Obj("mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
+        TController c = p.AddComponent<TController>();
+        FieldInfo ch = typeof(TController).GetField("Char");
+        if (ch != null) ch.SetValue(c, character);
+        foreach (FieldInfo f in typeof(TController).GetFields())
+            if (f.FieldType == typeof(GameObject) && f.GetValue(c) == null && (f.Name.StartsWith("ship") || f.Name == "shield"))
+            {
+                GameObject part = Obj(f.Name, p.transform, typeof(MeshRenderer), typeof(Animation));
+                f.SetValue(c, part);
+            }
+        Art(c);
+        Art(p.AddComponent<TAi>());
+        return p;
+    }
+
+    /// <summary>BALLISTIX: round_manager_balls, the four goals and arrows, the ball spawns.</summary>
+    public static round_manager_balls Balls()
+    {
+        round_manager_balls r = Family<round_manager_balls>("round_manager_balls");
+        GameObject ball = Prefab<ball_behaviour>("ball", "ball");
+        UnityEngine.Object.Destroy(ball.GetComponent<BoxCollider>());
+        ball.AddComponent<SphereCollider>();
+        ball.AddComponent<TrailRenderer>();
+        Art(ball.GetComponent<ball_behaviour>());
+        r.ballPrefab = r.ball_prefab = ball;
+        r.ball_spawns = Many("ball_spawn_", null, 4);
+        r.barriers = Many("barrier_", null, 4, typeof(MeshRenderer), typeof(BoxCollider));
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject goal = Obj("goal_" + i, null, typeof(BoxCollider), typeof(AudioSource));
+            goal.tag = "trigger1";
+            goal.GetComponent<BoxCollider>().isTrigger = true;
+            goal_behaviour g = goal.AddComponent<goal_behaviour>();
+            g.goal_owner = i;
+            g.goal_barrier = Obj("barrier", goal.transform, typeof(MeshRenderer), typeof(AudioSource));
+            g.goal_barrier.AddComponent<elec_behaviour>();
+            g.goal_barrier.SetActive(false);
+            Art(g);
+            Art(Obj("arrow_" + i, null, typeof(MeshRenderer)).AddComponent<crashballs_arrow>());
+        }
         return r;
     }
 

@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BallsTests
+{
+    static GameObject BallsFighter(int p) { return Arenas.Fighter<arena_balls_controller, arena_balls_ai>("balls_" + p, p); }
+
+    /// <summary>A landed ball rolling into a goal, as the trigger reports it.</summary>
+    static void Goal(int owner)
+    {
+        GameObject ball = null;
+        Engine.Build(() =>
+        {
+            ball = (GameObject)Object.Instantiate(GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>().ballPrefab, Vector3.zero, Quaternion.identity);
+        });
+        ball.GetComponent<ball_behaviour>().landed = true;
+        Engine.Send(ball, "OnTriggerEnter", GameObject.Find("goal_" + owner).GetComponent<Collider>());
+    }
+
+    [Fact]
+    public void BallistixGoalsTakeTheOwnersHealthAndTheLastOneInWins()
+    {
+        gamemodes gm = Match.Start(7, "balls", () => Arenas.Balls(), fighter: BallsFighter);
+        round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
+        Match.Countdown();
+        arena_balls_controller two = r.playerObjects[2].GetComponent<arena_balls_controller>();
+        float start = two.Health;
+        Goal(2);
+        Assert.Equal(start - 1, two.Health);
+        for (int p = 2; p <= 4; p++)
+        {
+            r.playerObjects[p].GetComponent<arena_balls_controller>().Health = 1;
+            Goal(p);
+            Engine.Run(1f);
+        }
+        Engine.Run(3f);
+        Assert.Equal(1, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
