@@ -190,7 +190,7 @@ namespace UnityEngine
 
         static bool Inside(Vector3 p, Vector3 min, Vector3 max)
         {
-            return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
+            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
         }
 
         static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)

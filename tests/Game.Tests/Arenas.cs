@@ -327,6 +327,22 @@ public static class Arenas
         return r;
     }
 
+    /// <summary>POLAR PANIC: round_manager_polar on its ice floor over the water (trigger1), with the mask.</summary>
+    public static round_manager_polar Polar()
+    {
+        round_manager_polar r = Family<round_manager_polar>("round_manager_polar");
+        GameObject mask = Obj("mask", null, typeof(AudioSource), typeof(MeshRenderer));
+        Art(mask.AddComponent<mask_script>());
+        r.arena_mask = mask;
+        GameObject water = Obj("water", null);
+        water.tag = "trigger1";
+        BoxCollider w = water.AddComponent<BoxCollider>();
+        w.isTrigger = true;
+        w.size = new Vector3(400f, 1f, 400f);
+        water.transform.position = new Vector3(0f, -6f, 0f);
+        return r;
+    }
+
     /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
     public static void Fall(GameObject fighter)
     {

@@ -1,0 +1,35 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PolarTests
+{
+    static GameObject PolarFighter(int p)
+    {
+        GameObject f = Arenas.Fighter<arena_polar_controller, arena_polar_ai>("polar_" + p, p);
+        f.GetComponent<arena_polar_controller>().robo_rocket = null;
+        return f;
+    }
+
+    /// <summary>A fighter pushed off the ice, over the water.</summary>
+    static void IntoTheWater(GameObject fighter)
+    {
+        fighter.transform.position = new Vector3(60f, 1f, 60f);
+    }
+
+    [Fact]
+    public void PolarPanicPushingIntoTheWaterTakesHealthAndTheLastStandingWins()
+    {
+        gamemodes gm = Match.Start(17, "polar", () => Arenas.Polar(), fighter: PolarFighter);
+        round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
+        Match.Countdown();
+        IntoTheWater(r.playerObjects[3]);
+        Engine.Run(0.2f);
+        Assert.True(!r.playerObjects[3] || r.playerObjects[3].GetComponent<arena_polar_controller>().Health == 0f);
+        IntoTheWater(r.playerObjects[2]);
+        IntoTheWater(r.playerObjects[4]);
+        Engine.Run(5f);
+        Assert.Equal(1, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
