@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -248,6 +249,8 @@ public static class Arenas
     {
         GameObject go = Obj(managerName, null, typeof(AudioSource));
         T r = go.AddComponent<T>();
+        FieldInfo mods = typeof(T).GetField("Arc_Mods");
+        if (mods != null && ((string[])mods.GetValue(r)).Length == 0) mods.SetValue(r, new string[6]);
         FieldInfo countdown = typeof(T).GetField("countdown_objects");
         if (countdown != null) countdown.SetValue(r, Countdown());
         foreach (FieldInfo f in typeof(T).GetFields())
@@ -340,6 +343,35 @@ public static class Arenas
         w.isTrigger = true;
         w.size = new Vector3(400f, 1f, 400f);
         water.transform.position = new Vector3(0f, -6f, 0f);
+        return r;
+    }
+
+    /// <summary>POGO: round_manager_pogo with its 8 by 8 tiles, spawns and box spawns.</summary>
+    public static round_manager_pogo Pogo()
+    {
+        round_manager_pogo r = Family<round_manager_pogo>("round_manager_pogo");
+        r.ripper_roo = null;
+        r.tile_gogo_dir = Enumerable.Range(0, 16).Select(i => new Texture()).ToArray();
+        // An 8 by 8 board inside a ring of blocked tiles, as the painting rules need every
+        // painted tile to have four neighbours.
+        r.tiles = new Pogo_Tile[100];
+        for (int i = 0; i < 100; i++)
+        {
+            int row = i / 10, col = i % 10;
+            GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider));
+            t.tag = "Floor";
+            t.transform.position = new Vector3((col - 4.5f) * 5f, -0.5f, (row - 4.5f) * 5f);
+            t.transform.localScale = new Vector3(5f, 1f, 5f);
+            t.AddComponent<pogo_dynamic_tile>().pogoManager = r;
+            r.tiles[i] = new Pogo_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), row = row, col = col,
+                accessible = row > 0 && row < 9 && col > 0 && col < 9 };
+        }
+        r.spawns = new Transform[5];
+        for (int i = 1; i <= 4; i++) r.spawns[i] = GameObject.Find("charspawn" + i).transform;
+        r.spawns[0] = r.spawns[1];
+        r.level_boxspawn = Many("boxspawn_", null, 4).Select(g => g.transform).ToArray();
+        r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
+        r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
         return r;
     }
 

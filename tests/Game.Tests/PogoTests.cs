@@ -1,0 +1,24 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PogoTests
+{
+    static GameObject PogoFighter(int p) { return Arenas.Fighter<arena_pogo_controller, arena_pogo_ai>("pogo_" + p, p); }
+
+    [Fact]
+    public void PogoAtTheTimeLimitTheLowestHealthWins()
+    {
+        gamemodes gm = Match.Start(23, "pogo", () => Arenas.Pogo(), fighter: PogoFighter);
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Match.Clock(8);
+        Match.Countdown();
+        r.playerObjects[1].GetComponent<arena_pogo_controller>().Health = 40;
+        r.playerObjects[2].GetComponent<arena_pogo_controller>().Health = 12;
+        r.playerObjects[3].GetComponent<arena_pogo_controller>().Health = 30;
+        r.playerObjects[4].GetComponent<arena_pogo_controller>().Health = 25;
+        Engine.Run(9f);
+        Assert.Equal(2, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
