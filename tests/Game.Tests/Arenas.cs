@@ -22,14 +22,14 @@ public static class Arenas
         {
             if (f.GetValue(script) != null && !(f.GetValue(script) is Array a && a.Length == 0)) continue;
             Type t = f.FieldType;
-            if (t == typeof(AudioClip[])) f.SetValue(script, Clips(f.Name, 4));
+            if (t == typeof(AudioClip[])) f.SetValue(script, Clips(f.Name, 5));
             else if (t == typeof(Texture) || t == typeof(Texture2D)) f.SetValue(script, new Texture2D(1, 1));
             else if (t == typeof(Texture[])) f.SetValue(script, new Texture[] { new Texture(), new Texture(), new Texture() });
             else if (t == typeof(Material)) f.SetValue(script, new Material((Material)null));
             else if (t == typeof(Sprite)) f.SetValue(script, new Sprite());
             else if (t == typeof(Sprite[])) f.SetValue(script, Sprites(12));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("expl")) f.SetValue(script, Explosion(f.Name));
-            else if (t == typeof(GameObject) && f.Name.ToLower().Contains("score_pop")) f.SetValue(script, ScorePop());
+            else if (t == typeof(GameObject) && (f.Name.ToLower().Contains("score_pop") || f.Name.ToLower().Contains("scorepop"))) f.SetValue(script, ScorePop());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab") && (f.Name.Contains("shield") || f.Name.Contains("magnet"))) f.SetValue(script, Glued(f.Name));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform, typeof(MeshRenderer)));
@@ -372,6 +372,40 @@ public static class Arenas
         r.level_boxspawn = Many("boxspawn_", null, 4).Select(g => g.transform).ToArray();
         r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
+        return r;
+    }
+
+    /// <summary>JAM: round_manager_rave with its tiles, and rave_music on the Main Camera taking the beat from its track.</summary>
+    public static round_manager_rave Rave()
+    {
+        round_manager_rave r = Family<round_manager_rave>("round_manager_rave");
+        r.boss_healthbar_1 = null;
+        r.tiles = new Rave_Tile[100];
+        for (int i = 0; i < 100; i++)
+        {
+            int row = i / 10, col = i % 10;
+            GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider));
+            t.tag = "Floor";
+            t.transform.position = new Vector3((col - 4.5f) * 5f, -0.5f, (row - 4.5f) * 5f);
+            t.transform.localScale = new Vector3(5f, 1f, 5f);
+            rave_dynamic_tile dyn = t.AddComponent<rave_dynamic_tile>();
+            dyn.raveManager = r;
+            Art(dyn);
+            r.tiles[i] = new Rave_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), dyn = dyn, row = row, col = col,
+                accessible = row > 0 && row < 9 && col > 0 && col < 9 };
+        }
+        r.spawns = new Transform[5];
+        for (int i = 1; i <= 4; i++) r.spawns[i] = GameObject.Find("charspawn" + i).transform;
+        r.spawns[0] = r.spawns[1];
+        r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
+        r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
+        GameObject cam = GameObject.Find("Main Camera");
+        rave_music m = cam.AddComponent<rave_music>();
+        m.source = cam.GetComponent<AudioSource>();
+        m.track = Clip("jam", 240f);
+        m.intro_track = Clip("intro", 12f);
+        m.ending_track = Clip("ending", 10f);
+        r.raveMusic = m;
         return r;
     }
 

@@ -1,0 +1,58 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RaveTests
+{
+    static GameObject RaveFighter(int p) { return Arenas.Fighter<arena_rave_controller, arena_rave_ai>("rave_" + p, p); }
+    static round_manager_rave Round() { return GameObject.Find("round_manager_rave").GetComponent<round_manager_rave>(); }
+
+    [Fact]
+    public void JamRunsOnTheTracksBeatAndZeroHealthFirstWins()
+    {
+        gamemodes gm = Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        round_manager_rave r = Round();
+        Match.Countdown();
+        Engine.Run(4f);
+        Assert.True(r.raveMusic.source.time > 3f);
+        Assert.NotSame(r.raveMusic.beats[0], r.raveMusic.next_beat);
+        r.playerObjects[3].GetComponent<arena_rave_controller>().Health = 0;
+        Engine.Run(2f);
+        Assert.Equal(3, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
+    public void JamSpawnsCratesOnItsTiles()
+    {
+        Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        Match.Countdown();
+        Engine.Run(8f);
+        Assert.True(GameObject.FindGameObjectsWithTag("crate").Length > 0, Scenes.Errors());
+    }
+
+    [Fact]
+    public void MoreChainsAddsChainsAndLongChainsLengthensThem()
+    {
+        static int[,] Chains()
+        {
+            return (int[,])typeof(round_manager_rave).GetField("beat_chain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Round());
+        }
+        gamemodes gm = Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        int chains = Chains().GetLength(0), length = Chains().GetLength(1);
+        static void WithMod(string mod)
+        {
+            gamemodes g = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+            g.arcActive = true;
+            g.modifiers = new[] { mod, "", "", "", "", "" };
+            Arenas.Rave().BossMode = true;
+        }
+        Match.Start(29, "rave", () => WithMod("MORE CHAINS"), fighter: RaveFighter);
+        Assert.Equal(chains + 2, Chains().GetLength(0));
+        Assert.Equal(length, Chains().GetLength(1));
+        Match.Start(29, "rave", () => WithMod("LONG CHAINS"), fighter: RaveFighter);
+        Assert.Equal(chains, Chains().GetLength(0));
+        Assert.Equal(length + 2, Chains().GetLength(1));
+    }
+}
