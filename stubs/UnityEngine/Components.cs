@@ -153,7 +153,7 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        static readonly List<Animation> all = new List<Animation>();
+        internal static readonly List<Animation> all = new List<Animation>();
         public AnimationClip clip;
         public WrapMode wrapMode;
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();

@@ -40,7 +40,9 @@ namespace UnityEngine
             Time.ResetClock();
             Input.ResetInput();
             AudioSource.all.Clear();
-            Physics.colliders.Clear();
+            Physics.ResetPhysics();
+            Animation.all.Clear();
+            UI.InputField.all.Clear();
             Random.rng = new System.Random(1);
             quitRequested = false;
             fixedAccum = 0f;

@@ -142,6 +142,8 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider a, Collider b) { ignored.Add(new KeyValuePair<Collider, Collider>(a, b)); }
 
+        internal static void ResetPhysics() { colliders.Clear(); live.Clear(); ignored.Clear(); liveFrame = -1; }
+
         /// <summary>Every collider ever added; the destroyed ones are dropped as queries meet them.</summary>
         internal static readonly List<Collider> colliders = new List<Collider>();
         static readonly List<Collider> live = new List<Collider>();

@@ -24,9 +24,9 @@ public class RaveTests
     }
 
     [Fact]
-    public void JamSpawnsCratesOnItsTiles()
+    public void CarnivalJamSpawnsCratesOnItsTiles()
     {
-        Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        Match.Start(30, "rave", () => Arenas.Rave().arenaType = 1, fighter: RaveFighter);
         Match.Countdown();
         Engine.Run(8f);
         Assert.True(GameObject.FindGameObjectsWithTag("crate").Length > 0, Scenes.Errors());
