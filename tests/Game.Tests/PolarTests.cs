@@ -32,4 +32,35 @@ public class PolarTests
         Assert.Equal(1, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
+
+    [Fact]
+    public void PolarPanicAPlainTimeoutWithEveryoneStandingIsATie()
+    {
+        gamemodes gm = Match.Start(17, "polar", () => Arenas.Polar(), fighter: PolarFighter);
+        round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
+        Match.Clock(5);
+        Match.Countdown();
+        Engine.Run(6f);
+        Assert.Equal(5, r.won);
+    }
+
+    [Fact]
+    public void DragonDropZeroHealthFirstWinsAndATimeoutGoesToTheLowest()
+    {
+        gamemodes gm = Match.Start(35, "dragon", () => Arenas.Family<round_manager_dragon>("round_manager_dragon"), fighter: PolarFighter);
+        round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
+        Match.Countdown();
+        r.playerObjects[4].GetComponent<arena_polar_controller>().Health = 0;
+        Engine.Run(1f);
+        Assert.Equal(4, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+
+        Match.Start(35, "dragon", () => Arenas.Family<round_manager_dragon>("round_manager_dragon"), fighter: PolarFighter);
+        r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
+        Match.Clock(5);
+        Match.Countdown();
+        for (int p = 1; p <= 4; p++) r.playerObjects[p].GetComponent<arena_polar_controller>().Health = 10 + p;
+        Engine.Run(6f);
+        Assert.Equal(1, r.won);
+    }
 }
