@@ -410,6 +410,41 @@ public static class Arenas
         return r;
     }
 
+    /// <summary>OXIDE RIDE: game_manager_boss_oxide with the boss (a balls fighter), his and the players' goals, the rocket towers.</summary>
+    public static game_manager_boss_oxide Oxide()
+    {
+        game_manager_boss_oxide r = Family<game_manager_boss_oxide>("game_manager_boss_oxide");
+        GameObject ball = Prefab<ball_behaviour>("ball", "ball");
+        ball.AddComponent<SphereCollider>();
+        ball.AddComponent<TrailRenderer>();
+        Art(ball.GetComponent<ball_behaviour>());
+        r.ballPrefab = r.ball_prefab = ball;
+        r.ball_spawns = Many("ball_spawn_", null, 4);
+        r.barriers = Many("barrier_", null, 4, typeof(MeshRenderer), typeof(BoxCollider));
+        r.spawns = new[] { GameObject.Find("charspawn1").transform, GameObject.Find("charspawn1").transform, GameObject.Find("charspawn2").transform };
+        GameObject boss = UnityEngine.Object.Instantiate(Fighter<arena_balls_controller, arena_balls_ai>("oxide", 12), new Vector3(0f, 1f, 20f), Quaternion.identity);
+        boss.name = "oxide";
+        boss.GetComponent<arena_balls_controller>().isAI = true;
+        Art(boss.AddComponent<oxide_object>());
+        r.bossObject = r.bossObject_phase1 = boss;
+        r.bossCont = boss.GetComponent<arena_balls_controller>();
+        r.launchers = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            r.launchers[i] = Obj("launcher_" + i, null, typeof(AudioSource));
+            rocket_tower t = r.launchers[i].AddComponent<rocket_tower>();
+            t.manager = r.gameObject;
+            Art(t);
+        }
+        foreach (bool owner in new[] { true, false })
+        {
+            GameObject goal = Obj(owner ? "goal_player" : "goal_oxide", null, typeof(BoxCollider), typeof(AudioSource));
+            goal.tag = "trigger1";
+            goal.AddComponent<goal_oxide>().owner_player = owner;
+        }
+        return r;
+    }
+
     /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
     public static void Fall(GameObject fighter)
     {

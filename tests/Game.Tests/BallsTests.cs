@@ -38,4 +38,37 @@ public class BallsTests
         Assert.Equal(1, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
+
+    static void OxideGoal(string goal)
+    {
+        GameObject ball = null;
+        Engine.Build(() => ball = (GameObject)Object.Instantiate(GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>().ballPrefab, Vector3.zero, Quaternion.identity));
+        ball.GetComponent<ball_behaviour>().landed = true;
+        Engine.Send(ball, "OnTriggerEnter", GameObject.Find(goal).GetComponent<Collider>());
+    }
+
+    [Fact]
+    public void OxideRideGoalsAgainstOxideWinAndGoalsAgainstThePlayerFail()
+    {
+        gamemodes gm = Match.Start(12, "balls", () => Arenas.Oxide(), fighter: BallsFighter, sceneName: "boss_oxide");
+        game_manager_boss_oxide r = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
+        Match.Countdown();
+        arena_balls_controller oxide = r.bossObject.GetComponent<arena_balls_controller>();
+        float start = oxide.Health;
+        OxideGoal("goal_oxide");
+        Assert.Equal(start - 1, oxide.Health);
+        oxide.Health = 1;
+        OxideGoal("goal_oxide");
+        Engine.Run(1f);
+        Assert.Equal(1, r.won);
+
+        Match.Start(12, "balls", () => Arenas.Oxide(), fighter: BallsFighter, sceneName: "boss_oxide");
+        r = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
+        Match.Countdown();
+        r.playerObjects[1].GetComponent<arena_balls_controller>().Health = 1;
+        OxideGoal("goal_player");
+        Engine.Run(1f);
+        Assert.Equal(6, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
 }

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Match
 {
-    public static gamemodes Start(int build, string gamemode, Action scene, int humans = 1, int scoreLimit = 3, bool team = false, Func<int, GameObject> fighter = null, int count = 4)
+    public static gamemodes Start(int build, string gamemode, Action scene, int humans = 1, int scoreLimit = 3, bool team = false, Func<int, GameObject> fighter = null, int count = 4, string sceneName = null)
     {
         Scenes.Fresh();
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(Prefabs.GamemodeManager(), Vector3.zero, Quaternion.identity);
@@ -29,7 +29,7 @@ public static class Match
             gm.playerAI[p] = p > humans;
             gm.playerPrefabs[p] = fighter != null ? fighter(p) : chars[p - 1].prefab_crate[0];
         }
-        Engine.Register(build, gamemode, scene);
+        Engine.Register(build, sceneName ?? gamemode, scene);
         Engine.Load(build);
         Engine.Frames(2);
         return gm;
