@@ -445,6 +445,33 @@ public static class Arenas
         return r;
     }
 
+    /// <summary>BEARMINATOR RISE: the boss manager with both phases and their hitboxes, over the ice.</summary>
+    public static round_manager_boss_bearminator Bearminator()
+    {
+        round_manager_boss_bearminator r = Family<round_manager_boss_bearminator>("round_manager_boss_bearminator");
+        GameObject boss = Obj("bearminator", null, typeof(AudioSource));
+        bearm_object b = boss.AddComponent<bearm_object>();
+        b.manager = r;
+        Art(b);
+        GameObject boss2 = Obj("bearminator_phase2", null, typeof(AudioSource));
+        bearm_phase2_object b2 = boss2.AddComponent<bearm_phase2_object>();
+        b2.manager = r;
+        b2.cannons = Many("cannon_", boss2.transform, 2);
+        Art(b2);
+        r.boss = boss;
+        r.boss_phase2 = boss2;
+        r.boss_hitbox = Obj("hitbox", null, typeof(BoxCollider));
+        r.boss_hitbox.AddComponent<bearm_hitbox>().boss = b;
+        r.boss_phase2_hitbox = Obj("hitbox_phase2", null, typeof(BoxCollider));
+        r.boss_phase2_hitbox.AddComponent<bearm_hitbox>().boss_phase2 = b2;
+        b2.hitbox = r.boss_phase2_hitbox;
+        boss2.SetActive(false);
+        r.boss_phase2_hitbox.SetActive(false);
+        r.water_renderer = Obj("water", null).AddComponent<MeshRenderer>();
+        r.arena_floor = GameObject.Find("floor_0_0");
+        return r;
+    }
+
     /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
     public static void Fall(GameObject fighter)
     {

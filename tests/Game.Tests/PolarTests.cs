@@ -63,4 +63,28 @@ public class PolarTests
         Engine.Run(6f);
         Assert.Equal(1, r.won);
     }
+
+    [Fact]
+    public void BearminatorRiseHitsRunItsPhasesToAWinAndPlayerOneOutFails()
+    {
+        gamemodes gm = Match.Start(22, "polar", () => Arenas.Bearminator(), fighter: PolarFighter);
+        round_manager_boss_bearminator r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+        Match.Countdown();
+        bearm_object boss = r.boss.GetComponent<bearm_object>();
+        for (int i = 0; i < 5; i++) r.boss_hitbox.GetComponent<bearm_hitbox>().GotHit();
+        Assert.Equal(0f, boss.Health);
+        Engine.Run(7f);
+        Assert.True(r.boss_phase2.activeSelf, Scenes.Errors());
+        bearm_phase2_object phase2 = r.boss_phase2.GetComponent<bearm_phase2_object>();
+        for (int i = 0; i < 10; i++) r.boss_phase2_hitbox.GetComponent<bearm_hitbox>().GotHit();
+        Engine.Run(8f);
+        Assert.Equal(1, r.won);
+
+        Match.Start(22, "polar", () => Arenas.Bearminator(), fighter: PolarFighter);
+        r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+        Match.Countdown();
+        r.playerObjects[1].GetComponent<arena_polar_controller>().Health = 0;
+        Engine.Run(1f);
+        Assert.Equal(6, r.won);
+    }
 }
