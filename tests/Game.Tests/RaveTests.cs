@@ -55,4 +55,41 @@ public class RaveTests
         Assert.Equal(chains, Chains().GetLength(0));
         Assert.Equal(length + 2, Chains().GetLength(1));
     }
+
+    static round_manager_rave Viscount()
+    {
+        GameObject.Find("gamemode_manager").GetComponent<gamemodes>().advActive = true;
+        round_manager_rave r = Arenas.Rave();
+        r.BossMode = true;
+        r.arenaType = 5;
+        r.boss_healthbar_1 = Build.Obj("boss_healthbar", null);
+        viscount_healthbars bar = r.boss_healthbar_1.AddComponent<viscount_healthbars>();
+        bar.rave_manager = r;
+        bar.playerDisplay = 3;
+        Arenas.Art(bar);
+        return r;
+    }
+
+    [Fact]
+    public void ViscountBoutTheBeatEngineAgainstTheViscountWinsOrFails()
+    {
+        Match.Start(34, "rave", () => Viscount(), fighter: RaveFighter);
+        round_manager_rave r = Round();
+        Match.Countdown();
+        Engine.Run(13f);
+        Assert.Null(r.playerObjects[2]);
+        Assert.NotNull(r.playerObjects[3]);
+        r.playerObjects[1].GetComponent<arena_rave_controller>().Health = 0;
+        Engine.Run(1f);
+        Assert.Equal(1, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+
+        Match.Start(34, "rave", () => Viscount(), fighter: RaveFighter);
+        r = Round();
+        Match.Countdown();
+        Engine.Run(13f);
+        r.playerObjects[3].GetComponent<arena_rave_controller>().Health = 0;
+        Engine.Run(1f);
+        Assert.Equal(6, r.won);
+    }
 }
