@@ -71,4 +71,25 @@ public class BallsTests
         Assert.Equal(6, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
+
+    [Fact]
+    public void CpuPlayersReadTheSkillAndSteerTheirControllers()
+    {
+        gamemodes gm = Match.Start(7, "balls", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Balls(); }, fighter: BallsFighter);
+        round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
+        Match.Countdown();
+        Engine.Run(5f);
+        arena_balls_ai ai = r.playerObjects[2].GetComponent<arena_balls_ai>();
+        arena_balls_controller c = r.playerObjects[2].GetComponent<arena_balls_controller>();
+        Assert.True(ai.enabled);
+        Assert.Equal(2, ai.skill);
+        bool steered = false;
+        for (int i = 0; i < 120 && !steered; i++)
+        {
+            Engine.Frame();
+            steered = c.signal_horizontal != 0f || c.signal_vertical != 0f;
+        }
+        Assert.True(steered);
+        Assert.False(r.playerObjects[1].GetComponent<arena_balls_ai>().enabled);
+    }
 }

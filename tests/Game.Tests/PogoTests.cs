@@ -21,4 +21,16 @@ public class PogoTests
         Assert.Equal(2, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
+
+    [Fact]
+    public void PogoCpuPlayersReadTheSkillAndHopAcrossTheBoard()
+    {
+        Match.Start(23, "pogo", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 3; Arenas.Pogo(); }, fighter: PogoFighter);
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Match.Countdown();
+        Assert.Equal(3, r.playerObjects[2].GetComponent<arena_pogo_ai>().skill);
+        Vector3 start = r.playerObjects[2].transform.position;
+        Engine.Run(4f);
+        Assert.NotEqual(start, r.playerObjects[2].transform.position);
+    }
 }

@@ -87,4 +87,17 @@ public class PolarTests
         Engine.Run(1f);
         Assert.Equal(6, r.won);
     }
+
+    [Fact]
+    public void PolarCpuPlayersReadTheSkillAndTakeTasks()
+    {
+        gamemodes gm = Match.Start(17, "polar", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Polar(); }, fighter: PolarFighter);
+        round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
+        Match.Countdown();
+        arena_polar_ai ai = r.playerObjects[3].GetComponent<arena_polar_ai>();
+        Assert.Equal(2, ai.skill);
+        Vector3 start = r.playerObjects[3].transform.position;
+        Engine.Run(4f);
+        Assert.NotEqual(start, r.playerObjects[3].transform.position);
+    }
 }

@@ -92,4 +92,16 @@ public class RaveTests
         Engine.Run(1f);
         Assert.Equal(6, r.won);
     }
+
+    [Fact]
+    public void JamCpuPlayersReadTheSkillAndMoveOnTheBeat()
+    {
+        Match.Start(29, "rave", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Rave(); }, fighter: RaveFighter);
+        round_manager_rave r = Round();
+        Match.Countdown();
+        Assert.Equal(2, r.playerObjects[4].GetComponent<arena_rave_ai>().skill);
+        Vector3 start = r.playerObjects[4].transform.position;
+        Engine.Run(5f);
+        Assert.NotEqual(start, r.playerObjects[4].transform.position);
+    }
 }
