@@ -207,4 +207,44 @@ public class BattleTests
         Confirm();
         Assert.Equal(1, m.menu);
     }
+
+    [Fact]
+    public void PauseShowsTheRulesOverTheArenaAndSavesVolumeChanges()
+    {
+        Fresh();
+        ToJungleBash();
+        ThroughLoading();
+        Engine.Run(6f);
+        pause_menu p = Camera.main.GetComponent<Camera_script>().pause_objects.GetComponent<pause_menu>();
+        Input.Press("pause1");
+        Engine.Frames(3);
+        PauseChoose(p, 2);
+        Engine.Run(2f);
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.True(SceneManager.GetSceneByBuildIndex(1).isLoaded);
+        Assert.True(p.frozen);
+        for (int page = 0; page < 3; page++) Press("Jump1");
+        Engine.Run(2f);
+        Assert.Equal(1, SceneManager.sceneCount);
+        Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
+        Assert.False(p.frozen);
+
+        Input.Press("pause1");
+        Engine.Frames(3);
+        if (!p.gameObject.activeSelf) { Input.Press("pause1"); Engine.Frames(3); }
+        PauseChoose(p, 3);
+        Assert.Equal(2, p.menu);
+        for (int i = 0; i < 5 && p.selection != 0; i++) { Input.SetAxis("Vertical1", 1f); Engine.Frame(); Input.SetAxis("Vertical1", 0f); Engine.Frames(12); }
+        Assert.Equal(0, p.selection);
+        Input.SetAxis("Horizontal1", -1f);
+        Engine.Frames(20);
+        Input.SetAxis("Horizontal1", 0f);
+        float master = options_manager.masterVolume;
+        Assert.True(master < 1f);
+        Input.Press("Jump1");
+        Engine.Frames(3);
+        options_manager.masterVolume = 1f;
+        option_saveload.Options_Loader();
+        Assert.Equal(master, options_manager.masterVolume);
+    }
 }
