@@ -33,4 +33,27 @@ public class PogoTests
         Engine.Run(4f);
         Assert.NotEqual(start, r.playerObjects[2].transform.position);
     }
+
+    [Fact]
+    public void PogoMedalModeAtTheTimeLimitTheHighestWins()
+    {
+        Match.Start(23, "pogo", () =>
+        {
+            gamemodes g = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+            g.advActive = true;
+            g.advItemType = 3;
+            g.time_limit = 8;
+            Arenas.Pogo();
+        }, fighter: PogoFighter);
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Assert.True(r.medalMode);
+        Match.Countdown();
+        int goal = arena_info.medal_goals[23, 0];
+        r.playerObjects[1].GetComponent<arena_pogo_controller>().Health = goal + 10;
+        r.playerObjects[2].GetComponent<arena_pogo_controller>().Health = 1;
+        r.playerObjects[3].GetComponent<arena_pogo_controller>().Health = goal + 5;
+        r.playerObjects[4].GetComponent<arena_pogo_controller>().Health = 2;
+        Engine.Run(9f);
+        Assert.Equal(1, r.won);
+    }
 }
