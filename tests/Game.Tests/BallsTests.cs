@@ -92,4 +92,41 @@ public class BallsTests
         Assert.True(steered);
         Assert.False(r.playerObjects[1].GetComponent<arena_balls_ai>().enabled);
     }
+
+    static round_manager_balls TimedRound(bool team, params float[] health)
+    {
+        Match.Start(7, "balls", () => Arenas.Balls(), fighter: BallsFighter, humans: team ? 2 : 1, team: team);
+        round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
+        Match.Clock(5);
+        Match.Countdown();
+        for (int p = 1; p <= 4; p++) r.playerObjects[p].GetComponent<arena_balls_controller>().Health = health[p - 1];
+        Engine.Run(6f);
+        return r;
+    }
+
+    [Fact]
+    public void BallistixAtTheTimeLimitTheBestHealthWinsATopTieGivesFiveAndTeamsFold()
+    {
+        Assert.Equal(3, TimedRound(false, 4, 2, 9, 6).won);
+        Assert.Equal(5, TimedRound(false, 9, 2, 9, 6).won);
+        Assert.Equal(3, TimedRound(true, 4, 2, 1, 9).won);
+    }
+
+    [Fact]
+    public void BallistixMedalModeCountsUp()
+    {
+        Match.Start(7, "balls", () =>
+        {
+            gamemodes g = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+            g.advActive = true;
+            g.SetChallenge(3);
+            Arenas.Balls();
+        }, fighter: BallsFighter);
+        round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
+        Match.Countdown();
+        arena_balls_controller two = r.playerObjects[2].GetComponent<arena_balls_controller>();
+        float start = two.Health;
+        Goal(2);
+        Assert.Equal(start + 1, two.Health);
+    }
 }
