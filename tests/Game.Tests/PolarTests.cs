@@ -100,4 +100,41 @@ public class PolarTests
         Engine.Run(4f);
         Assert.NotEqual(start, r.playerObjects[3].transform.position);
     }
+
+    [Fact]
+    public void PolarPanicATeamWinFoldsOntoItsFirstSlot()
+    {
+        Match.Start(17, "polar", () => Arenas.Polar(), fighter: PolarFighter, humans: 2, team: true);
+        round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
+        Match.Countdown();
+        IntoTheWater(r.playerObjects[1]);
+        IntoTheWater(r.playerObjects[3]);
+        IntoTheWater(r.playerObjects[4]);
+        Engine.Run(5f);
+        Assert.Equal(1, r.won);
+    }
+
+    [Fact]
+    public void DragonDropMedalModeRewardsTheHighestAtTheTimeLimit()
+    {
+        Match.Start(35, "dragon", () =>
+        {
+            gamemodes g = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+            g.advActive = true;
+            g.gamemode = "dragon";
+            g.arena = 35;
+            g.SetChallenge(3);
+            g.time_limit = 5;
+            Arenas.Family<round_manager_dragon>("round_manager_dragon");
+        }, fighter: PolarFighter);
+        round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
+        Match.Countdown();
+        int goal = arena_info.medal_goals[35, 0];
+        r.playerObjects[1].GetComponent<arena_polar_controller>().Health = goal + 9;
+        r.playerObjects[2].GetComponent<arena_polar_controller>().Health = 1;
+        r.playerObjects[3].GetComponent<arena_polar_controller>().Health = goal;
+        r.playerObjects[4].GetComponent<arena_polar_controller>().Health = 2;
+        Engine.Run(6f);
+        Assert.Equal(1, r.won);
+    }
 }
