@@ -472,6 +472,48 @@ public static class Arenas
         return r;
     }
 
+    /// <summary>PAPU PUMMEL: game_manager_boss with Papu, his shield and totem, the flipping floor columns and the summon spawns.</summary>
+    public static game_manager_boss Papu()
+    {
+        game_manager_boss r = Family<game_manager_boss>("game_manager_boss");
+        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor"))
+        {
+            floor_script f = tile.AddComponent<floor_script>();
+            f.aud = tile.AddComponent<AudioSource>();
+            f.rend = tile.AddComponent<MeshRenderer>();
+            Art(f);
+        }
+        r.prefab_summoned_crash = Prefabs.CrateFighter("summoned_crash", 1, 0);
+        GameObject papu = Obj("papu", null, typeof(AudioSource), typeof(BoxCollider));
+        boss_papu_object b = papu.AddComponent<boss_papu_object>();
+        b.game_manager = r;
+        b.shieldObject = Obj("shield", papu.transform, typeof(MeshRenderer));
+        b.totemObject = Obj("totem", null, typeof(MeshRenderer), typeof(AudioSource));
+        Art(b.totemObject.AddComponent<papu_totem_object>());
+        floor_script[][] columns = new floor_script[7][];
+        for (int c = 0; c < 7; c++)
+        {
+            columns[c] = new floor_script[7];
+            for (int i = 0; i < 7; i++)
+            {
+                GameObject tile = Obj("papu_floor_" + c + "_" + i, null, typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource));
+                tile.tag = "Floor";
+                floor_script f = tile.AddComponent<floor_script>();
+                f.aud = tile.GetComponent<AudioSource>();
+                f.rend = tile.GetComponent<MeshRenderer>();
+                Art(f);
+                columns[c][i] = f;
+            }
+        }
+        b.column_1 = columns[0]; b.column_2 = columns[1]; b.column_3 = columns[2]; b.column_4 = columns[3];
+        b.column_5 = columns[4]; b.column_6 = columns[5]; b.column_7 = columns[6];
+        b.summon_spawns = Many("summon_", null, 4).Select(g => g.transform).ToArray();
+        b.summon_encore = Many("encore_", null, 4).Select(g => g.transform).ToArray();
+        Art(b);
+        r.bossObject = b;
+        return r;
+    }
+
     /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
     public static void Fall(GameObject fighter)
     {

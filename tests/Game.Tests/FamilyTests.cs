@@ -113,4 +113,37 @@ public class FamilyTests
         Assert.Equal(6, r.won);
         Assert.Equal("RANK: #100", r.gui_rank_txt[0].text);
     }
+
+    [Fact]
+    public void PapuPummelThrownCratesTakeHisHealthToZeroAndWin()
+    {
+        gamemodes gm = Match.Start(11, "crate", () => Arenas.Papu());
+        game_manager_boss r = GameObject.Find("game_manager_boss").GetComponent<game_manager_boss>();
+        Match.Countdown();
+        boss_papu_object papu = r.bossObject;
+        for (int i = 0; i < 200 && papu.Health > 0; i++)
+        {
+            Engine.Run(0.5f);
+            if (papu.shieldActive) { papu.MinionKilled(); continue; }
+            GameObject crate = null;
+            Engine.Build(() => crate = (GameObject)Object.Instantiate(r.crate_norm_prefab, papu.transform.position, Quaternion.identity));
+            crate.GetComponent<crate_behaviour>().thrown = true;
+            Engine.Send(papu.gameObject, "OnTriggerEnter", crate.GetComponent<Collider>());
+        }
+        Assert.Equal(0f, papu.Health);
+        Engine.Run(2f);
+        Assert.Equal(1, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
+    public void PapuPummelPlayerOneOutFails()
+    {
+        gamemodes gm = Match.Start(11, "crate", () => Arenas.Papu());
+        game_manager_boss r = GameObject.Find("game_manager_boss").GetComponent<game_manager_boss>();
+        Match.Countdown();
+        Arenas.Fall(r.playerObjects[1]);
+        Engine.Run(2f);
+        Assert.Equal(6, r.won);
+    }
 }
