@@ -76,7 +76,9 @@ public static class Arenas
         GameObject p = Engine.Prefab(name);
         p.tag = tag;
         p.AddComponent<MeshRenderer>();
-        if (typeof(T) == typeof(wumpa_pickup)) p.AddComponent<SphereCollider>().isTrigger = true; else p.AddComponent<BoxCollider>();
+        if (typeof(T) == typeof(wumpa_pickup)) p.AddComponent<SphereCollider>().isTrigger = true;
+        else if (typeof(T) == typeof(powerup_pickup)) { p.AddComponent<CapsuleCollider>().isTrigger = true; Obj("shadow", p.transform, typeof(Projector)); }
+        else p.AddComponent<BoxCollider>();
         p.AddComponent<Rigidbody>();
         p.AddComponent<AudioSource>();
         p.AddComponent<NetworkView>();

@@ -56,4 +56,38 @@ public class CrateTests
         Assert.Equal(3, Round().won);
         Assert.Equal(1, gm.playerScore[3]);
     }
+
+    /// <summary>A power-up of the given kind dropped in the arena and walked into by the fighter.</summary>
+    static GameObject PickUp(string kind, GameObject fighter)
+    {
+        GameObject prefab = Arenas.Prefab<powerup_pickup>(kind, "wumpa");
+        GameObject p = null;
+        Engine.Build(() => p = (GameObject)Object.Instantiate(prefab, fighter.transform.position, Quaternion.identity));
+        Engine.Frame();
+        Engine.Send(p, "OnTriggerEnter", fighter.GetComponent<Collider>());
+        return p;
+    }
+
+    [Fact]
+    public void PowerUpsArePickedUpUnderTheFighterAndExpire()
+    {
+        Match.Start(3, "crate", () => Arenas.Crate());
+        Match.Countdown();
+        GameObject one = Round().playerObjects[1];
+        arena_crate_controller f = one.GetComponent<arena_crate_controller>();
+        foreach (string kind in new[] { "powerup_shoes", "powerup_slomo", "powerup_aku", "powerup_glove", "powerup_hoover" })
+        {
+            PickUp(kind, one);
+            Assert.True(f.powerup_active);
+            Assert.Equal(kind + "(Clone)", f.powerup_type);
+            Assert.NotNull(one.transform.Find(kind + "(Clone)"));
+            Engine.Run(11f);
+            Assert.False(f.powerup_active);
+            Assert.Null(one.transform.Find(kind + "(Clone)"));
+        }
+        PickUp("powerup_weight", one);
+        Assert.Equal(8f, f.powerup_timer, 1);
+        Engine.Run(8.5f);
+        Assert.Equal(0f, f.Health);
+    }
 }
