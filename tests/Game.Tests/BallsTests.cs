@@ -36,6 +36,7 @@ public class BallsTests
         }
         Engine.Run(3f);
         Assert.Equal(1, r.won);
+        Assert.True(GameObject.Find("goal_2").GetComponent<goal_behaviour>().goal_barrier.activeSelf);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 

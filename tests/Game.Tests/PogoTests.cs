@@ -32,6 +32,7 @@ public class PogoTests
         Vector3 start = r.playerObjects[2].transform.position;
         Engine.Run(4f);
         Assert.NotEqual(start, r.playerObjects[2].transform.position);
+        Assert.Contains(r.tiles, t => t.owner == 2);
     }
 
     [Fact]
@@ -55,5 +56,16 @@ public class PogoTests
         r.playerObjects[4].GetComponent<arena_pogo_controller>().Health = 2;
         Engine.Run(9f);
         Assert.Equal(1, r.won);
+    }
+
+    [Fact]
+    public void PogoZeroHealthFirstWins()
+    {
+        Match.Start(23, "pogo", () => Arenas.Pogo(), fighter: PogoFighter);
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Match.Countdown();
+        r.playerObjects[4].GetComponent<arena_pogo_controller>().Health = 0;
+        Engine.Run(1f);
+        Assert.Equal(4, r.won);
     }
 }
