@@ -130,4 +130,15 @@ public class BallsTests
         Goal(2);
         Assert.Equal(start + 1, two.Health);
     }
+
+    [Fact]
+    public void BallistixWithTwoPlayersRenamesTheGoalsAndBarsTheEmptyOnes()
+    {
+        Match.Start(7, "balls", () => Arenas.Balls(), fighter: BallsFighter, count: 2);
+        Match.Countdown();
+        Assert.Equal(1, GameObject.Find("goal_1").GetComponent<goal_behaviour>().goal_owner);
+        Assert.True(GameObject.Find("goal_none").GetComponent<goal_behaviour>().goal_barrier.activeSelf);
+        Assert.True(GameObject.Find("goal_4").GetComponent<goal_behaviour>().goal_barrier.activeSelf);
+        Assert.False(GameObject.Find("goal_2").GetComponent<goal_behaviour>().goal_barrier.activeSelf);
+    }
 }
