@@ -44,6 +44,12 @@ public class CrateTests
     public void HitsTakeHealthAndTheLastOneStandingWins()
     {
         gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate());
+        GameObject[] crates = GameObject.FindGameObjectsWithTag("crate");
+        GameObject[] floors = GameObject.FindGameObjectsWithTag("Floor");
+        Assert.NotEmpty(crates);
+        Assert.All(crates, c => Assert.Contains(floors, t =>
+            Mathf.Approximately(Mathf.Abs(c.transform.position.x - t.transform.position.x), 1.25f) &&
+            Mathf.Approximately(Mathf.Abs(c.transform.position.z - t.transform.position.z), 1.25f)));
         Match.Countdown();
         arena_crate_controller f = Fighter(3);
         float before = f.Health;

@@ -146,4 +146,21 @@ public class FamilyTests
         Engine.Run(2f);
         Assert.Equal(6, r.won);
     }
+
+    [Fact]
+    public void FightKnightPowerSlamsOnAnotherKnightCountHealthDown()
+    {
+        gamemodes gm = Match.Start(37, "mallet", () => Arenas.Family<round_manager_mallet>("round_manager_mallet").isKnight = true);
+        round_manager_mallet r = GameObject.Find("round_manager_mallet").GetComponent<round_manager_mallet>();
+        Match.Countdown();
+        GameObject p1 = r.playerObjects[1];
+        arena_crate_controller f = p1.GetComponent<arena_crate_controller>();
+        Assert.True(f.isKnight);
+        float start = f.Health;
+        GameObject p2 = r.playerObjects[2];
+        p2.GetComponent<arena_crate_controller>().enabled = false;
+        p2.transform.position = p1.transform.position + p1.transform.forward * 4f;
+        Slam();
+        Assert.True(f.Health < start);
+    }
 }
