@@ -72,7 +72,7 @@ public static class Program
                 return;
             case "hold": Input.Hold(arg, true); break;
             case "release": Input.Hold(arg, false); break;
-            case "type": Input.Type(arg.Replace("\\n", "\n")); break;
+            case "type": Input.Type(arg.Replace("\\n", "\n").Replace("\\b", "\b")); break;
             case "click":
                 GameObject field = GameObject.Find(arg);
                 if (field != null && field.GetComponent<InputField>() != null) field.GetComponent<InputField>().ActivateInputField();
