@@ -41,7 +41,7 @@ public static class item_info
 
     public static bool Give_Item()
     {
-        if (inventory.Count > inventory_limit)
+        if (inventory.Count >= inventory_limit)
         {
             return false;
         }

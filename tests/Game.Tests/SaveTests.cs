@@ -34,4 +34,14 @@ public class SaveTests
         options_manager.profile_ID = 3;
         Assert.False(option_saveload.Options_Loader());
     }
+
+    [Fact]
+    public void TheInventoryHoldsNoMoreThanItsLimit()
+    {
+        Scenes.Fresh();
+        item_info.inventory.Clear();
+        for (int i = 0; i < item_info.inventory_limit; i++) Assert.True(item_info.Give_Item());
+        Assert.False(item_info.Give_Item());
+        Assert.Equal(item_info.inventory_limit, item_info.inventory.Count);
+    }
 }
