@@ -68,4 +68,28 @@ public class PogoTests
         Engine.Run(1f);
         Assert.Equal(4, r.won);
     }
+
+    [Fact]
+    public void ElPogoLocoABankedCrateClearsThePlayersTilesIntoTheScore()
+    {
+        Match.Start(24, "pogo", () => Arenas.Pogo().arenaType = 1, fighter: PogoFighter);
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Match.Countdown();
+        Engine.Run(3f);
+        arena_pogo_controller two = r.playerObjects[2].GetComponent<arena_pogo_controller>();
+        int owned = r.tiles.Count(t => t.owner == 2 && t.accessible);
+        Assert.True(owned > 0);
+        float before = two.Health;
+        GameObject crate = null;
+        for (int i = 0; i < 40 && crate == null; i++)
+        {
+            Engine.Run(0.5f);
+            crate = GameObject.FindGameObjectsWithTag("crate").FirstOrDefault();
+        }
+        owned = r.tiles.Count(t => t.owner == 2 && t.accessible);
+        before = two.Health;
+        Engine.Send(r.playerObjects[2], "OnControllerColliderHit", new ControllerColliderHit { collider = crate.GetComponent<Collider>() });
+        Assert.Equal(0, r.tiles.Count(t => t.owner == 2));
+        Assert.Equal(before - owned, two.Health);
+    }
 }

@@ -137,4 +137,16 @@ public class PolarTests
         Engine.Run(6f);
         Assert.Equal(1, r.won);
     }
+
+    [Fact]
+    public void JoustDessertsZeroHealthFirstWins()
+    {
+        Match.Start(36, "dragon", () => Arenas.Family<round_manager_dragon>("round_manager_dragon").isJoust = true, fighter: PolarFighter);
+        round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
+        Match.Countdown();
+        r.playerObjects[2].GetComponent<arena_polar_controller>().Health = 0;
+        Engine.Run(1f);
+        Assert.Equal(2, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
 }
