@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Scenes;
-using static HubTests;
 
 public class AdventureTests
 {

@@ -349,6 +349,27 @@ public static class Arenas
         return r;
     }
 
+    /// <summary>Tile i of a 10 by 10 board, 5 units a tile.</summary>
+    static GameObject BoardTile(int i)
+    {
+        GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider));
+        t.tag = "Floor";
+        t.transform.position = new Vector3((i % 10 - 4.5f) * 5f, -0.5f, (i / 10 - 4.5f) * 5f);
+        t.transform.localScale = new Vector3(5f, 1f, 5f);
+        return t;
+    }
+
+    /// <summary>The inner 8 by 8 tiles are the board; the outer ring is blocked.</summary>
+    static bool Inner(int i) { return i / 10 > 0 && i / 10 < 9 && i % 10 > 0 && i % 10 < 9; }
+
+    static Transform[] BoardSpawns()
+    {
+        Transform[] spawns = new Transform[5];
+        for (int i = 1; i <= 4; i++) spawns[i] = GameObject.Find("charspawn" + i).transform;
+        spawns[0] = spawns[1];
+        return spawns;
+    }
+
     /// <summary>POGO: round_manager_pogo with its 8 by 8 tiles, spawns and box spawns.</summary>
     public static round_manager_pogo Pogo()
     {
@@ -360,18 +381,11 @@ public static class Arenas
         r.tiles = new Pogo_Tile[100];
         for (int i = 0; i < 100; i++)
         {
-            int row = i / 10, col = i % 10;
-            GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider));
-            t.tag = "Floor";
-            t.transform.position = new Vector3((col - 4.5f) * 5f, -0.5f, (row - 4.5f) * 5f);
-            t.transform.localScale = new Vector3(5f, 1f, 5f);
+            GameObject t = BoardTile(i);
             t.AddComponent<pogo_dynamic_tile>().pogoManager = r;
-            r.tiles[i] = new Pogo_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), row = row, col = col,
-                accessible = row > 0 && row < 9 && col > 0 && col < 9 };
+            r.tiles[i] = new Pogo_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), row = i / 10, col = i % 10, accessible = Inner(i) };
         }
-        r.spawns = new Transform[5];
-        for (int i = 1; i <= 4; i++) r.spawns[i] = GameObject.Find("charspawn" + i).transform;
-        r.spawns[0] = r.spawns[1];
+        r.spawns = BoardSpawns();
         r.level_boxspawn = Many("boxspawn_", null, 4).Select(g => g.transform).ToArray();
         r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
@@ -386,20 +400,13 @@ public static class Arenas
         r.tiles = new Rave_Tile[100];
         for (int i = 0; i < 100; i++)
         {
-            int row = i / 10, col = i % 10;
-            GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider));
-            t.tag = "Floor";
-            t.transform.position = new Vector3((col - 4.5f) * 5f, -0.5f, (row - 4.5f) * 5f);
-            t.transform.localScale = new Vector3(5f, 1f, 5f);
+            GameObject t = BoardTile(i);
             rave_dynamic_tile dyn = t.AddComponent<rave_dynamic_tile>();
             dyn.raveManager = r;
             Art(dyn);
-            r.tiles[i] = new Rave_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), dyn = dyn, row = row, col = col,
-                accessible = row > 0 && row < 9 && col > 0 && col < 9 };
+            r.tiles[i] = new Rave_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), dyn = dyn, row = i / 10, col = i % 10, accessible = Inner(i) };
         }
-        r.spawns = new Transform[5];
-        for (int i = 1; i <= 4; i++) r.spawns[i] = GameObject.Find("charspawn" + i).transform;
-        r.spawns[0] = r.spawns[1];
+        r.spawns = BoardSpawns();
         r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
         GameObject cam = GameObject.Find("Main Camera");

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
-using static HubTests;
 
 public class BattleTests
 {
@@ -57,7 +56,7 @@ public class BattleTests
     public static round_behaviour Round() { return GameObject.Find("game_manager").GetComponent<round_behaviour>(); }
 
     /// <summary>The countdown runs to GO; the CPUs then fall off the arena and player 1 stands alone.</summary>
-    public static void PlayerOneWinsTheRound()
+    static void PlayerOneWinsTheRound()
     {
         round_behaviour r = Round();
         Engine.Run(6f);

@@ -7,23 +7,6 @@ using static Scenes;
 
 public class HubTests
 {
-    public static menu_manager NewProfile(string name, string partner)
-    {
-        menu_manager m = BootToProfiles();
-        Confirm();
-        Assert.Equal(14, m.menu);
-        TypeInto(m.input_player1, name);
-        TypeInto(m.input_player2, partner);
-        Confirm();
-        return m;
-    }
-
-    public static bool ErrorSounded(menu_manager m)
-    {
-        AudioSource a = m.GetComponent<AudioSource>();
-        return a.clip == m.menuErrorSound && a.isPlaying;
-    }
-
     [Fact]
     public void AnEmptySlotAsksForNamesAndSavesTheNewProfile()
     {
@@ -211,15 +194,4 @@ public class HubTests
         Assert.Same(m.prefabs_players[picked - 1].prefab_crate[gm.playerCostumes[1]], gm.playerPrefabs[1]);
     }
 
-    /// <summary>Moves the cursor to an entry (down, then across for the main grid) and confirms it.</summary>
-    public static void Choose(menu_manager m, int entry, bool confirm = true)
-    {
-        for (int i = 0; i < 4 && m.selection != entry; i++)
-        {
-            for (int j = 0; j < 12 && m.selection != entry; j++) Down();
-            if (m.selection != entry) Right();
-        }
-        Assert.Equal(entry, m.selection);
-        if (confirm) Confirm();
-    }
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
-using static HubTests;
 
 public class LeaderboardTests
 {

@@ -126,4 +126,33 @@ public static class Scenes
     }
 
     public static string Saves(string file) { return Path.Combine(Application.dataPath, "saves", file); }
+
+    public static menu_manager NewProfile(string name, string partner)
+    {
+        menu_manager m = BootToProfiles();
+        Confirm();
+        Xunit.Assert.Equal(14, m.menu);
+        TypeInto(m.input_player1, name);
+        TypeInto(m.input_player2, partner);
+        Confirm();
+        return m;
+    }
+
+    public static bool ErrorSounded(menu_manager m)
+    {
+        AudioSource a = m.GetComponent<AudioSource>();
+        return a.clip == m.menuErrorSound && a.isPlaying;
+    }
+
+    /// <summary>Moves the cursor to an entry (down, then across for the main grid) and confirms it.</summary>
+    public static void Choose(menu_manager m, int entry, bool confirm = true)
+    {
+        for (int i = 0; i < 4 && m.selection != entry; i++)
+        {
+            for (int j = 0; j < 12 && m.selection != entry; j++) Down();
+            if (m.selection != entry) Right();
+        }
+        Xunit.Assert.Equal(entry, m.selection);
+        if (confirm) Confirm();
+    }
 }
