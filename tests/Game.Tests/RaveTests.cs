@@ -104,4 +104,20 @@ public class RaveTests
         Engine.Run(5f);
         Assert.NotEqual(start, r.playerObjects[4].transform.position);
     }
+
+    [Fact]
+    public void JamMovesThePlayerOneTileABeatByTheInput()
+    {
+        Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        round_manager_rave r = Round();
+        Match.Countdown();
+        Engine.Run(2f);
+        Vector3 start = r.playerObjects[1].transform.position;
+        Input.SetAxis("Horizontal1", 1f);
+        Engine.Run(3f);
+        Input.SetAxis("Horizontal1", 0f);
+        Vector3 moved = r.playerObjects[1].transform.position - start;
+        Assert.True(moved.x > 4f, "moved " + moved);
+        Assert.Equal(0.0, System.Math.Round(moved.x) % 5.0);
+    }
 }
