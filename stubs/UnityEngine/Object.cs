@@ -260,7 +260,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopCoroutine(IEnumerator routine)
         {
-            foreach (Coroutine c in coroutines) if (c.stack.Count > 0 && c.stack.First() == routine) c.done = true;
+            foreach (Coroutine c in coroutines) if (c.stack.Count > 0 && c.stack.Last() == routine) c.done = true;
         }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
     }
