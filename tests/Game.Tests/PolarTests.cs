@@ -97,8 +97,14 @@ public class PolarTests
         arena_polar_ai ai = r.playerObjects[3].GetComponent<arena_polar_ai>();
         Assert.Equal(2, ai.skill);
         Vector3 start = r.playerObjects[3].transform.position;
-        Engine.Run(4f);
+        System.Collections.Generic.HashSet<int> tasks = new System.Collections.Generic.HashSet<int>();
+        for (int i = 0; i < 240; i++)
+        {
+            Engine.Frame();
+            for (int p = 2; p <= 4; p++) tasks.Add(r.playerObjects[p].GetComponent<arena_polar_ai>().task);
+        }
         Assert.NotEqual(start, r.playerObjects[3].transform.position);
+        Assert.Contains(1, tasks);
     }
 
     [Fact]
