@@ -47,6 +47,7 @@ public class ArcadeTests
         Engine.Run(3f);
         Assert.Equal(2, SceneManager.sceneCount);
         Assert.Equal(arena, SceneManager.GetActiveScene().buildIndex);
+        Assert.NotEqual(string.Empty, gm.modifiers[0]);
         gm.Arcade_Progress(true);
         Engine.Run(6f);
         Assert.Equal(2, gm.arc_level);
