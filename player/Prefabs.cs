@@ -104,13 +104,24 @@ public static class Prefabs
     static readonly string[] bones = { "Bip001 R Forearm", "Bip001 R Hand", "Bip001 L Forearm", "Bip001 L Hand", "Bip001 Head", "Head",
         "RH2", "RH2_1", "RH3", "LH2", "LH2_1", "LH3", "HD2", "HD2_1" };
 
-    public static GameObject CrateFighter(string name, int character, int costume)
+    /// <summary>A fighter's body as every mode's prefab has it: controller, sound, animation, shadow and mesh.</summary>
+    public static GameObject Body(string name)
     {
         GameObject p = Engine.Prefab(name);
         p.tag = "Player";
         p.AddComponent<CharacterController>();
         p.AddComponent<AudioSource>();
         p.AddComponent<Animation>();
+        GameObject shadow = Obj("playershadow", p.transform);
+        shadow.AddComponent<Projector>().material = new Material((Material)null);
+        shadow.AddComponent<player_shadow>().textures = new Texture[] { new Texture(), new Texture(), new Texture(), new Texture(), new Texture() };
+        Obj("mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
+        return p;
+    }
+
+    public static GameObject CrateFighter(string name, int character, int costume)
+    {
+        GameObject p = Body(name);
         arena_crate_controller cont = p.AddComponent<arena_crate_controller>();
         cont.Char = character;
         cont.Costume = costume;
@@ -127,10 +138,6 @@ public static class Prefabs
         p.GetComponent<Animation>().clip = cont.idleAnimation;
         p.AddComponent<arena_crate_ai>();
         p.AddComponent<podium_model>();
-        GameObject shadow = Obj("playershadow", p.transform);
-        shadow.AddComponent<Projector>().material = new Material((Material)null);
-        shadow.AddComponent<player_shadow>().textures = new Texture[] { new Texture(), new Texture(), new Texture(), new Texture(), new Texture() };
-        Obj("mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
         return p;
     }
 }

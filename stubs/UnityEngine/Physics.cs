@@ -16,7 +16,7 @@ namespace UnityEngine
         {
             get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
         }
-        internal virtual Vector3 Extents() { return Vector3.Scale(transform.lossyScale, Vector3.one) * 0.5f; }
+        internal virtual Vector3 Extents() { return transform.lossyScale * 0.5f; }
         internal Vector3 Min() { return transform.position - Abs(Extents()); }
         internal Vector3 Max() { return transform.position + Abs(Extents()); }
         static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
@@ -138,11 +138,10 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
+        /// <summary>Collisions are not simulated here, and in Unity this does not change queries either.</summary>
+        public static void IgnoreCollision(Collider a, Collider b) { }
 
-        public static void IgnoreCollision(Collider a, Collider b) { ignored.Add(new KeyValuePair<Collider, Collider>(a, b)); }
-
-        internal static void ResetPhysics() { colliders.Clear(); live.Clear(); ignored.Clear(); liveFrame = -1; }
+        internal static void ResetPhysics() { colliders.Clear(); live.Clear(); liveFrame = -1; }
 
         /// <summary>Every collider ever added; the destroyed ones are dropped as queries meet them.</summary>
         internal static readonly List<Collider> colliders = new List<Collider>();
@@ -173,17 +172,21 @@ namespace UnityEngine
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
+            // As in Unity, a collider that holds the ray's origin is not reported.
+            return Cast(origin, direction.normalized, radius, maxDistance, c => Inside(origin, c.Min(), c.Max()), out hitInfo);
+        }
+
+        /// <summary>The nearest collider along the ray, within the distance, that skip does not pass over.</summary>
+        static bool Cast(Vector3 origin, Vector3 d, float radius, float maxDistance, Func<Collider, bool> skip, out RaycastHit hitInfo)
+        {
             hitInfo = new RaycastHit();
-            Vector3 d = direction.normalized;
+            Vector3 r = Vector3.one * radius;
             float best = maxDistance;
             bool hit = false;
             foreach (Collider c in All())
             {
-                Vector3 r = Vector3.one * radius;
                 float t;
-                // As in Unity, a collider that holds the ray's origin is not reported.
-                if (Inside(origin, c.Min(), c.Max())) continue;
-                if (!Slab(origin, d, c.Min() - r, c.Max() + r, out t) || t > best) continue;
+                if (skip(c) || !Slab(origin, d, c.Min() - r, c.Max() + r, out t) || t > best) continue;
                 best = t; hit = true;
                 hitInfo = new RaycastHit { collider = c, point = origin + d * t, distance = t };
             }
@@ -214,18 +217,7 @@ namespace UnityEngine
 
         internal static bool CastBelow(Collider self, Vector3 origin, float distance, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            float best = distance;
-            bool hit = false;
-            foreach (Collider c in All())
-            {
-                float t;
-                if (c == self || c.isTrigger || c.transform.IsChildOf(self.transform)) continue;
-                if (!Slab(origin, Vector3.down, c.Min(), c.Max(), out t) || t > best) continue;
-                best = t; hit = true;
-                hitInfo = new RaycastHit { collider = c, point = origin + Vector3.down * t, distance = t };
-            }
-            return hit;
+            return Cast(origin, Vector3.down, 0f, distance, c => c == self || c.isTrigger || c.transform.IsChildOf(self.transform), out hitInfo);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

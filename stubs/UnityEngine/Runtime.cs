@@ -165,7 +165,7 @@ namespace UnityEngine.SceneManagement
             // As in Unity, an additive load lists its scene at once, not loaded until it is done.
             if (mode == LoadSceneMode.Additive)
             {
-                op.target = new Scene.Data { buildIndex = sceneBuildIndex, name = Engine.builders.ContainsKey(sceneBuildIndex) ? Engine.builders[sceneBuildIndex].Key : "scene " + sceneBuildIndex };
+                op.target = new Scene.Data { buildIndex = sceneBuildIndex, name = SceneName(sceneBuildIndex) };
                 loaded.Add(op.target);
             }
             pending.Add(op);
@@ -189,12 +189,18 @@ namespace UnityEngine.SceneManagement
             loaded.Remove(s);
         }
 
+        static string SceneName(int buildIndex)
+        {
+            KeyValuePair<string, Action> b;
+            return Engine.builders.TryGetValue(buildIndex, out b) ? b.Key : "scene " + buildIndex;
+        }
+
         /// <summary>Loads at once: Single replaces every scene but the DontDestroyOnLoad objects.</summary>
         internal static Scene.Data LoadNow(int buildIndex, LoadSceneMode mode, Scene.Data into = null)
         {
             KeyValuePair<string, Action> b;
             Engine.builders.TryGetValue(buildIndex, out b);
-            Scene.Data s = into ?? new Scene.Data { buildIndex = buildIndex, name = b.Key ?? ("scene " + buildIndex) };
+            Scene.Data s = into ?? new Scene.Data { buildIndex = buildIndex, name = SceneName(buildIndex) };
             s.isLoaded = true;
             if (mode == LoadSceneMode.Single)
             {

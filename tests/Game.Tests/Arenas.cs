@@ -77,6 +77,7 @@ public static class Arenas
         p.tag = tag;
         p.AddComponent<MeshRenderer>();
         if (typeof(T) == typeof(wumpa_pickup)) p.AddComponent<SphereCollider>().isTrigger = true;
+        else if (typeof(T) == typeof(ball_behaviour)) { p.AddComponent<SphereCollider>(); p.AddComponent<TrailRenderer>(); }
         else if (typeof(T) == typeof(powerup_pickup)) { p.AddComponent<CapsuleCollider>().isTrigger = true; Obj("shadow", p.transform, typeof(Projector)); }
         else p.AddComponent<BoxCollider>();
         p.AddComponent<Rigidbody>();
@@ -117,6 +118,16 @@ public static class Arenas
         return Many("countdown_", null, 5);
     }
 
+    /// <summary>The floor, the spawns, the clock, the death plane and the camera rig of an arena.</summary>
+    static void Stage(GameObject manager)
+    {
+        FloorGrid(8);
+        Spawns("charspawn", 10f);
+        Timer();
+        Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
+        Rigs.CameraRig(manager);
+    }
+
     /// <summary>BASH: round_behaviour on game_manager with its crates, wumpa and the camera rig.</summary>
     public static round_behaviour Crate(int arenaType = 0)
     {
@@ -132,11 +143,7 @@ public static class Arenas
         r.countdown_objects = Countdown();
         Art(r);
         r.maxBoxes = 6; r.maxBasicBoxes = 3; r.maxTNTBoxes = 2; r.maxNitroBoxes = 1;
-        FloorGrid(8);
-        Spawns("charspawn", 10f);
-        Timer();
-        Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
-        Rigs.CameraRig(go);
+        Stage(go);
         return r;
     }
 
@@ -270,27 +277,15 @@ public static class Arenas
             else if (n.Contains("wumpa")) f.SetValue(r, Prefab<wumpa_pickup>(f.Name, "wumpa"));
         }
         Art(r);
-        FloorGrid(8);
-        Spawns("charspawn", 10f);
-        Timer();
-        Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
-        Rigs.CameraRig(go);
+        Stage(go);
         return r;
     }
 
     /// <summary>A fighter prefab of another mode: its controller and CPU script with their parts and art.</summary>
     public static GameObject Fighter<TController, TAi>(string name, int character) where TController : MonoBehaviour where TAi : MonoBehaviour
     {
-        GameObject p = Engine.Prefab(name);
-        p.tag = "Player";
-        p.AddComponent<CharacterController>();
-        p.AddComponent<AudioSource>();
-        p.AddComponent<Animation>();
+        GameObject p = Prefabs.Body(name);
         p.AddComponent<NetworkView>();
-        GameObject shadow = Obj("playershadow", p.transform);
-        shadow.AddComponent<Projector>().material = new Material((Material)null);
-        Art(shadow.AddComponent<player_shadow>());
-        Obj("mesh", p.transform).AddComponent<SkinnedMeshRenderer>();
         TController c = p.AddComponent<TController>();
         FieldInfo ch = typeof(TController).GetField("Char");
         if (ch != null) ch.SetValue(c, character);
@@ -305,16 +300,13 @@ public static class Arenas
         return p;
     }
 
+    static GameObject Ball() { return Prefab<ball_behaviour>("ball", "ball"); }
+
     /// <summary>BALLISTIX: round_manager_balls, the four goals and arrows, the ball spawns.</summary>
     public static round_manager_balls Balls()
     {
         round_manager_balls r = Family<round_manager_balls>("round_manager_balls");
-        GameObject ball = Prefab<ball_behaviour>("ball", "ball");
-        UnityEngine.Object.Destroy(ball.GetComponent<BoxCollider>());
-        ball.AddComponent<SphereCollider>();
-        ball.AddComponent<TrailRenderer>();
-        Art(ball.GetComponent<ball_behaviour>());
-        r.ballPrefab = r.ball_prefab = ball;
+        r.ballPrefab = r.ball_prefab = Ball();
         r.ball_spawns = Many("ball_spawn_", null, 4);
         r.barriers = Many("barrier_", null, 4, typeof(MeshRenderer), typeof(BoxCollider));
         for (int i = 1; i <= 4; i++)
@@ -423,11 +415,7 @@ public static class Arenas
     public static game_manager_boss_oxide Oxide()
     {
         game_manager_boss_oxide r = Family<game_manager_boss_oxide>("game_manager_boss_oxide");
-        GameObject ball = Prefab<ball_behaviour>("ball", "ball");
-        ball.AddComponent<SphereCollider>();
-        ball.AddComponent<TrailRenderer>();
-        Art(ball.GetComponent<ball_behaviour>());
-        r.ballPrefab = r.ball_prefab = ball;
+        r.ballPrefab = r.ball_prefab = Ball();
         r.ball_spawns = Many("ball_spawn_", null, 4);
         r.barriers = Many("barrier_", null, 4, typeof(MeshRenderer), typeof(BoxCollider));
         r.spawns = new[] { GameObject.Find("charspawn1").transform, GameObject.Find("charspawn1").transform, GameObject.Find("charspawn2").transform };
