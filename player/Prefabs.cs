@@ -84,10 +84,23 @@ public static class Prefabs
             Engine.FillSerialized(all[c], 0);
             all[c].prefab_crate = new GameObject[5];
             for (int k = 0; k < 5; k++) all[c].prefab_crate[k] = CrateFighter(char_info.name[c] + "_" + k, c + 1, k);
-            // The other modes' fighters are placeholders: their arenas are not built here.
-            all[c].prefab_balls = all[c].prefab_pogo = all[c].prefab_polar = all[c].prefab_tank = all[c].prefab_dash = all[c].prefab_rave = all[c].prefab_crate;
+            all[c].prefab_balls = Mode<arena_balls_controller, arena_balls_ai>(c, "balls");
+            all[c].prefab_polar = Mode<arena_polar_controller, arena_polar_ai>(c, "polar");
+            foreach (GameObject p in all[c].prefab_polar) p.GetComponent<arena_polar_controller>().robo_rocket = null;
+            all[c].prefab_pogo = Mode<arena_pogo_controller, arena_pogo_ai>(c, "pogo");
+            all[c].prefab_rave = Mode<arena_rave_controller, arena_rave_ai>(c, "rave");
+            // No arena of the tank and dash modes is in the build: their slots keep the crate fighters.
+            all[c].prefab_tank = all[c].prefab_dash = all[c].prefab_crate;
         }
         return all;
+    }
+
+    /// <summary>A mode's fighter of one character, one per costume, with that mode's controller and CPU script.</summary>
+    static GameObject[] Mode<TController, TAi>(int c, string mode) where TController : MonoBehaviour where TAi : MonoBehaviour
+    {
+        GameObject[] p = new GameObject[5];
+        for (int k = 0; k < 5; k++) p[k] = global::Arenas.Fighter<TController, TAi>(char_info.name[c] + "_" + mode + "_" + k, c + 1, k);
+        return p;
     }
 
     /// <summary>Blank placeholder clips for each animation and sound a script holds.</summary>

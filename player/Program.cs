@@ -1,4 +1,4 @@
-// The start: does the engine's part for the boot scene (build 0, MAIN HUB). It builds the scene,
+// The start: does the engine's part for every scene the game loads. It builds the boot scene (build 0, MAIN HUB),
 // runs the frames, takes the player's input from standard input and prints what the screen shows.
 //   Jump1            a button pressed for one frame (any input name the game reads)
 //   hold Jump1 / release Jump1
@@ -54,6 +54,7 @@ public static class Program
         Application.dataPath = dataPath;
         Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
         Hub.Register();
+        Arenas.Register();
         Engine.Load(0);
         Report();
     }

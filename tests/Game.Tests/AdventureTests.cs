@@ -13,8 +13,6 @@ public class AdventureTests
     static wr_manager NewAdventure(bool randomized = false, string seed = "")
     {
         menu_manager m = NewProfile("ALICE", "BOB");
-        Rigs.RegisterLoading();
-        Rigs.RegisterWarpRoom();
         Choose(m, 1);
         Assert.Equal(18, m.menu);
         Choose(m, 4);
@@ -43,8 +41,6 @@ public class AdventureTests
         Assert.Empty(Engine.errors);
 
         menu_manager m = Restart();
-        Rigs.RegisterLoading();
-        Rigs.RegisterWarpRoom();
         Confirm();
         Choose(m, 1);
         Choose(m, 5);
@@ -60,7 +56,7 @@ public class AdventureTests
         Fresh();
         wr_manager w = NewAdventure();
         gamemodes gm = Gm();
-        Rigs.Enter(GameObject.Find("pad_1"), w.playerObject);
+        Match.Enter(GameObject.Find("pad_1"), w.playerObject);
         Assert.True(w.adv_sel_active);
         Assert.Equal(1, w.selected_arena);
         Assert.False(w.playerObject.GetComponent<arena_crate_controller>().isControllable);
@@ -90,7 +86,7 @@ public class AdventureTests
     {
         Fresh();
         wr_manager w = NewAdventure();
-        Rigs.Enter(GameObject.Find("pad_0"), w.playerObject);
+        Match.Enter(GameObject.Find("pad_0"), w.playerObject);
         Back();
         Assert.False(w.adv_sel_active);
         Engine.Run(3f);
@@ -103,10 +99,10 @@ public class AdventureTests
 
         Assert.False(w.doors[0].isSolidDoor);
         Assert.True(w.doors[1].isSolidDoor);
-        Rigs.Enter(GameObject.Find("door_1"), w.playerObject);
+        Match.Enter(GameObject.Find("door_1"), w.playerObject);
         Assert.Equal("locked", w.GetComponent<AudioSource>().clip.name);
         Assert.NotEqual(7, w.cam.modeOverride);
-        Rigs.Enter(GameObject.Find("door_0"), w.playerObject);
+        Match.Enter(GameObject.Find("door_0"), w.playerObject);
         Assert.Equal(6, w.cam.modeOverride);
         Assert.Equal(w.cam_placements[5].position, w.cam.targetOverride);
     }
@@ -121,13 +117,13 @@ public class AdventureTests
         int moved = 0;
         for (int pad = 0; pad < arena_info.indexes_adventure.Length; pad++)
         {
-            Rigs.Enter(GameObject.Find("pad_" + pad), w.playerObject);
+            Match.Enter(GameObject.Find("pad_" + pad), w.playerObject);
             int arena = Gm().arena;
             if (System.Array.IndexOf(arena_info.indexes_bosses, arena_info.indexes_adventure[pad]) >= 0)
                 Assert.Equal(arena_info.indexes_adventure[pad], arena);
             else if (arena != arena_info.indexes_adventure[pad]) moved++;
             Assert.Equal(System.Array.IndexOf(arena_info.indexes_adventure, arena), w.selected_arena);
-            Rigs.Exit(GameObject.Find("pad_" + pad), w.playerObject);
+            Match.Exit(GameObject.Find("pad_" + pad), w.playerObject);
             Assert.False(w.adv_sel_active);
         }
         Assert.True(moved > 0);
@@ -147,7 +143,7 @@ public class AdventureTests
         gamemodes gm = Gm();
         int arena = arena_info.indexes_adventure[3];
         BareArena(arena);
-        Rigs.Enter(GameObject.Find("pad_3"), w.playerObject);
+        Match.Enter(GameObject.Find("pad_3"), w.playerObject);
         Confirm();
         ThroughLoading();
         Assert.Equal(arena, SceneManager.GetActiveScene().buildIndex);

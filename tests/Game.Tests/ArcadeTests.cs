@@ -13,7 +13,6 @@ public class ArcadeTests
     static arc_manager ToArcadeHub(bool endless)
     {
         menu_manager m = NewProfile("ALICE", "BOB");
-        Engine.Register(28, "arcade_hub", () => Arenas.ArcadeHub());
         for (int i = 2; i < 40; i++)
             if (i != 16 && i != 28 && i != 38) Engine.Register(i, "arena", () => Arenas.Bare());
         Choose(m, 2);

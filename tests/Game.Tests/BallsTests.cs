@@ -4,8 +4,6 @@ using Xunit;
 
 public class BallsTests
 {
-    static GameObject BallsFighter(int p) { return Arenas.Fighter<arena_balls_controller, arena_balls_ai>("balls_" + p, p); }
-
     /// <summary>A landed ball rolling into a goal, as the trigger reports it.</summary>
     static void Goal(int owner)
     {
@@ -21,7 +19,7 @@ public class BallsTests
     [Fact]
     public void BallistixGoalsTakeTheOwnersHealthAndTheLastOneInWins()
     {
-        gamemodes gm = Match.Start(7, "balls", () => Arenas.Balls(), fighter: BallsFighter);
+        gamemodes gm = Match.Start(7, "balls");
         round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
         Match.Countdown();
         arena_balls_controller two = r.playerObjects[2].GetComponent<arena_balls_controller>();
@@ -51,7 +49,7 @@ public class BallsTests
     [Fact]
     public void OxideRideGoalsAgainstOxideWinAndGoalsAgainstThePlayerFail()
     {
-        gamemodes gm = Match.Start(12, "balls", () => Arenas.Oxide(), fighter: BallsFighter, sceneName: "boss_oxide");
+        gamemodes gm = Match.Start(12, "balls", sceneName: "boss_oxide");
         game_manager_boss_oxide r = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
         Match.Countdown();
         arena_balls_controller oxide = r.bossObject.GetComponent<arena_balls_controller>();
@@ -63,7 +61,7 @@ public class BallsTests
         Engine.Run(1f);
         Assert.Equal(1, r.won);
 
-        Match.Start(12, "balls", () => Arenas.Oxide(), fighter: BallsFighter, sceneName: "boss_oxide");
+        Match.Start(12, "balls", sceneName: "boss_oxide");
         r = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
         Match.Countdown();
         r.playerObjects[1].GetComponent<arena_balls_controller>().Health = 1;
@@ -76,7 +74,7 @@ public class BallsTests
     [Fact]
     public void CpuPlayersReadTheSkillAndSteerTheirControllers()
     {
-        gamemodes gm = Match.Start(7, "balls", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Balls(); }, fighter: BallsFighter);
+        gamemodes gm = Match.Start(7, "balls", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Balls(); });
         round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
         Match.Countdown();
         Engine.Run(5f);
@@ -96,7 +94,7 @@ public class BallsTests
 
     static round_manager_balls TimedRound(bool team, params float[] health)
     {
-        Match.Start(7, "balls", () => Arenas.Balls(), fighter: BallsFighter, humans: team ? 2 : 1, team: team);
+        Match.Start(7, "balls", humans: team ? 2 : 1, team: team);
         round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
         Match.Clock(5);
         Match.Countdown();
@@ -122,7 +120,7 @@ public class BallsTests
             g.advActive = true;
             g.SetChallenge(3);
             Arenas.Balls();
-        }, fighter: BallsFighter);
+        });
         round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
         Match.Countdown();
         arena_balls_controller two = r.playerObjects[2].GetComponent<arena_balls_controller>();
@@ -134,7 +132,7 @@ public class BallsTests
     [Fact]
     public void BallistixWithTwoPlayersRenamesTheGoalsAndBarsTheEmptyOnes()
     {
-        Match.Start(7, "balls", () => Arenas.Balls(), fighter: BallsFighter, count: 2);
+        Match.Start(7, "balls", count: 2);
         Match.Countdown();
         Assert.Equal(1, GameObject.Find("goal_1").GetComponent<goal_behaviour>().goal_owner);
         Assert.True(GameObject.Find("goal_none").GetComponent<goal_behaviour>().goal_barrier.activeSelf);

@@ -13,8 +13,6 @@ public class BattleTests
     public static menu_manager ToJungleBash(int scoreLimitSteps = 0)
     {
         menu_manager m = NewProfile("ALICE", "BOB");
-        Rigs.RegisterLoading();
-        Engine.Register(3, "crate_jungle", () => Arenas.Crate());
         Choose(m, 5);
         Choose(m, 3);
         Assert.Equal(17, m.menu);
@@ -61,7 +59,7 @@ public class BattleTests
         round_behaviour r = Round();
         Engine.Run(6f);
         Assert.Equal(-1, r.roundStartTimer);
-        for (int p = 2; p <= 4; p++) Arenas.Fall(r.playerObjects[p]);
+        for (int p = 2; p <= 4; p++) Match.Fall(r.playerObjects[p]);
         Engine.Run(1f);
         Assert.Equal(1, r.won);
     }
@@ -171,8 +169,6 @@ public class BattleTests
     {
         Fresh();
         menu_manager m = NewProfile("ALICE", "BOB");
-        Rigs.RegisterLoading();
-        for (int a = 2; a <= 6; a++) Engine.Register(a, "crate", () => Arenas.Crate());
         Choose(m, 4);
         Choose(m, 3);
         Confirm();

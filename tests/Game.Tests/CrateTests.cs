@@ -9,7 +9,7 @@ public class CrateTests
     [Fact]
     public void AtTheTimeLimitTheBestHealthWinsAndATopTieGivesFive()
     {
-        gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate());
+        gamemodes gm = Match.Start(3, "crate");
         Match.Clock(10);
         Match.Countdown();
         Fighter(1).Health = 4; Fighter(2).Health = 9; Fighter(3).Health = 6; Fighter(4).Health = 2;
@@ -18,7 +18,7 @@ public class CrateTests
         Engine.Run(5f);
         Assert.Equal(1, gm.playerScore[2]);
 
-        Match.Start(3, "crate", () => Arenas.Crate());
+        Match.Start(3, "crate");
         Match.Clock(10);
         Match.Countdown();
         Fighter(1).Health = 7; Fighter(2).Health = 7; Fighter(3).Health = 1; Fighter(4).Health = 1;
@@ -29,11 +29,11 @@ public class CrateTests
     [Fact]
     public void ATeamWinFoldsOntoItsFirstSlotAndEndsTheMatchAtTheLimit()
     {
-        gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate(), humans: 2, scoreLimit: 1, team: true);
+        gamemodes gm = Match.Start(3, "crate", humans: 2, scoreLimit: 1, team: true);
         Match.Countdown();
-        Arenas.Fall(Round().playerObjects[1]);
-        Arenas.Fall(Round().playerObjects[3]);
-        Arenas.Fall(Round().playerObjects[4]);
+        Match.Fall(Round().playerObjects[1]);
+        Match.Fall(Round().playerObjects[3]);
+        Match.Fall(Round().playerObjects[4]);
         Engine.Run(5f);
         Assert.Equal(1, Round().won);
         Assert.Equal(1, gm.playerScore[1]);
@@ -43,7 +43,7 @@ public class CrateTests
     [Fact]
     public void HitsTakeHealthAndTheLastOneStandingWins()
     {
-        gamemodes gm = Match.Start(3, "crate", () => Arenas.Crate());
+        gamemodes gm = Match.Start(3, "crate");
         GameObject[] crates = GameObject.FindGameObjectsWithTag("crate");
         GameObject[] floors = GameObject.FindGameObjectsWithTag("Floor");
         Assert.NotEmpty(crates);
@@ -55,9 +55,9 @@ public class CrateTests
         float before = f.Health;
         f.DamagePlayer(2, f.transform.position + Vector3.right, false);
         Assert.Equal(before - 2, f.Health);
-        Arenas.Fall(Round().playerObjects[1]);
-        Arenas.Fall(Round().playerObjects[2]);
-        Arenas.Fall(Round().playerObjects[4]);
+        Match.Fall(Round().playerObjects[1]);
+        Match.Fall(Round().playerObjects[2]);
+        Match.Fall(Round().playerObjects[4]);
         Engine.Run(5f);
         Assert.Equal(3, Round().won);
         Assert.Equal(1, gm.playerScore[3]);
@@ -77,7 +77,7 @@ public class CrateTests
     [Fact]
     public void PowerUpsArePickedUpUnderTheFighterAndExpire()
     {
-        Match.Start(3, "crate", () => Arenas.Crate());
+        Match.Start(3, "crate");
         Match.Countdown();
         GameObject one = Round().playerObjects[1];
         arena_crate_controller f = one.GetComponent<arena_crate_controller>();

@@ -15,7 +15,7 @@ public class FamilyTests
     [Fact]
     public void RingDingPoppingTheBalloonsBringsHealthToZeroAndWins()
     {
-        gamemodes gm = Match.Start(14, "ring", () => Arenas.Family<round_manager_ring>("round_manager_ring"));
+        gamemodes gm = Match.Start(14, "ring");
         round_manager_ring r = GameObject.Find("round_manager_ring").GetComponent<round_manager_ring>();
         Match.Countdown();
         arena_crate_controller f = r.playerObjects[2].GetComponent<arena_crate_controller>();
@@ -58,7 +58,7 @@ public class FamilyTests
     [Fact]
     public void MalletMashHitsCountHealthDownAndZeroWins()
     {
-        gamemodes gm = Match.Start(15, "mallet", () => Arenas.Family<round_manager_mallet>("round_manager_mallet"));
+        gamemodes gm = Match.Start(15, "mallet");
         round_manager_mallet r = GameObject.Find("round_manager_mallet").GetComponent<round_manager_mallet>();
         Match.Countdown();
         GameObject p1 = r.playerObjects[1];
@@ -77,25 +77,15 @@ public class FamilyTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 
-    static round_manager_royale Royale()
-    {
-        round_manager_royale r = Arenas.Family<round_manager_royale>("round_manager_royale");
-        r.gui_rank_txt = Build.Many("rank_", null, 4, typeof(UnityEngine.UI.Text)).Select(g => g.GetComponent<UnityEngine.UI.Text>()).ToArray();
-        r.gui_left_txt = Build.Label("left", null);
-        r.game_timer = GameObject.Find("gui_time").GetComponent<game_timer_new>();
-        r.grav_set = Build.Obj("gravity", null).AddComponent<gravity_setter>();
-        return r;
-    }
-
     [Fact]
     public void BashRoyaleCountsTheFightersLeftAndTheLastHumanStandingWins()
     {
-        gamemodes gm = Match.Start(39, "crate", () => Royale(), count: 1);
+        gamemodes gm = Match.Start(39, "crate", count: 1);
         round_manager_royale r = GameObject.Find("round_manager_royale").GetComponent<round_manager_royale>();
         Match.Countdown();
         Assert.Equal(100, r.playerObjects.Count(p => p != null));
         Assert.False(r.playerObjects[0].GetComponent<arena_crate_controller>().isAI);
-        for (int p = 1; p < 100; p++) Arenas.Fall(r.playerObjects[p]);
+        for (int p = 1; p < 100; p++) Match.Fall(r.playerObjects[p]);
         Engine.Run(4f);
         Assert.Equal("1 LEFT", r.gui_left_txt.text);
         Assert.Equal(1, r.won);
@@ -105,10 +95,10 @@ public class FamilyTests
     [Fact]
     public void BashRoyaleWithAllHumansOutIsAFail()
     {
-        gamemodes gm = Match.Start(39, "crate", () => Royale(), count: 1);
+        gamemodes gm = Match.Start(39, "crate", count: 1);
         round_manager_royale r = GameObject.Find("round_manager_royale").GetComponent<round_manager_royale>();
         Match.Countdown();
-        Arenas.Fall(r.playerObjects[0]);
+        Match.Fall(r.playerObjects[0]);
         Engine.Run(4f);
         Assert.Equal(6, r.won);
         Assert.Equal("RANK: #100", r.gui_rank_txt[0].text);
@@ -117,7 +107,7 @@ public class FamilyTests
     [Fact]
     public void PapuPummelThrownCratesTakeHisHealthToZeroAndWin()
     {
-        gamemodes gm = Match.Start(11, "crate", () => Arenas.Papu());
+        gamemodes gm = Match.Start(11, "crate");
         game_manager_boss r = GameObject.Find("game_manager_boss").GetComponent<game_manager_boss>();
         Match.Countdown();
         boss_papu_object papu = r.bossObject;
@@ -139,10 +129,10 @@ public class FamilyTests
     [Fact]
     public void PapuPummelPlayerOneOutFails()
     {
-        gamemodes gm = Match.Start(11, "crate", () => Arenas.Papu());
+        gamemodes gm = Match.Start(11, "crate");
         game_manager_boss r = GameObject.Find("game_manager_boss").GetComponent<game_manager_boss>();
         Match.Countdown();
-        Arenas.Fall(r.playerObjects[1]);
+        Match.Fall(r.playerObjects[1]);
         Engine.Run(2f);
         Assert.Equal(6, r.won);
     }
@@ -150,7 +140,7 @@ public class FamilyTests
     [Fact]
     public void FightKnightPowerSlamsOnAnotherKnightCountHealthDown()
     {
-        gamemodes gm = Match.Start(37, "mallet", () => Arenas.Family<round_manager_mallet>("round_manager_mallet").isKnight = true);
+        gamemodes gm = Match.Start(37, "mallet");
         round_manager_mallet r = GameObject.Find("round_manager_mallet").GetComponent<round_manager_mallet>();
         Match.Countdown();
         GameObject p1 = r.playerObjects[1];

@@ -191,7 +191,8 @@ public class HubTests
         Assert.True(gm.playerAI[2] && gm.playerAI[3] && gm.playerAI[4]);
         Assert.Equal(4, gm.playerChars.Skip(1).Distinct().Count());
         Assert.All(gm.playerPrefabs.Skip(1), p => Assert.NotNull(p));
-        Assert.Same(m.prefabs_players[picked - 1].prefab_crate[gm.playerCostumes[1]], gm.playerPrefabs[1]);
+        Prefabs_Chars chars = m.prefabs_players[picked - 1];
+        Assert.Contains(gm.playerPrefabs[1], new[] { chars.prefab_crate, chars.prefab_balls, chars.prefab_polar, chars.prefab_pogo, chars.prefab_rave }.Select(a => a[gm.playerCostumes[1]]));
     }
 
 }

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Match
 {
-    public static gamemodes Start(int build, string gamemode, Action scene, int humans = 1, int scoreLimit = 3, bool team = false, Func<int, GameObject> fighter = null, int count = 4, string sceneName = null)
+    public static gamemodes Start(int build, string gamemode, Action scene = null, int humans = 1, int scoreLimit = 3, bool team = false, int count = 4, string sceneName = null)
     {
         Scenes.Fresh();
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(Prefabs.GamemodeManager(), Vector3.zero, Quaternion.identity);
@@ -27,9 +27,10 @@ public static class Match
         {
             gm.playerChars[p] = p;
             gm.playerAI[p] = p > humans;
-            gm.playerPrefabs[p] = fighter != null ? fighter(p) : chars[p - 1].prefab_crate[0];
         }
-        Engine.Register(build, sceneName ?? gamemode, scene);
+        gm.LoadPrefabsIntoGamemode();
+        Arenas.Register();
+        if (scene != null) Engine.Register(build, sceneName ?? gamemode, scene);
         Engine.Load(build);
         Engine.Frames(2);
         return gm;
@@ -44,4 +45,14 @@ public static class Match
         t.RoundLength = seconds;
         t.RoundTime = seconds;
     }
+
+    /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
+    public static void Fall(GameObject fighter)
+    {
+        Engine.Send(fighter, "OnControllerColliderHit", new ControllerColliderHit { collider = GameObject.Find("Death_plane").GetComponent<Collider>(), controller = fighter.GetComponent<CharacterController>() });
+    }
+
+    /// <summary>Player 1 walking into a trigger, as the physics engine reports it.</summary>
+    public static void Enter(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerEnter", player.GetComponent<Collider>()); }
+    public static void Exit(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerExit", player.GetComponent<Collider>()); }
 }

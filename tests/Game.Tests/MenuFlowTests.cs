@@ -56,8 +56,6 @@ public class MenuFlowTests
     {
         Fresh();
         menu_manager m = NewProfile("ALICE", "BOB");
-        Rigs.RegisterLoading();
-        Engine.Register(38, "cutscene", () => Arenas.Cutscene());
         Choose(m, 7);
         Choose(m, 5);
         Assert.Equal(49, m.menu);

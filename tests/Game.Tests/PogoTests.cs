@@ -4,12 +4,10 @@ using Xunit;
 
 public class PogoTests
 {
-    static GameObject PogoFighter(int p) { return Arenas.Fighter<arena_pogo_controller, arena_pogo_ai>("pogo_" + p, p); }
-
     [Fact]
     public void PogoAtTheTimeLimitTheLowestHealthWins()
     {
-        gamemodes gm = Match.Start(23, "pogo", () => Arenas.Pogo(), fighter: PogoFighter);
+        gamemodes gm = Match.Start(23, "pogo");
         round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
         Match.Clock(8);
         Match.Countdown();
@@ -25,7 +23,7 @@ public class PogoTests
     [Fact]
     public void PogoCpuPlayersReadTheSkillAndHopAcrossTheBoard()
     {
-        Match.Start(23, "pogo", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 3; Arenas.Pogo(); }, fighter: PogoFighter);
+        Match.Start(23, "pogo", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 3; Arenas.Pogo(); });
         round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
         Match.Countdown();
         Assert.Equal(3, r.playerObjects[2].GetComponent<arena_pogo_ai>().skill);
@@ -45,7 +43,7 @@ public class PogoTests
             g.advItemType = 3;
             g.time_limit = 8;
             Arenas.Pogo();
-        }, fighter: PogoFighter);
+        });
         round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
         Assert.True(r.medalMode);
         Match.Countdown();
@@ -61,7 +59,7 @@ public class PogoTests
     [Fact]
     public void PogoZeroHealthFirstWins()
     {
-        Match.Start(23, "pogo", () => Arenas.Pogo(), fighter: PogoFighter);
+        Match.Start(23, "pogo");
         round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
         Match.Countdown();
         r.playerObjects[4].GetComponent<arena_pogo_controller>().Health = 0;
@@ -72,7 +70,7 @@ public class PogoTests
     [Fact]
     public void ElPogoLocoABankedCrateClearsThePlayersTilesIntoTheScore()
     {
-        Match.Start(24, "pogo", () => Arenas.Pogo().arenaType = 1, fighter: PogoFighter);
+        Match.Start(24, "pogo");
         round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
         Match.Countdown();
         Engine.Run(3f);

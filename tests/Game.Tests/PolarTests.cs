@@ -4,13 +4,6 @@ using Xunit;
 
 public class PolarTests
 {
-    static GameObject PolarFighter(int p)
-    {
-        GameObject f = Arenas.Fighter<arena_polar_controller, arena_polar_ai>("polar_" + p, p);
-        f.GetComponent<arena_polar_controller>().robo_rocket = null;
-        return f;
-    }
-
     /// <summary>A fighter pushed off the ice, over the water.</summary>
     static void IntoTheWater(GameObject fighter)
     {
@@ -20,7 +13,7 @@ public class PolarTests
     [Fact]
     public void PolarPanicPushingIntoTheWaterTakesHealthAndTheLastStandingWins()
     {
-        gamemodes gm = Match.Start(17, "polar", () => Arenas.Polar(), fighter: PolarFighter);
+        gamemodes gm = Match.Start(17, "polar");
         round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
         Match.Countdown();
         IntoTheWater(r.playerObjects[3]);
@@ -36,7 +29,7 @@ public class PolarTests
     [Fact]
     public void PolarPanicAPlainTimeoutWithEveryoneStandingIsATie()
     {
-        gamemodes gm = Match.Start(17, "polar", () => Arenas.Polar(), fighter: PolarFighter);
+        gamemodes gm = Match.Start(17, "polar");
         round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
         Match.Clock(5);
         Match.Countdown();
@@ -47,7 +40,7 @@ public class PolarTests
     [Fact]
     public void DragonDropZeroHealthFirstWinsAndATimeoutGoesToTheLowest()
     {
-        gamemodes gm = Match.Start(35, "dragon", () => Arenas.Family<round_manager_dragon>("round_manager_dragon"), fighter: PolarFighter);
+        gamemodes gm = Match.Start(35, "dragon");
         round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
         Match.Countdown();
         r.playerObjects[4].GetComponent<arena_polar_controller>().Health = 0;
@@ -55,7 +48,7 @@ public class PolarTests
         Assert.Equal(4, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
 
-        Match.Start(35, "dragon", () => Arenas.Family<round_manager_dragon>("round_manager_dragon"), fighter: PolarFighter);
+        Match.Start(35, "dragon");
         r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
         Match.Clock(5);
         Match.Countdown();
@@ -67,7 +60,7 @@ public class PolarTests
     [Fact]
     public void BearminatorRiseHitsRunItsPhasesToAWinAndPlayerOneOutFails()
     {
-        gamemodes gm = Match.Start(22, "polar", () => Arenas.Bearminator(), fighter: PolarFighter);
+        gamemodes gm = Match.Start(22, "polar");
         round_manager_boss_bearminator r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
         Match.Countdown();
         bearm_object boss = r.boss.GetComponent<bearm_object>();
@@ -80,7 +73,7 @@ public class PolarTests
         Engine.Run(8f);
         Assert.Equal(1, r.won);
 
-        Match.Start(22, "polar", () => Arenas.Bearminator(), fighter: PolarFighter);
+        Match.Start(22, "polar");
         r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
         Match.Countdown();
         r.playerObjects[1].GetComponent<arena_polar_controller>().Health = 0;
@@ -91,7 +84,7 @@ public class PolarTests
     [Fact]
     public void PolarCpuPlayersReadTheSkillAndTakeTasks()
     {
-        gamemodes gm = Match.Start(17, "polar", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Polar(); }, fighter: PolarFighter);
+        gamemodes gm = Match.Start(17, "polar", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Polar(); });
         round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
         Match.Countdown();
         arena_polar_ai ai = r.playerObjects[3].GetComponent<arena_polar_ai>();
@@ -110,7 +103,7 @@ public class PolarTests
     [Fact]
     public void PolarPanicATeamWinFoldsOntoItsFirstSlot()
     {
-        Match.Start(17, "polar", () => Arenas.Polar(), fighter: PolarFighter, humans: 2, team: true);
+        Match.Start(17, "polar", humans: 2, team: true);
         round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
         Match.Countdown();
         IntoTheWater(r.playerObjects[1]);
@@ -132,7 +125,7 @@ public class PolarTests
             g.SetChallenge(3);
             g.time_limit = 5;
             Arenas.Family<round_manager_dragon>("round_manager_dragon");
-        }, fighter: PolarFighter);
+        });
         round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
         Match.Countdown();
         int goal = arena_info.medal_goals[35, 0];
@@ -147,7 +140,7 @@ public class PolarTests
     [Fact]
     public void JoustDessertsZeroHealthFirstWins()
     {
-        Match.Start(36, "dragon", () => Arenas.Family<round_manager_dragon>("round_manager_dragon").isJoust = true, fighter: PolarFighter);
+        Match.Start(36, "dragon");
         round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
         Match.Countdown();
         r.playerObjects[2].GetComponent<arena_polar_controller>().Health = 0;

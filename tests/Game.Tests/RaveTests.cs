@@ -5,13 +5,12 @@ using Xunit;
 
 public class RaveTests
 {
-    static GameObject RaveFighter(int p) { return Arenas.Fighter<arena_rave_controller, arena_rave_ai>("rave_" + p, p); }
     static round_manager_rave Round() { return GameObject.Find("round_manager_rave").GetComponent<round_manager_rave>(); }
 
     [Fact]
     public void JamRunsOnTheTracksBeatAndZeroHealthFirstWins()
     {
-        gamemodes gm = Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        gamemodes gm = Match.Start(29, "rave");
         round_manager_rave r = Round();
         Match.Countdown();
         Engine.Run(4f);
@@ -26,7 +25,7 @@ public class RaveTests
     [Fact]
     public void CarnivalJamSpawnsCratesOnItsTiles()
     {
-        Match.Start(30, "rave", () => Arenas.Rave().arenaType = 1, fighter: RaveFighter);
+        Match.Start(30, "rave");
         Match.Countdown();
         Engine.Run(8f);
         Assert.True(GameObject.FindGameObjectsWithTag("crate").Length > 0, Scenes.Errors());
@@ -39,7 +38,7 @@ public class RaveTests
         {
             return (int[,])typeof(round_manager_rave).GetField("beat_chain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Round());
         }
-        gamemodes gm = Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        gamemodes gm = Match.Start(29, "rave");
         int chains = Chains().GetLength(0), length = Chains().GetLength(1);
         static void WithMod(string mod)
         {
@@ -48,32 +47,24 @@ public class RaveTests
             g.modifiers = new[] { mod, "", "", "", "", "" };
             Arenas.Rave().BossMode = true;
         }
-        Match.Start(29, "rave", () => WithMod("MORE CHAINS"), fighter: RaveFighter);
+        Match.Start(29, "rave", () => WithMod("MORE CHAINS"));
         Assert.Equal(chains + 2, Chains().GetLength(0));
         Assert.Equal(length, Chains().GetLength(1));
-        Match.Start(29, "rave", () => WithMod("LONG CHAINS"), fighter: RaveFighter);
+        Match.Start(29, "rave", () => WithMod("LONG CHAINS"));
         Assert.Equal(chains, Chains().GetLength(0));
         Assert.Equal(length + 2, Chains().GetLength(1));
     }
 
-    static round_manager_rave Viscount()
+    static void Viscount()
     {
         GameObject.Find("gamemode_manager").GetComponent<gamemodes>().advActive = true;
-        round_manager_rave r = Arenas.Rave();
-        r.BossMode = true;
-        r.arenaType = 5;
-        r.boss_healthbar_1 = Build.Obj("boss_healthbar", null);
-        viscount_healthbars bar = r.boss_healthbar_1.AddComponent<viscount_healthbars>();
-        bar.rave_manager = r;
-        bar.playerDisplay = 3;
-        Arenas.Art(bar);
-        return r;
+        Arenas.Viscount();
     }
 
     [Fact]
     public void ViscountBoutTheBeatEngineAgainstTheViscountWinsOrFails()
     {
-        Match.Start(34, "rave", () => Viscount(), fighter: RaveFighter);
+        Match.Start(34, "rave", () => Viscount());
         round_manager_rave r = Round();
         Match.Countdown();
         Engine.Run(13f);
@@ -84,7 +75,7 @@ public class RaveTests
         Assert.Equal(1, r.won);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
 
-        Match.Start(34, "rave", () => Viscount(), fighter: RaveFighter);
+        Match.Start(34, "rave", () => Viscount());
         r = Round();
         Match.Countdown();
         Engine.Run(13f);
@@ -96,7 +87,7 @@ public class RaveTests
     [Fact]
     public void JamCpuPlayersReadTheSkillAndMoveOnTheBeat()
     {
-        Match.Start(29, "rave", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Rave(); }, fighter: RaveFighter);
+        Match.Start(29, "rave", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Rave(); });
         round_manager_rave r = Round();
         Match.Countdown();
         Assert.Equal(2, r.playerObjects[4].GetComponent<arena_rave_ai>().skill);
@@ -108,7 +99,7 @@ public class RaveTests
     [Fact]
     public void JamMovesThePlayerOneTileABeatByTheInput()
     {
-        Match.Start(29, "rave", () => Arenas.Rave(), fighter: RaveFighter);
+        Match.Start(29, "rave");
         round_manager_rave r = Round();
         Match.Countdown();
         Engine.Run(2f);

@@ -9,8 +9,6 @@ using static Build;
 /// </summary>
 public static class Rigs
 {
-    public static void RegisterLoading() { Engine.Register(1, "loading", Loading); }
-
     public static void Loading()
     {
         GameObject lm = Obj("loading_manager", null, typeof(AudioSource));
@@ -115,8 +113,6 @@ public static class Rigs
         return c;
     }
 
-    public static void RegisterWarpRoom() { Engine.Register(16, "warp_room", WarpRoom); }
-
     /// <summary>The warp room: the manager, its camera placements, doors, pads and selection UI.</summary>
     public static void WarpRoom()
     {
@@ -172,8 +168,4 @@ public static class Rigs
         f.transform.position = top - new Vector3(0f, 0.5f, 0f);
         return f;
     }
-
-    /// <summary>Player 1 walking into a trigger, as the physics engine reports it.</summary>
-    public static void Enter(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerEnter", player.GetComponent<Collider>()); }
-    public static void Exit(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerExit", player.GetComponent<Collider>()); }
 }

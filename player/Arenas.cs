@@ -6,11 +6,37 @@ using UnityEngine.UI;
 using static Build;
 
 /// <summary>
-/// Arena scenes for the tests: the objects each round manager looks up, its prefabs with blank art,
-/// and the helpers that play the physics engine's part.
+/// The arena scenes and the other scenes past the hub, registered under their build indexes: the
+/// objects each round manager looks up, its prefabs with blank art.
 /// </summary>
 public static class Arenas
 {
+    /// <summary>Registers a builder for every build index past the hub that the game loads (1 to 39).</summary>
+    public static void Register()
+    {
+        Engine.Register(1, "loading", Rigs.Loading);
+        int[] crate = { 3, 2, 4, 5, 6 };
+        for (int t = 0; t < crate.Length; t++) { int type = t; Engine.Register(crate[t], "crate", () => Crate(type)); }
+        int[] balls = { 7, 8, 9, 10, 13 };
+        for (int t = 0; t < balls.Length; t++) { int type = t; Engine.Register(balls[t], "balls", () => Balls().ArenaType = type); }
+        Engine.Register(11, "boss_papu", () => Papu());
+        Engine.Register(12, "boss_oxide", () => Oxide());
+        Engine.Register(14, "ring", () => Family<round_manager_ring>("round_manager_ring"));
+        Engine.Register(15, "mallet", () => Family<round_manager_mallet>("round_manager_mallet"));
+        Engine.Register(16, "warp_room", Rigs.WarpRoom);
+        for (int b = 17; b <= 21; b++) Engine.Register(b, "polar", () => Polar());
+        Engine.Register(22, "boss_bearminator", () => Bearminator());
+        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(23 + t, "pogo", () => Pogo().arenaType = type); }
+        Engine.Register(28, "arcade_hub", () => ArcadeHub());
+        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(29 + t, "rave", () => Rave().arenaType = type); }
+        Engine.Register(34, "boss_viscount", () => Viscount());
+        Engine.Register(35, "dragon", () => Family<round_manager_dragon>("round_manager_dragon"));
+        Engine.Register(36, "joust", () => Family<round_manager_dragon>("round_manager_dragon").isJoust = true);
+        Engine.Register(37, "knight", () => Family<round_manager_mallet>("round_manager_mallet").isKnight = true);
+        Engine.Register(38, "cutscene", () => Cutscene());
+        Engine.Register(39, "royale", () => Royale());
+    }
+
     /// <summary>
     /// Gives a script the blank art a scene holds for it: clips, textures, materials and sprites,
     /// and an empty prefab for each prefab field left unset (explosions carry explosion_script).
@@ -282,13 +308,13 @@ public static class Arenas
     }
 
     /// <summary>A fighter prefab of another mode: its controller and CPU script with their parts and art.</summary>
-    public static GameObject Fighter<TController, TAi>(string name, int character) where TController : MonoBehaviour where TAi : MonoBehaviour
+    public static GameObject Fighter<TController, TAi>(string name, int character, int costume = 0) where TController : MonoBehaviour where TAi : MonoBehaviour
     {
         GameObject p = Prefabs.Body(name);
         p.AddComponent<NetworkView>();
         TController c = p.AddComponent<TController>();
-        FieldInfo ch = typeof(TController).GetField("Char");
-        if (ch != null) ch.SetValue(c, character);
+        typeof(TController).GetField("Char").SetValue(c, character);
+        typeof(TController).GetField("Costume").SetValue(c, costume);
         foreach (FieldInfo f in typeof(TController).GetFields())
             if (f.FieldType == typeof(GameObject) && f.GetValue(c) == null && (f.Name.StartsWith("ship") || f.Name == "shield"))
             {
@@ -511,9 +537,28 @@ public static class Arenas
         return r;
     }
 
-    /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
-    public static void Fall(GameObject fighter)
+    /// <summary>BASH ROYALE: round_manager_royale with its rank and fighters-left texts, its clock and gravity.</summary>
+    public static round_manager_royale Royale()
     {
-        Engine.Send(fighter, "OnControllerColliderHit", new ControllerColliderHit { collider = GameObject.Find("Death_plane").GetComponent<Collider>(), controller = fighter.GetComponent<CharacterController>() });
+        round_manager_royale r = Family<round_manager_royale>("round_manager_royale");
+        r.gui_rank_txt = Many("rank_", null, 4, typeof(Text)).Select(g => g.GetComponent<Text>()).ToArray();
+        r.gui_left_txt = Label("left", null);
+        r.game_timer = GameObject.Find("gui_time").GetComponent<game_timer_new>();
+        r.grav_set = Obj("gravity", null).AddComponent<gravity_setter>();
+        return r;
+    }
+
+    /// <summary>VISCOUNT BOUT: the jam in boss mode on its own track, with the Viscount's health bar.</summary>
+    public static round_manager_rave Viscount()
+    {
+        round_manager_rave r = Rave();
+        r.BossMode = true;
+        r.arenaType = 5;
+        r.boss_healthbar_1 = Obj("boss_healthbar", null);
+        viscount_healthbars bar = r.boss_healthbar_1.AddComponent<viscount_healthbars>();
+        bar.rave_manager = r;
+        bar.playerDisplay = 3;
+        Art(bar);
+        return r;
     }
 }
