@@ -139,9 +139,13 @@ public static class Arenas
         return t;
     }
 
+    /// <summary>The 3, 2, 1 and GO models, then the FAIL model.</summary>
     public static GameObject[] Countdown()
     {
-        return Many("countdown_", null, 5);
+        GameObject[] c = Many("countdown_", null, 5);
+        for (int i = 0; i < 4; i++) c[i].AddComponent<countdown_model>();
+        c[4].AddComponent<countdown_fail_model>();
+        return c;
     }
 
     /// <summary>The floor, the spawns, the clock, the death plane and the camera rig of an arena.</summary>
@@ -151,7 +155,26 @@ public static class Arenas
         Spawns("charspawn", 10f);
         Timer();
         Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
-        Rigs.CameraRig(manager);
+        Hud(manager, Rigs.CameraRig(manager).transform);
+    }
+
+    /// <summary>
+    /// The arena's HUD on its camera: each player's icon, and the life bar where the manager is one
+    /// that the bar reads; the modifier or goal rows; the arcade timer.
+    /// </summary>
+    static void Hud(GameObject manager, Transform cam)
+    {
+        int bar = manager.GetComponent<round_behaviour>() ? 2 : manager.GetComponent<round_manager_polar>() ? 3 : manager.GetComponent<round_manager_royale>() ? 5 : 0;
+        for (int i = 1; i <= 4; i++)
+        {
+            Obj("hudicon_" + i, cam, typeof(SpriteRenderer)).AddComponent<hudicon_sprites>().playerDisplay = i;
+            if (bar == 0) continue;
+            lifebar_stuff_sprites l = Obj("lifebar_" + i, cam, typeof(SpriteRenderer)).AddComponent<lifebar_stuff_sprites>();
+            l.playerDisplay = i;
+            l.hudType = bar;
+        }
+        for (int i = 1; i <= 6; i++) Obj("arc_mod_text_" + i, cam, typeof(Text), typeof(Gradient)).AddComponent<arc_mod_text>().count_ID = i;
+        Art(Obj("gui_arcade_timer", cam, typeof(Text), typeof(Gradient), typeof(AudioSource)).AddComponent<arc_timer>());
     }
 
     /// <summary>BASH: round_behaviour on game_manager with its crates, wumpa and the camera rig.</summary>
@@ -238,20 +261,13 @@ public static class Arenas
         a.arc_randomizer_lb_group = Obj("arc_lb_group", go.transform, false);
         Obj("arcade_lb_text", a.arc_randomizer_lb_group.transform, typeof(Text)).AddComponent<arc_leaderboards>();
         Art(a);
-        Art(Obj("gui_arcade_timer", null, typeof(Text), typeof(Gradient), typeof(AudioSource)).AddComponent<arc_timer>());
+        Label("arc_caption_level", go.transform).gameObject.AddComponent<arc_caption>().content_type = 0;
+        Label("arc_caption_time", go.transform).gameObject.AddComponent<arc_caption>().content_type = 1;
         // The arcade hub keeps its objects under "wrapper": arc_manager clears any other root.
         Transform wrapper = GameObject.Find("wrapper").transform;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             if (t.parent == null && t != wrapper) t.SetParent(wrapper, true);
         return a;
-    }
-
-    /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
-    public static void Bare()
-    {
-        GameObject mgr = Obj("game_manager", null, typeof(AudioSource));
-        mgr.AddComponent<round_behaviour>().enabled = false;
-        Rigs.CameraRig(mgr).enabled = false;
     }
 
     /// <summary>The cutscene viewer's scene (build 38): its manager and camera with the pause page.</summary>
@@ -270,7 +286,7 @@ public static class Arenas
         pause_menu p = c.pause_object.AddComponent<pause_menu>();
         p.is_cutscene = true;
         p.cs_manager = m;
-        p.menus = Many("pause_page_", c.pause_object.transform, 3);
+        Rigs.PausePages(p, c.pause_object.transform);
         Art(p);
         Art(c);
         return m;

@@ -97,6 +97,14 @@ public static class Hub
         m.single_input_objects = Obj("single_input_objects", ui, false);
         m.input_single = Obj("input_single", m.single_input_objects.transform).AddComponent<InputField>();
 
+        // The panels that menu_manager slides out when it leaves their menu.
+        foreach (GameObject panel in new[] { m.menu_mainlist, m.menu_character, m.arena_select_objects, m.tourney_select_objects, m.credits, m.tourney_end_objects })
+        {
+            anim_menu_rect a = Obj("panel", panel.transform, typeof(RectTransform)).AddComponent<anim_menu_rect>();
+            a.offset = new Vector3(0f, -600f, 0f);
+            a.speed = 2200f;
+        }
+
         m.menu_model = Obj("menu_model", null);
         m.menu_model.AddComponent<menu_spawner_main>().gm_man = m;
         m.menu_model.GetComponent<menu_spawner_main>().rect = Add<RectTransform>(m.menu_model);
@@ -104,6 +112,8 @@ public static class Hub
         m.main_podium.AddComponent<menu_spawner_main>().gm_man = m;
         m.main_podium.GetComponent<menu_spawner_main>().rect = Add<RectTransform>(m.main_podium);
         Obj("model", m.main_podium.transform);
+        m.menu_model.AddComponent<menumodel>().enabled = false;
+        m.main_podium.AddComponent<menumodel>().enabled = false;
         m.podium_bases = new GameObject[4];
         m.Selectors = new GameObject[4];
         m.costume_menus = new GameObject[4];
@@ -127,6 +137,12 @@ public static class Hub
             mc.menu_type = i + 1;
             mc.menuScrollSound = Clip("scroll"); mc.menuErrorSound = Clip("error");
             mc.text_objects = Many("costume_text_", cm.transform, 5, typeof(Text), typeof(Gradient));
+            for (int k = 0; k < 5; k++)
+            {
+                mini_cs_text t = Label("glow", mc.text_objects[k].transform).gameObject.AddComponent<mini_cs_text>();
+                t.manager = cm;
+                t.menuItem = k;
+            }
             m.costume_menus[i] = cm;
         }
     }

@@ -79,9 +79,7 @@ public static class Rigs
         c.pause_objects.AddComponent<AudioSource>();
         pause_menu p = c.pause_objects.AddComponent<pause_menu>();
         p.menuScrollSound = Clip("scroll"); p.menuAcceptSound = Clip("accept"); p.menuErrorSound = Clip("error");
-        p.menus = Many("pause_page_", c.pause_objects.transform, 3);
-        Obj("text_restart", p.menus[0].transform, typeof(Text), typeof(Gradient));
-        Obj("text_rules", p.menus[0].transform, typeof(Text), typeof(Gradient));
+        PausePages(p, c.pause_objects.transform);
         p.texts = Many("pause_text_", c.pause_objects.transform, 6, typeof(Text));
         p.score_icons = Many("pause_score_icon_", c.pause_objects.transform, 4, typeof(SpriteRenderer), typeof(RectTransform));
         p.score_text = Many("pause_score_text_", c.pause_objects.transform, 4, typeof(Text), typeof(Gradient));
@@ -92,14 +90,32 @@ public static class Rigs
 
         c.fail_objects = Obj("fail_objects", cam.transform, false);
         c.fail_objects.AddComponent<AudioSource>();
-        c.fail_objects.AddComponent<fail_menu>().menuScrollSound = Clip("scroll");
+        fail_menu f = c.fail_objects.AddComponent<fail_menu>();
+        f.menuScrollSound = Clip("scroll");
+        string[] choices = { "RETRY", "EXIT" };
+        for (int i = 0; i < 2; i++)
+        {
+            Text label = Label("fail_text_" + i, c.fail_objects.transform);
+            label.text = choices[i];
+            fail_menu_text t = Label("glow", label.transform).gameObject.AddComponent<fail_menu_text>();
+            t.manager = f;
+            t.menuItem = i;
+        }
 
         c.scoreboard_objects = Obj("scoreboard_objects", cam.transform, false);
         c.scoreboard_objects.AddComponent<AudioSource>();
         scoreboard_visual sv = c.scoreboard_objects.AddComponent<scoreboard_visual>();
         sv.roundSnd = Clip("round"); sv.itemSnd = Clip("item");
         sv.animator = Obj("scoreboard_animator", c.scoreboard_objects.transform);
-        for (int i = 1; i < 5; i++) Obj("trophy_mini_" + i, c.scoreboard_objects.transform, typeof(MeshRenderer));
+        for (int i = 1; i < 5; i++)
+        {
+            Obj("trophy_mini_" + i, c.scoreboard_objects.transform, typeof(MeshRenderer));
+            GameObject score = Obj("scoreb_p" + i, c.scoreboard_objects.transform, typeof(Text), typeof(Outline));
+            score.AddComponent<ScoreText>().playerDisplay = i;
+            player_checker pc = score.AddComponent<player_checker>();
+            pc.playerDisplay = i;
+            pc.gm_manager = manager;
+        }
 
         c.adv_objects = Obj("adv_objects", cam.transform);
         adv_item_manager items = c.adv_objects.AddComponent<adv_item_manager>();
@@ -149,6 +165,7 @@ public static class Rigs
             pad.man = w;
         }
         w.selection_objects = Obj("adv_selection", null, false);
+        Obj("adv_level_bg", w.selection_objects.transform, typeof(SpriteRenderer)).AddComponent<adv_level_bg>().level_bg = Sprites(Prefabs.Arenas);
         adv_selector sel = Obj("adv_selector", w.selection_objects.transform).AddComponent<adv_selector>();
         sel.manager = w;
         for (int i = 0; i < 5; i++)
@@ -158,6 +175,22 @@ public static class Rigs
             item.obtainableMaterial = new Material((Material)null); item.lockedMaterial = new Material((Material)null);
             item.normMaterial = new Material((Material)null); item.silverMaterial = new Material((Material)null); item.goldMaterial = new Material((Material)null);
         }
+    }
+
+    /// <summary>The pause menu's pages: the main entries and the quit page, each label with the overlay that blinks while it is selected.</summary>
+    public static void PausePages(pause_menu p, Transform parent)
+    {
+        p.menus = Many("pause_page_", parent, 3);
+        string[][] entries = { new[] { "resume", "restart", "rules", "options", "quit" }, new[] { "quit", "back" } };
+        for (int page = 0; page < entries.Length; page++)
+            for (int i = 0; i < entries[page].Length; i++)
+            {
+                GameObject label = Obj("text_" + entries[page][i], p.menus[page].transform, typeof(Text), typeof(Gradient));
+                label.GetComponent<Text>().text = entries[page][i].ToUpper();
+                pause_menu_text t = Label("glow", label.transform).gameObject.AddComponent<pause_menu_text>();
+                t.manager = p;
+                t.menuItem = i;
+            }
     }
 
     /// <summary>A flat solid floor whose top is at the given point.</summary>

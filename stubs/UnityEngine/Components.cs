@@ -176,7 +176,8 @@ namespace UnityEngine
             if (!all.Contains(this)) all.Add(this);
             return true;
         }
-        public void CrossFade(string name) { Play(name); }
+        /// <summary>Fades to the clip; one that is already playing goes on from where it is.</summary>
+        public void CrossFade(string name) { if (!IsPlaying(name)) Play(name); }
         public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
         public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.enabled; }
 

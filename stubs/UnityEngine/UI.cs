@@ -71,12 +71,12 @@ namespace UnityEngine.UI
         public string text = "";
         public int characterLimit;
         public ContentType contentType;
-        [NonSerialized] bool focused;
+        [NonSerialized] bool focused, selectAll;
         public bool isFocused { get { return focused; } }
 
         public InputField() { all.Add(this); }
-        /// <summary>Focuses the field, as a click on it does; the others lose focus.</summary>
-        public void ActivateInputField() { foreach (InputField f in all) f.focused = false; focused = true; }
+        /// <summary>Focuses the field, as a click on it does, its text selected (onFocusSelectAll); the others lose focus.</summary>
+        public void ActivateInputField() { foreach (InputField f in all) f.focused = false; focused = selectAll = true; }
         public void DeactivateInputField() { focused = false; }
 
         internal void Typed(string s)
@@ -85,6 +85,7 @@ namespace UnityEngine.UI
             if (!focused || !isActiveAndEnabled) return;
             foreach (char c in s)
             {
+                if (selectAll && c != '\n' && c != '\r') { selectAll = false; text = ""; if (c == '\b') continue; }
                 if (c == '\b') { if (text.Length > 0) text = text.Substring(0, text.Length - 1); continue; }
                 if (c == '\n' || c == '\r') { focused = false; continue; }
                 if (contentType == ContentType.IntegerNumber && !(char.IsDigit(c) || (c == '-' && text.Length == 0))) continue;

@@ -132,7 +132,7 @@ public class AdventureTests
     /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
     static void BareArena(int build)
     {
-        Engine.Register(build, "arena", () => Arenas.Bare());
+        Engine.Register(build, "arena", () => Match.Bare());
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class ArcadeTests
     {
         menu_manager m = NewProfile("ALICE", "BOB");
         for (int i = 2; i < 40; i++)
-            if (i != 16 && i != 28 && i != 38) Engine.Register(i, "arena", () => Arenas.Bare());
+            if (i != 16 && i != 28 && i != 38) Engine.Register(i, "arena", () => Match.Bare());
         Choose(m, 2);
         Choose(m, 4);
         Choose(m, endless ? 3 : 2);

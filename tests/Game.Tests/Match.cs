@@ -55,4 +55,12 @@ public static class Match
     /// <summary>Player 1 walking into a trigger, as the physics engine reports it.</summary>
     public static void Enter(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerEnter", player.GetComponent<Collider>()); }
     public static void Exit(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerExit", player.GetComponent<Collider>()); }
+
+    /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
+    public static void Bare()
+    {
+        GameObject mgr = Build.Obj("game_manager", null, typeof(AudioSource));
+        mgr.AddComponent<round_behaviour>().enabled = false;
+        Rigs.CameraRig(mgr).enabled = false;
+    }
 }

@@ -98,11 +98,11 @@ public static class Scenes
     public static void Left(int times = 1) { Axis("Horizontal1", -1f, times); }
     public static void Right(int times = 1) { Axis("Horizontal1", 1f, times); }
 
-    /// <summary>Clicks a field, clears it and types into it.</summary>
+    /// <summary>Clicks a field and types over its text.</summary>
     public static void TypeInto(InputField field, string text)
     {
         field.ActivateInputField();
-        Input.Type(new string('\b', field.text.Length) + text);
+        Input.Type(text);
         Engine.Frame();
         field.DeactivateInputField();
         Engine.Frame();
