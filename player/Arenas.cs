@@ -350,7 +350,7 @@ public static class Arenas
         round_manager_balls r = Family<round_manager_balls>("round_manager_balls");
         r.ballPrefab = r.ball_prefab = Ball();
         r.ball_spawns = Many("ball_spawn_", null, 4);
-        r.barriers = Many("barrier_", null, 4, typeof(MeshRenderer), typeof(BoxCollider));
+        r.barriers = new GameObject[4];
         for (int i = 1; i <= 4; i++)
         {
             GameObject goal = Obj("goal_" + i, null, typeof(BoxCollider), typeof(AudioSource));
@@ -358,7 +358,8 @@ public static class Arenas
             goal.GetComponent<BoxCollider>().isTrigger = true;
             goal_behaviour g = goal.AddComponent<goal_behaviour>();
             g.goal_owner = i;
-            g.goal_barrier = Obj("barrier", goal.transform, typeof(MeshRenderer), typeof(AudioSource));
+            // The goal's electric barrier, which the round manager also raises and drops.
+            g.goal_barrier = r.barriers[i - 1] = Obj("barrier", goal.transform, typeof(MeshRenderer), typeof(AudioSource), typeof(BoxCollider));
             g.goal_barrier.AddComponent<elec_behaviour>();
             g.goal_barrier.SetActive(false);
             Art(g);
