@@ -154,7 +154,7 @@ public static class Arenas
         FloorGrid(8);
         Spawns("charspawn", 10f);
         Timer();
-        Obj("Death_plane", null, typeof(BoxCollider)).transform.position = new Vector3(0f, -30f, 0f);
+        Rigs.Floor("Death_plane", new Vector3(0f, -30f, 0f), 400f);
         Hud(manager, Rigs.CameraRig(manager).transform);
     }
 
@@ -356,6 +356,8 @@ public static class Arenas
             GameObject goal = Obj("goal_" + i, null, typeof(BoxCollider), typeof(AudioSource));
             goal.tag = "trigger1";
             goal.GetComponent<BoxCollider>().isTrigger = true;
+            goal.transform.position = Goal(i);
+            goal.transform.localScale = i < 3 ? new Vector3(10f, 2f, 1f) : new Vector3(1f, 2f, 10f);
             goal_behaviour g = goal.AddComponent<goal_behaviour>();
             g.goal_owner = i;
             // The goal's electric barrier, which the round manager also raises and drops.
@@ -367,6 +369,9 @@ public static class Arenas
         }
         return r;
     }
+
+    /// <summary>Where goal n stands: a side of the stage each.</summary>
+    static Vector3 Goal(int n) { return new[] { new Vector3(0f, 1f, -20f), new Vector3(0f, 1f, 20f), new Vector3(-20f, 1f, 0f), new Vector3(20f, 1f, 0f) }[n - 1]; }
 
     /// <summary>POLAR PANIC: round_manager_polar on its ice floor over the water (trigger1), with the mask.</summary>
     public static round_manager_polar Polar()
@@ -480,6 +485,9 @@ public static class Arenas
         {
             GameObject goal = Obj(owner ? "goal_player" : "goal_oxide", null, typeof(BoxCollider), typeof(AudioSource));
             goal.tag = "trigger1";
+            goal.GetComponent<BoxCollider>().isTrigger = true;
+            goal.transform.position = Goal(owner ? 1 : 2);
+            goal.transform.localScale = new Vector3(10f, 2f, 1f);
             goal.AddComponent<goal_oxide>().owner_player = owner;
         }
         return r;
@@ -525,6 +533,7 @@ public static class Arenas
         }
         r.prefab_summoned_crash = Prefabs.CrateFighter("summoned_crash", 1, 0);
         GameObject papu = Obj("papu", null, typeof(AudioSource), typeof(BoxCollider));
+        papu.GetComponent<BoxCollider>().isTrigger = true;
         boss_papu_object b = papu.AddComponent<boss_papu_object>();
         b.game_manager = r;
         b.shieldObject = Obj("shield", papu.transform, typeof(MeshRenderer));
@@ -558,6 +567,8 @@ public static class Arenas
     public static round_manager_royale Royale()
     {
         round_manager_royale r = Family<round_manager_royale>("round_manager_royale");
+        // The fighters spawn up to 118 units out from the centre, all over the stage.
+        Rigs.Floor("royale_floor", Vector3.zero, 240f).tag = "Floor";
         r.gui_rank_txt = Many("rank_", null, 4, typeof(Text)).Select(g => g.GetComponent<Text>()).ToArray();
         r.gui_left_txt = Label("left", null);
         r.game_timer = GameObject.Find("gui_time").GetComponent<game_timer_new>();

@@ -153,6 +153,8 @@ public static class Rigs
         for (int i = 0; i < 6; i++)
         {
             GameObject door = Obj("door_" + i, null, typeof(BoxCollider), typeof(AudioSource));
+            door.GetComponent<BoxCollider>().isTrigger = true;
+            door.transform.position = new Vector3(-20f, 1f, 20f * i);
             door.GetComponent<AudioSource>().clip = Clip("door");
             w.doors[i] = door.AddComponent<wr_trigger>();
             w.doors[i].trigger_ID = 6 + i;
@@ -160,7 +162,10 @@ public static class Rigs
         }
         for (int i = 0; i < arena_info.indexes_adventure.Length; i++)
         {
-            wr_trigger pad = Obj("pad_" + i, null, typeof(BoxCollider)).AddComponent<wr_trigger>();
+            GameObject padObject = Obj("pad_" + i, null, typeof(BoxCollider));
+            padObject.GetComponent<BoxCollider>().isTrigger = true;
+            padObject.transform.position = new Vector3(20f + 10f * (i % 10), 1f, 20f * (i / 10));
+            wr_trigger pad = padObject.AddComponent<wr_trigger>();
             pad.trigger_ID = 12 + i;
             pad.man = w;
         }

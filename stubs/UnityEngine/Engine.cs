@@ -85,6 +85,7 @@ namespace UnityEngine
                 float dt = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 foreach (MonoBehaviour mb in Running()) Call(mb, "FixedUpdate", null, false);
+                Physics.Step(Time.fixedDeltaTime);
                 Time.deltaTime = dt;
             }
             foreach (MonoBehaviour mb in Running()) Call(mb, "Update", null, false);

@@ -125,6 +125,7 @@ namespace UnityEngine
             c.go = this;
             components.Add(c);
             if (c is Collider) Physics.colliders.Add((Collider)c);
+            if (c is Rigidbody) Physics.bodies.Add((Rigidbody)c);
             return c;
         }
 

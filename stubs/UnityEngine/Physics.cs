@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics: colliders, Rigidbody, CharacterController and the Physics queries.
-// Nothing is simulated: bodies keep the velocity and forces they are given; queries answer from
-// the colliders present by their bounds; collision and trigger messages come from whoever plays
-// the physics engine's part (Engine.Send).
+// Each fixed step, after FixedUpdate, bodies move by their velocity and the contact messages
+// (OnTrigger*, OnCollision*) are sent from the overlap of the colliders' bounds; queries answer from
+// the colliders present by their bounds. No bounce, friction, rotation or mass response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,15 +55,27 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             Vector3 start = transform.position;
             transform.position = start + motion;
-            if (motion.y > 0f) return CollisionFlags.None;
+            CollisionFlags flags = CollisionFlags.None;
             float half = Extents().y;
             RaycastHit hit;
-            if (Physics.CastBelow(this, start + new Vector3(motion.x, 0f, motion.z), half - motion.y + 0.01f, out hit))
+            Collider below = null;
+            if (motion.y <= 0f && Physics.CastBelow(this, start + new Vector3(motion.x, 0f, motion.z), half - motion.y + 0.01f, out hit))
             {
                 transform.position = new Vector3(transform.position.x, hit.point.y + half, transform.position.z);
-                return CollisionFlags.CollidedBelow;
+                flags = CollisionFlags.CollidedBelow;
+                below = hit.collider;
+                Hit(below, motion);
             }
-            return CollisionFlags.None;
+            // The solid colliders it runs into: those it overlaps above its step height.
+            float step = Min().y + stepOffset;
+            foreach (Collider c in Physics.Overlapping(this))
+                if (c != below && !c.isTrigger && c.Max().y > step) Hit(c, motion);
+            return flags;
+        }
+
+        void Hit(Collider c, Vector3 motion)
+        {
+            Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, moveDirection = motion.normalized });
         }
     }
 
@@ -138,10 +150,106 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        /// <summary>Collisions are not simulated here, and in Unity this does not change queries either.</summary>
-        public static void IgnoreCollision(Collider a, Collider b) { }
+        /// <summary>The pair gets no contact messages from now on; in Unity this does not change queries either.</summary>
+        public static void IgnoreCollision(Collider a, Collider b) { if (a != null && b != null) ignored.Add(Key(a, b)); }
 
-        internal static void ResetPhysics() { colliders.Clear(); live.Clear(); liveFrame = -1; }
+        internal static void ResetPhysics() { colliders.Clear(); bodies.Clear(); live.Clear(); liveFrame = -1; ignored.Clear(); contacts.Clear(); }
+
+        /// <summary>Every Rigidbody ever added; the destroyed ones are dropped as the step meets them.</summary>
+        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+        static readonly HashSet<long> ignored = new HashSet<long>();
+        static readonly Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
+
+        class Contact { public Collider a, b; public bool trigger, seen; }
+
+        static long Key(Collider a, Collider b) { return a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id; }
+
+        /// <summary>One fixed step: the bodies move, then the contacts that start, last and end are sent.</summary>
+        internal static void Step(float dt)
+        {
+            bodies.RemoveAll(b => b.destroyed);
+            foreach (Rigidbody b in bodies.ToArray()) Move(b, dt);
+            List<Collider> all = All().ToList();
+            foreach (Contact k in contacts.Values) k.seen = false;
+            foreach (Collider a in all)
+            {
+                if (!Mover(a)) continue;
+                foreach (Collider b in all)
+                {
+                    if (a == b || (Mover(b) && b.id < a.id) || a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform) || !Touch(a, b)) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    long key = Key(a, b);
+                    if (!trigger && !Dynamic(a) && !Dynamic(b) || ignored.Contains(key)) continue;
+                    Contact k;
+                    if (!contacts.TryGetValue(key, out k)) { contacts[key] = k = new Contact { a = a, b = b, trigger = trigger }; Message(k, "Enter"); }
+                    else Message(k, "Stay");
+                    k.seen = true;
+                }
+            }
+            foreach (KeyValuePair<long, Contact> k in contacts.Where(p => !p.Value.seen).ToList())
+            {
+                contacts.Remove(k.Key);
+                if (k.Value.trigger) Message(k.Value, "Exit");
+            }
+        }
+
+        static bool Mover(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
+        static bool Dynamic(Collider c) { Rigidbody r = c.attachedRigidbody; return r != null && !r.isKinematic; }
+
+        static void Message(Contact k, string phase)
+        {
+            if (k.trigger)
+            {
+                Engine.Send(k.a.gameObject, "OnTrigger" + phase, k.b);
+                Engine.Send(k.b.gameObject, "OnTrigger" + phase, k.a);
+            }
+            else
+            {
+                Engine.Send(k.a.gameObject, "OnCollision" + phase, new Collision(k.b));
+                Engine.Send(k.b.gameObject, "OnCollision" + phase, new Collision(k.a));
+            }
+        }
+
+        /// <summary>A body moves by its velocity, gravity added, its frozen axes held; falling, it stops on a solid collider below.</summary>
+        static void Move(Rigidbody b, float dt)
+        {
+            if (b.isKinematic || !b.gameObject.activeInHierarchy) return;
+            if (b.useGravity) b.velocity += gravity * dt;
+            if (b.drag > 0f) b.velocity *= Mathf.Clamp01(1f - b.drag * dt);
+            Vector3 v = b.velocity;
+            if ((b.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((b.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((b.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            b.velocity = v;
+            if (v == Vector3.zero) return;
+            Vector3 start = b.transform.position;
+            b.transform.position = start + v * dt;
+            Collider own = b.GetComponent<Collider>();
+            RaycastHit hit;
+            if (v.y >= 0f || own == null || own.isTrigger || !own.enabled) return;
+            float half = Math.Abs(own.Extents().y);
+            if (CastBelow(own, start + new Vector3(v.x * dt, 0f, v.z * dt), half - v.y * dt + 0.01f, out hit))
+            {
+                b.transform.position = new Vector3(b.transform.position.x, hit.point.y + half, b.transform.position.z);
+                b.velocity = new Vector3(v.x, 0f, v.z);
+            }
+        }
+
+        /// <summary>Bounds that overlap or touch.</summary>
+        static bool Touch(Collider a, Collider b)
+        {
+            const float e = 0.001f;
+            Vector3 amin = a.Min(), amax = a.Max(), bmin = b.Min(), bmax = b.Max();
+            return amin.x <= bmax.x + e && bmin.x <= amax.x + e && amin.y <= bmax.y + e && bmin.y <= amax.y + e && amin.z <= bmax.z + e && bmin.z <= amax.z + e;
+        }
+
+        /// <summary>The enabled colliders on active objects that overlap this one, its own parts and ignored pairs left out.</summary>
+        internal static IEnumerable<Collider> Overlapping(Collider self)
+        {
+            foreach (Collider c in All().ToArray())
+                if (c != self && !c.transform.IsChildOf(self.transform) && !self.transform.IsChildOf(c.transform) && !ignored.Contains(Key(self, c)) && Touch(self, c))
+                    yield return c;
+        }
 
         /// <summary>Every collider ever added; the destroyed ones are dropped as queries meet them.</summary>
         internal static readonly List<Collider> colliders = new List<Collider>();
@@ -217,7 +325,7 @@ namespace UnityEngine
 
         internal static bool CastBelow(Collider self, Vector3 origin, float distance, out RaycastHit hitInfo)
         {
-            return Cast(origin, Vector3.down, 0f, distance, c => c == self || c.isTrigger || c.transform.IsChildOf(self.transform), out hitInfo);
+            return Cast(origin, Vector3.down, 0f, distance, c => c == self || c.isTrigger || c.transform.IsChildOf(self.transform) || ignored.Contains(Key(self, c)), out hitInfo);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

@@ -4,16 +4,15 @@ using Xunit;
 
 public class BallsTests
 {
-    /// <summary>A landed ball rolling into a goal, as the trigger reports it.</summary>
-    static void Goal(int owner)
+    /// <summary>A landed ball rolling into a goal.</summary>
+    static void Goal(int owner) { Into(GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>().ballPrefab, "goal_" + owner); }
+
+    static void Into(GameObject ballPrefab, string goal)
     {
         GameObject ball = null;
-        Engine.Build(() =>
-        {
-            ball = (GameObject)Object.Instantiate(GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>().ballPrefab, Vector3.zero, Quaternion.identity);
-        });
+        Engine.Build(() => ball = (GameObject)Object.Instantiate(ballPrefab, GameObject.Find(goal).transform.position, Quaternion.identity));
         ball.GetComponent<ball_behaviour>().landed = true;
-        Engine.Send(ball, "OnTriggerEnter", GameObject.Find("goal_" + owner).GetComponent<Collider>());
+        Engine.Frames(2);
     }
 
     [Fact]
@@ -38,13 +37,7 @@ public class BallsTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 
-    static void OxideGoal(string goal)
-    {
-        GameObject ball = null;
-        Engine.Build(() => ball = (GameObject)Object.Instantiate(GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>().ballPrefab, Vector3.zero, Quaternion.identity));
-        ball.GetComponent<ball_behaviour>().landed = true;
-        Engine.Send(ball, "OnTriggerEnter", GameObject.Find(goal).GetComponent<Collider>());
-    }
+    static void OxideGoal(string goal) { Into(GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>().ballPrefab, goal); }
 
     [Fact]
     public void OxideRideGoalsAgainstOxideWinAndGoalsAgainstThePlayerFail()

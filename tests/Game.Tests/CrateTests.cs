@@ -9,7 +9,7 @@ public class CrateTests
     [Fact]
     public void AtTheTimeLimitTheBestHealthWinsAndATopTieGivesFive()
     {
-        gamemodes gm = Match.Start(3, "crate");
+        gamemodes gm = Match.Start(3, "crate", humans: 4);
         Match.Clock(10);
         Match.Countdown();
         Fighter(1).Health = 4; Fighter(2).Health = 9; Fighter(3).Health = 6; Fighter(4).Health = 2;
@@ -18,7 +18,7 @@ public class CrateTests
         Engine.Run(5f);
         Assert.Equal(1, gm.playerScore[2]);
 
-        Match.Start(3, "crate");
+        Match.Start(3, "crate", humans: 4);
         Match.Clock(10);
         Match.Countdown();
         Fighter(1).Health = 7; Fighter(2).Health = 7; Fighter(3).Health = 1; Fighter(4).Health = 1;
@@ -43,7 +43,7 @@ public class CrateTests
     [Fact]
     public void HitsTakeHealthAndTheLastOneStandingWins()
     {
-        gamemodes gm = Match.Start(3, "crate");
+        gamemodes gm = Match.Start(3, "crate", humans: 4);
         GameObject[] crates = GameObject.FindGameObjectsWithTag("crate");
         GameObject[] floors = GameObject.FindGameObjectsWithTag("Floor");
         Assert.NotEmpty(crates);
@@ -69,8 +69,7 @@ public class CrateTests
         GameObject prefab = Arenas.Prefab<powerup_pickup>(kind, "wumpa");
         GameObject p = null;
         Engine.Build(() => p = (GameObject)Object.Instantiate(prefab, fighter.transform.position, Quaternion.identity));
-        Engine.Frame();
-        Engine.Send(p, "OnTriggerEnter", fighter.GetComponent<Collider>());
+        Engine.Frames(2);
         return p;
     }
 

@@ -4,18 +4,21 @@ using Xunit;
 
 public class FamilyTests
 {
-    /// <summary>Player p pops each of its balloons that stands in the arena, as the trigger reports it.</summary>
+    /// <summary>Player p runs into each of its balloons that stands in the arena.</summary>
     static void PopBalloons(GameObject player, int p)
     {
         foreach (GameObject b in GameObject.FindGameObjectsWithTag("wumpa"))
             if (b.GetComponent<wumpa_pickup>() && b.GetComponent<wumpa_pickup>().playerLoon == p)
-                Engine.Send(b, "OnTriggerEnter", player.GetComponent<Collider>());
+            {
+                player.transform.position = b.transform.position;
+                Engine.Frames(2);
+            }
     }
 
     [Fact]
     public void RingDingPoppingTheBalloonsBringsHealthToZeroAndWins()
     {
-        gamemodes gm = Match.Start(14, "ring");
+        gamemodes gm = Match.Start(14, "ring", humans: 4);
         round_manager_ring r = GameObject.Find("round_manager_ring").GetComponent<round_manager_ring>();
         Match.Countdown();
         arena_crate_controller f = r.playerObjects[2].GetComponent<arena_crate_controller>();
@@ -116,9 +119,12 @@ public class FamilyTests
             Engine.Run(0.5f);
             if (papu.shieldActive) { papu.MinionKilled(); continue; }
             GameObject crate = null;
-            Engine.Build(() => crate = (GameObject)Object.Instantiate(r.crate_norm_prefab, papu.transform.position, Quaternion.identity));
+            Engine.Build(() => crate = (GameObject)Object.Instantiate(r.crate_norm_prefab, papu.transform.position + new Vector3(0f, 0f, 5f), Quaternion.identity));
+            Engine.Run(0.5f);
+            if (papu.Health == 0 || papu.shieldActive) continue;
             crate.GetComponent<crate_behaviour>().thrown = true;
-            Engine.Send(papu.gameObject, "OnTriggerEnter", crate.GetComponent<Collider>());
+            crate.transform.position = papu.transform.position;
+            Engine.Frames(2);
         }
         Assert.Equal(0f, papu.Health);
         Engine.Run(2f);

@@ -46,15 +46,16 @@ public static class Match
         t.RoundTime = seconds;
     }
 
-    /// <summary>A fighter falling onto the death plane, as the character controller reports it.</summary>
+    /// <summary>A fighter knocked off the stage: it drops onto the death plane below.</summary>
     public static void Fall(GameObject fighter)
     {
-        Engine.Send(fighter, "OnControllerColliderHit", new ControllerColliderHit { collider = GameObject.Find("Death_plane").GetComponent<Collider>(), controller = fighter.GetComponent<CharacterController>() });
+        fighter.transform.position = new Vector3(fighter.transform.position.x, -28f, fighter.transform.position.z);
+        Engine.Frames(10);
     }
 
-    /// <summary>Player 1 walking into a trigger, as the physics engine reports it.</summary>
-    public static void Enter(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerEnter", player.GetComponent<Collider>()); }
-    public static void Exit(GameObject trigger, GameObject player) { Engine.Send(trigger, "OnTriggerExit", player.GetComponent<Collider>()); }
+    /// <summary>Player 1 walking into a trigger, then out of it.</summary>
+    public static void Enter(GameObject trigger, GameObject player) { player.transform.position = trigger.transform.position; Engine.Frames(3); }
+    public static void Exit(GameObject trigger, GameObject player) { player.transform.position = trigger.transform.position + new Vector3(0f, 0f, 5f); Engine.Frames(3); }
 
     /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
     public static void Bare()

@@ -86,7 +86,8 @@ public class PogoTests
         }
         owned = r.tiles.Count(t => t.owner == 2 && t.accessible);
         before = two.Health;
-        Engine.Send(r.playerObjects[2], "OnControllerColliderHit", new ControllerColliderHit { collider = crate.GetComponent<Collider>() });
+        crate.transform.position = r.playerObjects[2].transform.position;
+        Engine.Frames(2);
         Assert.Equal(0, r.tiles.Count(t => t.owner == 2));
         Assert.Equal(before - owned, two.Health);
     }

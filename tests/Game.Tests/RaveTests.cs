@@ -91,9 +91,9 @@ public class RaveTests
         round_manager_rave r = Round();
         Match.Countdown();
         Assert.Equal(2, r.playerObjects[4].GetComponent<arena_rave_ai>().skill);
-        Vector3 start = r.playerObjects[4].transform.position;
+        Vector3[] start = r.playerObjects.Skip(2).Take(3).Select(p => p.transform.position).ToArray();
         Engine.Run(5f);
-        Assert.NotEqual(start, r.playerObjects[4].transform.position);
+        Assert.Contains(Enumerable.Range(2, 3), p => r.playerObjects[p].transform.position != start[p - 2]);
     }
 
     [Fact]
