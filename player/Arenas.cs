@@ -64,6 +64,52 @@ public static class Arenas
         }
     }
 
+    /// <summary>The pickups that power-up crates release, named as the fighters' code compares them.</summary>
+    public static GameObject[] Powerups()
+    {
+        return new[] { "powerup_rocket", "powerup_weight", "powerup_shoes", "powerup_ring", "powerup_aku", "powerup_glove", "powerup_slomo", "powerup_hoover" }.Select(Powerup).ToArray();
+    }
+
+    /// <summary>A pickup with what it deploys: rockets (the ring pickup's are rings) and the big weight.</summary>
+    public static GameObject Powerup(string kind)
+    {
+        GameObject p = Prefab<powerup_pickup>(kind, "wumpa");
+        powerup_pickup pk = p.GetComponent<powerup_pickup>();
+        pk.isHoover = kind == "powerup_hoover";
+        pk.rocketPrefab = kind == "powerup_ring" ? Ring("ring") : Rocket();
+        pk.bigweightPrefab = Engine.Prefab("weight");
+        pk.bigweightPrefab.AddComponent<MeshRenderer>();
+        pk.bigweightPrefab.AddComponent<AudioSource>();
+        Art(pk.bigweightPrefab.AddComponent<weight_deployed>());
+        return p;
+    }
+
+    static GameObject Rocket()
+    {
+        GameObject r = Engine.Prefab("rocket");
+        r.AddComponent<MeshRenderer>();
+        r.AddComponent<AudioSource>();
+        r.AddComponent<CapsuleCollider>().isTrigger = true;
+        r.AddComponent<Rigidbody>().isKinematic = true;
+        rocket_deployed d = r.AddComponent<rocket_deployed>();
+        d.lifeTimer = 3f;
+        Art(d);
+        d.laser.SetActive(false);
+        return r;
+    }
+
+    /// <summary>A ring that spreads out from its source; its "ring_visual" grows until the ring ends.</summary>
+    public static GameObject Ring(string name)
+    {
+        GameObject r = Engine.Prefab(name);
+        r.AddComponent<AudioSource>();
+        r.AddComponent<SphereCollider>().isTrigger = true;
+        r.AddComponent<Rigidbody>().isKinematic = true;
+        Prefabs.Fill(r.AddComponent<ring_deployed>());
+        Obj("ring_visual", r.transform, typeof(MeshRenderer)).AddComponent<ring_visual>();
+        return r;
+    }
+
     static GameObject Glued(string name)
     {
         GameObject p = Engine.Prefab(name);
@@ -186,14 +232,36 @@ public static class Arenas
         r.crate_norm_prefab = Prefab<crate_behaviour>("crate_basic", "crate");
         r.crate_TNT_prefab = Prefab<crate_TNT_script>("crate_TNT", "crate");
         r.crate_nitro_prefab = Prefab<crate_nitro_script>("crate_nitro", "crate");
-        r.crate_powerup_prefab = Prefab<crate_powerup>("crate_powerup", "crate");
+        r.crate_powerup_prefab = PowerupCrate();
         r.prefab_wumpa = Prefab<wumpa_pickup>("wumpa", "wumpa");
         r.prefab_wumpa_gold = Prefab<wumpa_pickup>("wumpa_gold", "wumpa");
         r.countdown_objects = Countdown();
         Art(r);
         r.maxBoxes = 6; r.maxBasicBoxes = 3; r.maxTNTBoxes = 2; r.maxNitroBoxes = 1;
         Stage(go);
+        if (arenaType == 2) Penguin();
         return r;
+    }
+
+    static GameObject PowerupCrate()
+    {
+        GameObject c = Prefab<crate_powerup>("crate_powerup", "crate");
+        c.GetComponent<crate_powerup>().powerup_prefabs = Powerups();
+        return c;
+    }
+
+    /// <summary>SNOW BASH's penguin, asleep at its spot until a hit wakes it; its spinning model hurts.</summary>
+    static void Penguin()
+    {
+        GameObject p = Obj("penguin", null, typeof(AudioSource), typeof(CapsuleCollider), typeof(MeshRenderer));
+        p.tag = "Player";
+        p.AddComponent<Rigidbody>().useGravity = false;
+        penguin_script s = p.AddComponent<penguin_script>();
+        Art(s);
+        foreach (GameObject model in new[] { s.idle_model1, s.idle_model2, s.spin_model }) model.transform.localPosition = new Vector3(0f, 4f, 0f);
+        s.col.height = 10f;
+        s.spin_model.AddComponent<CapsuleCollider>();
+        s.spin_model.AddComponent<penguin_col>().col = s.spin_model.GetComponent<CapsuleCollider>();
     }
 
     static GameObject[] Icons(string name, Transform parent, int n)
@@ -310,7 +378,7 @@ public static class Arenas
             string n = f.Name.ToLower();
             if (n.Contains("crate") && n.Contains("tnt")) f.SetValue(r, Prefab<crate_TNT_script>("crate_TNT", "crate"));
             else if (n.Contains("crate") && n.Contains("nitro")) f.SetValue(r, Prefab<crate_nitro_script>("crate_nitro", "crate"));
-            else if (n.Contains("crate") && n.Contains("power") || n == "crateprefab") f.SetValue(r, Prefab<crate_powerup>("crate_powerup", "crate"));
+            else if (n.Contains("crate") && n.Contains("power") || n == "crateprefab") f.SetValue(r, PowerupCrate());
             else if (n.Contains("crate")) f.SetValue(r, Prefab<crate_behaviour>("crate_basic", "crate"));
             else if (n.Contains("mush")) f.SetValue(r, Prefab<mush_object>("mush", "wumpa"));
             else if (n.Contains("jewel")) f.SetValue(r, Prefab<powerup_pickup>("jewel", "wumpa"));

@@ -81,8 +81,8 @@ public static class Hub
         m.tourney_screen_text = Many("tourney_text_", m.tourney_select_objects.transform, 2, typeof(Text), typeof(Gradient));
         m.tourney_end_objects = Obj("tourney_end_objects", ui, false);
         m.tourney_end_text = Many("tourney_end_text_", m.tourney_end_objects.transform, 4, typeof(Text), typeof(Gradient));
-        m.tourney_end_icons = Many("tourney_end_icon_", m.tourney_end_objects.transform, 4, typeof(RawImage));
-        m.tourney_end_podiums = Many("tourney_end_podium_", m.tourney_end_objects.transform, 4, typeof(MeshRenderer));
+        m.tourney_end_icons = Many("tourney_end_icon_", m.tourney_end_objects.transform, 4, typeof(SpriteRenderer));
+        m.tourney_end_podiums = Many("tourney_end_podium_", m.tourney_end_objects.transform, 4, typeof(MeshRenderer), typeof(RectTransform));
         m.char_select_secret1 = Obj("char_select_secret1", ui);
         m.char_select_secret2 = Obj("char_select_secret2", ui);
         m.menu_lboard_txt = Obj("menu_lboard_txt", ui, false);

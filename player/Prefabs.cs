@@ -143,10 +143,20 @@ public static class Prefabs
         cont.malletPrefab = Engine.Prefab("mallet");
         cont.shieldPrefab = Engine.Prefab("shield");
         cont.angelPrefab = Engine.Prefab("angel");
-        cont.pulsePrefab = Engine.Prefab("pulse");
-        cont.pulsePrefab.AddComponent<SphereCollider>().isTrigger = true;
-        cont.pulsePrefab.AddComponent<AudioSource>();
-        Fill(cont.pulsePrefab.AddComponent<ring_deployed>());
+        cont.pulsePrefab = global::Arenas.Ring("pulse");
+        if (character == 7 || character == 8)
+        {
+            // The punching characters' fist and the arm that stretches out to it.
+            cont.fist = Obj("fist", p.transform, typeof(MeshRenderer), typeof(CapsuleCollider));
+            fist_col f = cont.fist.AddComponent<fist_col>();
+            f.col = cont.fist.GetComponent<CapsuleCollider>();
+            f.col.isTrigger = true;
+            f.sourcePlayer = p;
+            f.playerTransform = p.transform;
+            cont.fist.SetActive(false);
+            cont.arm_extension = Obj("arm_extension", p.transform, typeof(MeshRenderer));
+            cont.arm_extension.SetActive(false);
+        }
         Fill(cont);
         p.GetComponent<Animation>().clip = cont.idleAnimation;
         p.AddComponent<arena_crate_ai>();

@@ -59,7 +59,7 @@ public class BattleTests
         round_behaviour r = Round();
         Engine.Run(6f);
         Assert.Equal(-1, r.roundStartTimer);
-        for (int p = 2; p <= 4; p++) Match.Fall(r.playerObjects[p]);
+        Match.Fall(r.playerObjects[2], r.playerObjects[3], r.playerObjects[4]);
         Engine.Run(1f);
         Assert.Equal(1, r.won);
     }
@@ -197,7 +197,7 @@ public class BattleTests
         m = GameObject.Find("menu_manager").GetComponent<menu_manager>();
         Engine.Run(2f);
         Assert.Equal(38, m.menu);
-        Assert.Equal(10, gm.playerScore_tourney[1]);
+        Assert.Equal("10", m.tourney_end_text[0].GetComponent<Text>().text);
         Assert.True(options_manager.costumes_unlocked[gm.playerChars[1] - 1, 2]);
         Confirm();
         Assert.Equal(1, m.menu);

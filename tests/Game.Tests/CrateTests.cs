@@ -31,9 +31,7 @@ public class CrateTests
     {
         gamemodes gm = Match.Start(3, "crate", humans: 2, scoreLimit: 1, team: true);
         Match.Countdown();
-        Match.Fall(Round().playerObjects[1]);
-        Match.Fall(Round().playerObjects[3]);
-        Match.Fall(Round().playerObjects[4]);
+        Match.Fall(Round().playerObjects[1], Round().playerObjects[3], Round().playerObjects[4]);
         Engine.Run(5f);
         Assert.Equal(1, Round().won);
         Assert.Equal(1, gm.playerScore[1]);
@@ -55,9 +53,7 @@ public class CrateTests
         float before = f.Health;
         f.DamagePlayer(2, f.transform.position + Vector3.right, false);
         Assert.Equal(before - 2, f.Health);
-        Match.Fall(Round().playerObjects[1]);
-        Match.Fall(Round().playerObjects[2]);
-        Match.Fall(Round().playerObjects[4]);
+        Match.Fall(Round().playerObjects[1], Round().playerObjects[2], Round().playerObjects[4]);
         Engine.Run(5f);
         Assert.Equal(3, Round().won);
         Assert.Equal(1, gm.playerScore[3]);

@@ -88,7 +88,7 @@ public class FamilyTests
         Match.Countdown();
         Assert.Equal(100, r.playerObjects.Count(p => p != null));
         Assert.False(r.playerObjects[0].GetComponent<arena_crate_controller>().isAI);
-        for (int p = 1; p < 100; p++) Match.Fall(r.playerObjects[p]);
+        Match.Fall(r.playerObjects.Skip(1).ToArray());
         Engine.Run(4f);
         Assert.Equal("1 LEFT", r.gui_left_txt.text);
         Assert.Equal(1, r.won);

@@ -46,10 +46,11 @@ public static class Match
         t.RoundTime = seconds;
     }
 
-    /// <summary>A fighter knocked off the stage: it drops onto the death plane below.</summary>
-    public static void Fall(GameObject fighter)
+    /// <summary>Fighters knocked off the stage: they drop onto the death plane below.</summary>
+    public static void Fall(params GameObject[] fighters)
     {
-        fighter.transform.position = new Vector3(fighter.transform.position.x, -28f, fighter.transform.position.z);
+        foreach (GameObject f in fighters)
+            if (f) f.transform.position = new Vector3(f.transform.position.x, -28f, f.transform.position.z);
         Engine.Frames(10);
     }
 
