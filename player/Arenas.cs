@@ -417,7 +417,10 @@ public static class Arenas
     {
         round_manager_balls r = Family<round_manager_balls>("round_manager_balls");
         r.ballPrefab = r.ball_prefab = Ball();
+        // Spawn n launches its balls at goal n + 1.
         r.ball_spawns = Many("ball_spawn_", null, 4);
+        float[] toGoal = { 180f, 0f, 270f, 90f };
+        for (int i = 0; i < 4; i++) r.ball_spawns[i].transform.rotation = Quaternion.Euler(0f, toGoal[i], 0f);
         r.barriers = new GameObject[4];
         for (int i = 1; i <= 4; i++)
         {
@@ -425,7 +428,11 @@ public static class Arenas
             goal.tag = "trigger1";
             goal.GetComponent<BoxCollider>().isTrigger = true;
             goal.transform.position = Goal(i);
-            goal.transform.localScale = i < 3 ? new Vector3(10f, 2f, 1f) : new Vector3(1f, 2f, 10f);
+            goal.transform.localScale = i < 3 ? new Vector3(30f, 2f, 1f) : new Vector3(1f, 2f, 30f);
+            GameObject wall = Obj("wall_" + i, null, typeof(BoxCollider));
+            wall.tag = "Walls";
+            wall.transform.position = Goal(i) * 1.1f;
+            wall.transform.localScale = i < 3 ? new Vector3(48f, 4f, 1f) : new Vector3(1f, 4f, 48f);
             goal_behaviour g = goal.AddComponent<goal_behaviour>();
             g.goal_owner = i;
             // The goal's electric barrier, which the round manager also raises and drops.

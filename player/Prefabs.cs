@@ -142,6 +142,7 @@ public static class Prefabs
         foreach (string b in bones) Obj(b, p.transform);
         cont.malletPrefab = Engine.Prefab("mallet");
         cont.shieldPrefab = Engine.Prefab("shield");
+        cont.shieldPrefab.AddComponent<shield_script>();
         cont.angelPrefab = Engine.Prefab("angel");
         cont.pulsePrefab = global::Arenas.Ring("pulse");
         if (character == 7 || character == 8)

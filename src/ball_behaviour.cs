@@ -170,9 +170,9 @@ public class ball_behaviour : MonoBehaviour
 		{
 			aud.clip = landSnd;
 			aud.Play();
-			// Freezing position stops the fall onto the floor; landed then turns on the bounce and
+			// Freezing the height stops the fall onto the floor; landed then turns on the bounce and
 			// scoring logic below.
-			body.constraints = RigidbodyConstraints.FreezePosition;
+			body.constraints = RigidbodyConstraints.FreezePositionY;
 			landed = true;
 		}
 		if(col.gameObject.tag == "Walls")
@@ -321,7 +321,7 @@ public class ball_behaviour : MonoBehaviour
 		{
 			aud.clip = landSnd;
 			aud.Play();
-			body.constraints = RigidbodyConstraints.FreezePosition;
+			body.constraints = RigidbodyConstraints.FreezePositionY;
 			landed = true;
 			// Lifts the ball 0.4 units and makes the collider solid again so it rests on the floor
 			// instead of passing through.
@@ -498,7 +498,7 @@ public class ball_behaviour : MonoBehaviour
 		else
 		{
 			GetComponent<Rigidbody>().AddExplosionForce(strength,transform.position,0f,0f,ForceMode.VelocityChange);
-			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
+			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
 			landed = true;
 			GetComponent<SphereCollider>().isTrigger = false;
 			gameObject.tag = "wumpa";
