@@ -55,7 +55,7 @@ public static class Arenas
             else if (t == typeof(Sprite)) f.SetValue(script, new Sprite());
             else if (t == typeof(Sprite[])) f.SetValue(script, Sprites(12));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("expl")) f.SetValue(script, Explosion(f.Name));
-            else if (t == typeof(GameObject) && (f.Name.ToLower().Contains("score_pop") || f.Name.ToLower().Contains("scorepop"))) f.SetValue(script, ScorePop());
+            else if (t == typeof(GameObject) && (f.Name.ToLower().Contains("score_pop") || f.Name.ToLower().Contains("scorepop") || f.Name == "scorePrefab")) f.SetValue(script, ScorePop());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab") && (f.Name.Contains("shield") || f.Name.Contains("magnet"))) f.SetValue(script, Glued(f.Name));
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform, typeof(MeshRenderer)));

@@ -18,8 +18,9 @@ public static class Prefabs
         gm.globalCharIcons = new CharIconBank[12];
         for (int i = 0; i < 12; i++)
         {
-            gm.globalVoiceBanks[i] = new VoiceBank();
-            Engine.FillSerialized(gm.globalVoiceBanks[i], 0);
+            gm.globalVoiceBanks[i] = new VoiceBank { name = char_info.name[i] };
+            foreach (System.Reflection.FieldInfo f in typeof(VoiceBank).GetFields())
+                if (f.FieldType == typeof(AudioClip[])) f.SetValue(gm.globalVoiceBanks[i], Clips(f.Name, 2));
             gm.globalCharIcons[i] = new CharIconBank { name = char_info.name[i], icons = Sprites(2) };
         }
         AnnouncerBank ann = new AnnouncerBank();

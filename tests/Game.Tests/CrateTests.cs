@@ -72,7 +72,7 @@ public class CrateTests
     [Fact]
     public void PowerUpsArePickedUpUnderTheFighterAndExpire()
     {
-        Match.Start(3, "crate");
+        Match.Start(3, "crate", humans: 4);
         Match.Countdown();
         GameObject one = Round().playerObjects[1];
         arena_crate_controller f = one.GetComponent<arena_crate_controller>();
