@@ -21,8 +21,8 @@ public static class Arenas
         for (int t = 0; t < balls.Length; t++) { int type = t; Engine.Register(balls[t], "balls", () => Balls().ArenaType = type); }
         Engine.Register(11, "boss_papu", () => Papu());
         Engine.Register(12, "boss_oxide", () => Oxide());
-        Engine.Register(14, "ring", () => Family<round_manager_ring>("round_manager_ring"));
-        Engine.Register(15, "mallet", () => Family<round_manager_mallet>("round_manager_mallet"));
+        Engine.Register(14, "ring", () => RingDing());
+        Engine.Register(15, "mallet", () => Mallet(false));
         Engine.Register(16, "warp_room", Rigs.WarpRoom);
         for (int b = 17; b <= 21; b++) Engine.Register(b, "polar", () => Polar());
         Engine.Register(22, "boss_bearminator", () => Bearminator());
@@ -32,7 +32,7 @@ public static class Arenas
         Engine.Register(34, "boss_viscount", () => Viscount());
         Engine.Register(35, "dragon", () => Family<round_manager_dragon>("round_manager_dragon"));
         Engine.Register(36, "joust", () => Family<round_manager_dragon>("round_manager_dragon").isJoust = true);
-        Engine.Register(37, "knight", () => Family<round_manager_mallet>("round_manager_mallet").isKnight = true);
+        Engine.Register(37, "knight", () => Mallet(true));
         Engine.Register(38, "cutscene", () => Cutscene());
         Engine.Register(39, "royale", () => Royale());
     }
@@ -57,6 +57,7 @@ public static class Arenas
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("expl")) f.SetValue(script, Explosion(f.Name));
             else if (t == typeof(GameObject) && (f.Name.ToLower().Contains("score_pop") || f.Name.ToLower().Contains("scorepop") || f.Name == "scorePrefab")) f.SetValue(script, ScorePop());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab") && (f.Name.Contains("shield") || f.Name.Contains("magnet"))) f.SetValue(script, Glued(f.Name));
+            else if (t == typeof(GameObject) && f.Name == "angelPrefab") f.SetValue(script, Angel());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform, typeof(MeshRenderer)));
             else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
@@ -186,11 +187,12 @@ public static class Arenas
     }
 
     /// <summary>The 3, 2, 1 and GO models, then the FAIL model.</summary>
-    public static GameObject[] Countdown()
+    public static GameObject[] Countdown(bool royale = false)
     {
         GameObject[] c = Many("countdown_", null, 5);
-        for (int i = 0; i < 4; i++) c[i].AddComponent<countdown_model>();
-        c[4].AddComponent<countdown_fail_model>();
+        for (int i = 0; i < 4; i++)
+            if (royale) c[i].AddComponent<countdown_model_royale>(); else c[i].AddComponent<countdown_model>();
+        if (royale) c[4].AddComponent<countdown_fail_royale>(); else c[4].AddComponent<countdown_fail_model>();
         return c;
     }
 
@@ -239,7 +241,11 @@ public static class Arenas
         Art(r);
         r.maxBoxes = 6; r.maxBasicBoxes = 3; r.maxTNTBoxes = 2; r.maxNitroBoxes = 1;
         Stage(go);
+        if (arenaType == 0) NitroLauncher();
+        if (arenaType == 1) foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor")) tile.name = "floor_metal_test";
         if (arenaType == 2) Penguin();
+        if (arenaType == 3) Factory();
+        if (arenaType == 4) Obj("lava", null, typeof(MeshRenderer)).AddComponent<ashbash_lava>().transform.position = new Vector3(0f, -20f, 0f);
         return r;
     }
 
@@ -248,6 +254,82 @@ public static class Arenas
         GameObject c = Prefab<crate_powerup>("crate_powerup", "crate");
         c.GetComponent<crate_powerup>().powerup_prefabs = Powerups();
         return c;
+    }
+
+    /// <summary>The fighter's angel that rises when it is out.</summary>
+    public static GameObject Angel()
+    {
+        GameObject a = Engine.Prefab("angel");
+        a.AddComponent<AudioSource>();
+        Art(a.AddComponent<angel_script>());
+        return a;
+    }
+
+    /// <summary>JUNGLE BASH's idol, which lobs nitro crates in its challenge and with NITRO LAUNCH.</summary>
+    static void NitroLauncher()
+    {
+        GameObject n = Obj("nitro_launcher", null, typeof(AudioSource));
+        n.transform.position = new Vector3(0f, 1f, 24f);
+        nitro_launcher l = n.AddComponent<nitro_launcher>();
+        l.crate_prefab = Prefab<crate_nitro_script>("crate_nitro", "crate");
+        Art(l);
+    }
+
+    /// <summary>FACTORY BASH: the two belts over the floor, the warning lights, the middle of the floor that opens, and Pinstripe.</summary>
+    static void Factory()
+    {
+        gimmick_manager g = Obj("gimmick_manager", null, typeof(AudioSource)).AddComponent<gimmick_manager>();
+        GameObject[] belts = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            belts[i] = Obj("conveyor", null, typeof(BoxCollider), typeof(MeshRenderer));
+            belts[i].tag = "Floor";
+            belts[i].transform.position = new Vector3(0f, -0.45f, i == 0 ? -12.5f : 12.5f);
+            belts[i].transform.localScale = new Vector3(40f, 1f, 5f);
+            belts[i].AddComponent<conveyor_script>();
+        }
+        g.factory_conveyor1 = belts[0];
+        g.factory_conveyor2 = belts[1];
+        g.factory_warning_lights = Many("warning_light_", g.transform, 2, typeof(MeshRenderer));
+        g.factory_platforms = new[] { "floor_3_3", "floor_3_4", "floor_4_3", "floor_4_4" }.Select(GameObject.Find).ToArray();
+        Art(g);
+        GameObject pin = Obj("pinstripe_target", null, typeof(AudioSource), typeof(Projector), typeof(SphereCollider));
+        pin.GetComponent<SphereCollider>().isTrigger = true;
+        Art(pin.AddComponent<pinstripe_manager>());
+    }
+
+    /// <summary>A HUD score text per player on the arena's camera, of the given counter script.</summary>
+    static void Counters<T>(string name, Action<T, int> player) where T : MonoBehaviour
+    {
+        Transform cam = GameObject.Find("Main Camera").transform;
+        for (int i = 1; i <= 4; i++) player(Obj(name + i, cam, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<T>(), i);
+    }
+
+    /// <summary>RING DING: the spinning ring the fighters ride, its balloons and crate spawns, each player's count.</summary>
+    public static round_manager_ring RingDing()
+    {
+        round_manager_ring r = Family<round_manager_ring>("round_manager_ring");
+        GameObject ring = Obj("ring", null, typeof(AudioSource));
+        Art(ring.AddComponent<ring_spinner>());
+        GameObject floor = Obj("ring_visual", ring.transform, typeof(BoxCollider), typeof(MeshRenderer));
+        floor.tag = "Floor";
+        floor.transform.position = new Vector3(0f, -0.4f, 0f);
+        floor.transform.localScale = new Vector3(30f, 1f, 30f);
+        r.level_base = ring;
+        r.level_boxspawn = Many("boxspawn_", ring.transform, 5).Select(b => b.transform).ToArray();
+        for (int i = 1; i < 5; i++) r.level_boxspawn[i].position = Goal(i) * 0.5f;
+        Obj("sound_balloons", null, typeof(AudioSource));
+        Counters<ring_score_counter>("ring_score_", (c, i) => c.display_player = i);
+        return r;
+    }
+
+    /// <summary>MALLET MASH and FIGHT KNIGHT: the mallet round with each player's count.</summary>
+    public static round_manager_mallet Mallet(bool knight)
+    {
+        round_manager_mallet r = Family<round_manager_mallet>("round_manager_mallet");
+        r.isKnight = knight;
+        Counters<mallet_score_counter>("mallet_score_", (c, i) => c.display_player = i);
+        return r;
     }
 
     /// <summary>SNOW BASH's penguin, asleep at its spot until a hit wakes it; its spinning model hurts.</summary>
@@ -371,7 +453,7 @@ public static class Arenas
         FieldInfo mods = typeof(T).GetField("Arc_Mods");
         if (mods != null && ((string[])mods.GetValue(r)).Length == 0) mods.SetValue(r, new string[6]);
         FieldInfo countdown = typeof(T).GetField("countdown_objects");
-        if (countdown != null) countdown.SetValue(r, Countdown());
+        if (countdown != null) countdown.SetValue(r, Countdown(typeof(T) == typeof(round_manager_royale)));
         foreach (FieldInfo f in typeof(T).GetFields())
         {
             if (f.FieldType != typeof(GameObject) || f.GetValue(r) != null) continue;
@@ -383,7 +465,7 @@ public static class Arenas
             else if (n.Contains("mush")) f.SetValue(r, Prefab<mush_object>("mush", "wumpa"));
             else if (n.Contains("jewel")) f.SetValue(r, Prefab<powerup_pickup>("jewel", "wumpa"));
             else if (n.Contains("pulse")) { GameObject pulse = Prefab<ring_deployed>("pulse", "Untagged"); pulse.AddComponent<SphereCollider>().isTrigger = true; f.SetValue(r, pulse); }
-            else if (n.Contains("balloon")) { GameObject b = Prefab<wumpa_pickup>(f.Name, "wumpa"); b.GetComponent<wumpa_pickup>().isBalloon = true; f.SetValue(r, b); }
+            else if (n.Contains("balloon")) { GameObject b = Prefab<wumpa_pickup>("balloon", "wumpa"); b.GetComponent<wumpa_pickup>().isBalloon = true; f.SetValue(r, b); }
             else if (n.Contains("wumpa")) f.SetValue(r, Prefab<wumpa_pickup>(f.Name, "wumpa"));
         }
         Art(r);
@@ -635,6 +717,14 @@ public static class Arenas
         b.summon_encore = Many("encore_", null, 4).Select(g => g.transform).ToArray();
         Art(b);
         r.bossObject = b;
+        Transform cam = GameObject.Find("Main Camera").transform;
+        for (int i = 1; i <= 3; i++)
+        {
+            lifebar_player_boss bar = Obj("lifebar_boss_" + i, cam, typeof(SpriteRenderer), typeof(RectTransform)).AddComponent<lifebar_player_boss>();
+            bar.playerDisplay = i;
+            bar.hudType = 2;
+        }
+        Obj("papu_score", cam, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<papu_score_count>();
         return r;
     }
 
@@ -648,6 +738,21 @@ public static class Arenas
         r.gui_left_txt = Label("left", null);
         r.game_timer = GameObject.Find("gui_time").GetComponent<game_timer_new>();
         r.grav_set = Obj("gravity", null).AddComponent<gravity_setter>();
+        // A camera per human player (the rig's follows player 0; those past the player count turn
+        // themselves off), and the listener between them.
+        Transform[] cams = new Transform[4];
+        cams[0] = GameObject.Find("Main Camera").transform;
+        for (int i = 1; i < 4; i++)
+        {
+            GameObject cam = Obj("Camera_p" + (i + 1), null, typeof(Camera));
+            Camera_script c = cam.AddComponent<Camera_script>();
+            c.manager = r.gameObject;
+            c.thisCamera = cam.GetComponent<Camera>();
+            c.playerFollowing = i;
+            cams[i] = cam.transform;
+        }
+        split_listener l = Obj("listener", null, typeof(AudioListener)).AddComponent<split_listener>();
+        l.Cam1 = cams[0]; l.Cam2 = cams[1]; l.Cam3 = cams[2]; l.Cam4 = cams[3];
         return r;
     }
 

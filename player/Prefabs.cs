@@ -144,7 +144,7 @@ public static class Prefabs
         cont.malletPrefab = Engine.Prefab("mallet");
         cont.shieldPrefab = Engine.Prefab("shield");
         cont.shieldPrefab.AddComponent<shield_script>();
-        cont.angelPrefab = Engine.Prefab("angel");
+        cont.angelPrefab = global::Arenas.Angel();
         cont.pulsePrefab = global::Arenas.Ring("pulse");
         if (character == 7 || character == 8)
         {
