@@ -26,7 +26,7 @@ public static class Arenas
         Engine.Register(16, "warp_room", Rigs.WarpRoom);
         for (int b = 17; b <= 21; b++) Engine.Register(b, "polar", () => Polar());
         Engine.Register(22, "boss_bearminator", () => Bearminator());
-        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(23 + t, "pogo", () => Pogo().arenaType = type); }
+        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(23 + t, "pogo", () => Pogo(type)); }
         Engine.Register(28, "arcade_hub", () => ArcadeHub());
         for (int t = 0; t < 5; t++) { int type = t; Engine.Register(29 + t, "rave", () => Rave().arenaType = type); }
         Engine.Register(34, "boss_viscount", () => Viscount());
@@ -568,24 +568,47 @@ public static class Arenas
     }
 
     /// <summary>POGO: round_manager_pogo with its 8 by 8 tiles, spawns and box spawns.</summary>
-    public static round_manager_pogo Pogo()
+    public static round_manager_pogo Pogo(int arenaType = 0)
     {
         round_manager_pogo r = Family<round_manager_pogo>("round_manager_pogo");
+        r.arenaType = arenaType;
         r.ripper_roo = null;
         r.tile_gogo_dir = Enumerable.Range(0, 16).Select(i => new Texture()).ToArray();
         // An 8 by 8 board inside a ring of blocked tiles, as the painting rules need every
-        // painted tile to have four neighbours.
+        // painted tile to have four neighbours. The board's 64 tiles come first, then the ring
+        // in order around it, which POGO-A-GOGO's border turns.
+        int[] ring = Enumerable.Range(0, 10).Concat(Enumerable.Range(1, 9).Select(i => i * 10 + 9))
+            .Concat(Enumerable.Range(0, 9).Select(i => 98 - i)).Concat(Enumerable.Range(1, 8).Select(i => (9 - i) * 10)).ToArray();
+        int[] order = Enumerable.Range(0, 100).Where(Inner).Concat(ring).ToArray();
         r.tiles = new Pogo_Tile[100];
-        for (int i = 0; i < 100; i++)
+        for (int k = 0; k < 100; k++)
         {
+            int i = order[k];
             GameObject t = BoardTile(i);
             t.AddComponent<pogo_dynamic_tile>().pogoManager = r;
-            r.tiles[i] = new Pogo_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), row = i / 10, col = i % 10, accessible = Inner(i) };
+            r.tiles[k] = new Pogo_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), row = i / 10, col = i % 10, accessible = Inner(i) };
         }
+        r.borderChain = Enumerable.Range(64, 36).ToArray();
+        r.borderSounds = r.GetComponent<AudioSource>();
         r.spawns = BoardSpawns();
         r.level_boxspawn = Many("boxspawn_", null, 4).Select(g => g.transform).ToArray();
-        r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
+        r.powerupPrefabs = new[] { Powerup("powerup_shoes"), Powerup("powerup_rocket"), Powerup("powerup_ring") };
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
+        Counters<arena_pogo_score_count>("pogo_score_", (c, i) => c.display_player = i);
+        if (arenaType == 1)
+        {
+            GameObject roo = UnityEngine.Object.Instantiate(Fighter<arena_pogo_controller, arena_pogo_ai>("ripper_roo", 1), Vector3.zero, Quaternion.identity);
+            roo.name = "ripper_roo";
+            roo.GetComponent<arena_pogo_controller>().isRipperRoo = true;
+            roo.GetComponent<arena_pogo_ai>().isRipperRoo = true;
+            r.ripper_roo = roo;
+        }
+        if (arenaType == 2)
+        {
+            r.padlockPrefab = Prefab<powerup_pickup>("padlock", "wumpa");
+            r.padlockPrefab.GetComponent<powerup_pickup>().isPadlock = true;
+        }
+        if (arenaType == 4) r.blackout_aud = Obj("blackout", null, typeof(AudioSource)).GetComponent<AudioSource>();
         return r;
     }
 
