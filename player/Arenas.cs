@@ -28,7 +28,7 @@ public static class Arenas
         Engine.Register(22, "boss_bearminator", () => Bearminator());
         for (int t = 0; t < 5; t++) { int type = t; Engine.Register(23 + t, "pogo", () => Pogo(type)); }
         Engine.Register(28, "arcade_hub", () => ArcadeHub());
-        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(29 + t, "rave", () => Rave().arenaType = type); }
+        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(29 + t, "rave", () => Rave(type)); }
         Engine.Register(34, "boss_viscount", () => Viscount());
         Engine.Register(35, "dragon", () => Family<round_manager_dragon>("round_manager_dragon"));
         Engine.Register(36, "joust", () => Family<round_manager_dragon>("round_manager_dragon").isJoust = true);
@@ -153,7 +153,8 @@ public static class Arenas
         else if (typeof(T) == typeof(ball_behaviour)) { p.AddComponent<SphereCollider>(); p.AddComponent<TrailRenderer>(); }
         else if (typeof(T) == typeof(powerup_pickup)) { p.AddComponent<CapsuleCollider>().isTrigger = true; Obj("shadow", p.transform, typeof(Projector)); }
         else p.AddComponent<BoxCollider>();
-        p.AddComponent<Rigidbody>();
+        // A pickup drops to the floor by its own script.
+        p.AddComponent<Rigidbody>().useGravity = typeof(T) != typeof(powerup_pickup);
         p.AddComponent<AudioSource>();
         p.AddComponent<NetworkView>();
         Art(p.AddComponent<T>());
@@ -600,7 +601,9 @@ public static class Arenas
             GameObject roo = UnityEngine.Object.Instantiate(Fighter<arena_pogo_controller, arena_pogo_ai>("ripper_roo", 1), Vector3.zero, Quaternion.identity);
             roo.name = "ripper_roo";
             roo.GetComponent<arena_pogo_controller>().isRipperRoo = true;
+            roo.GetComponent<arena_pogo_controller>().pogoManager = r;
             roo.GetComponent<arena_pogo_ai>().isRipperRoo = true;
+            roo.GetComponent<arena_pogo_ai>().pogoManager = r;
             r.ripper_roo = roo;
         }
         if (arenaType == 2)
@@ -613,10 +616,13 @@ public static class Arenas
     }
 
     /// <summary>JAM: round_manager_rave with its tiles, and rave_music on the Main Camera taking the beat from its track.</summary>
-    public static round_manager_rave Rave()
+    public static round_manager_rave Rave(int arenaType = 0)
     {
         round_manager_rave r = Family<round_manager_rave>("round_manager_rave");
+        r.arenaType = arenaType;
         r.boss_healthbar_1 = null;
+        // The Viscount's announcer is VISCOUNT BOUT's alone.
+        r.visc_ann = null;
         r.tiles = new Rave_Tile[100];
         for (int i = 0; i < 100; i++)
         {
@@ -627,12 +633,13 @@ public static class Arenas
             r.tiles[i] = new Rave_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), dyn = dyn, row = i / 10, col = i % 10, accessible = Inner(i) };
         }
         r.spawns = BoardSpawns();
-        r.powerupPrefabs = new[] { Prefab<powerup_pickup>("powerup_shoes", "wumpa") };
+        r.powerupPrefabs = new[] { Powerup("powerup_shoes"), Powerup("powerup_rocket"), Powerup("powerup_ring") };
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
+        Counters<arena_rave_score_count>("rave_score_", (c, i) => c.display_player = i);
         GameObject cam = GameObject.Find("Main Camera");
         rave_music m = cam.AddComponent<rave_music>();
         m.source = cam.GetComponent<AudioSource>();
-        m.track = Clip("jam", 240f);
+        m.track = Clip("jam_" + arenaType, 240f);
         m.intro_track = Clip("intro", 12f);
         m.ending_track = Clip("ending", 10f);
         r.raveMusic = m;
@@ -782,9 +789,9 @@ public static class Arenas
     /// <summary>VISCOUNT BOUT: the jam in boss mode on its own track, with the Viscount's health bar.</summary>
     public static round_manager_rave Viscount()
     {
-        round_manager_rave r = Rave();
+        round_manager_rave r = Rave(5);
         r.BossMode = true;
-        r.arenaType = 5;
+        r.visc_ann = Obj("visc_ann", null, typeof(AudioSource)).GetComponent<AudioSource>();
         r.boss_healthbar_1 = Obj("boss_healthbar", null);
         viscount_healthbars bar = r.boss_healthbar_1.AddComponent<viscount_healthbars>();
         bar.rave_manager = r;
