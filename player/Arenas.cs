@@ -18,7 +18,7 @@ public static class Arenas
         int[] crate = { 3, 2, 4, 5, 6 };
         for (int t = 0; t < crate.Length; t++) { int type = t; Engine.Register(crate[t], "crate", () => Crate(type)); }
         int[] balls = { 7, 8, 9, 10, 13 };
-        for (int t = 0; t < balls.Length; t++) { int type = t; Engine.Register(balls[t], "balls", () => Balls().ArenaType = type); }
+        for (int t = 0; t < balls.Length; t++) { int type = t; Engine.Register(balls[t], "balls", () => Balls(type)); }
         Engine.Register(11, "boss_papu", () => Papu());
         Engine.Register(12, "boss_oxide", () => Oxide());
         Engine.Register(14, "ring", () => RingDing());
@@ -58,6 +58,8 @@ public static class Arenas
             else if (t == typeof(GameObject) && (f.Name.ToLower().Contains("score_pop") || f.Name.ToLower().Contains("scorepop") || f.Name == "scorePrefab")) f.SetValue(script, ScorePop());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab") && (f.Name.Contains("shield") || f.Name.Contains("magnet"))) f.SetValue(script, Glued(f.Name));
             else if (t == typeof(GameObject) && f.Name == "angelPrefab") f.SetValue(script, Angel());
+            else if (t == typeof(GameObject) && f.Name == "pulsePrefab") f.SetValue(script, Pulse());
+            else if (t == typeof(GameObject) && f.Name == "ballPrefab") f.SetValue(script, Ball());
             else if (t == typeof(GameObject) && f.Name.ToLower().Contains("prefab")) f.SetValue(script, Engine.Prefab(f.Name));
             else if (t == typeof(GameObject) && script is Component c) f.SetValue(script, Obj(f.Name, c.transform, typeof(MeshRenderer)));
             else if (typeof(Component).IsAssignableFrom(t) && script is Component own && own.GetComponent(t) != null) f.SetValue(script, own.GetComponent(t));
@@ -495,10 +497,29 @@ public static class Arenas
 
     static GameObject Ball() { return Prefab<ball_behaviour>("ball", "ball"); }
 
+    /// <summary>A balls fighter's kick: the pulse that spreads from it and strikes the balls it meets.</summary>
+    static GameObject Pulse()
+    {
+        GameObject p = Engine.Prefab("pulse");
+        p.tag = "explosion";
+        p.AddComponent<SphereCollider>().isTrigger = true;
+        p.AddComponent<MeshRenderer>();
+        Art(p.AddComponent<pulse_script>());
+        return p;
+    }
+
+    /// <summary>The HUD's health bar of each player and of the boss (slot 3).</summary>
+    static void BossBars<T>(Action<T, int> slot) where T : MonoBehaviour
+    {
+        Transform cam = GameObject.Find("Main Camera").transform;
+        for (int i = 1; i <= 3; i++) slot(Obj("lifebar_boss_" + i, cam, typeof(SpriteRenderer), typeof(RectTransform)).AddComponent<T>(), i);
+    }
+
     /// <summary>BALLISTIX: round_manager_balls, the four goals and arrows, the ball spawns.</summary>
-    public static round_manager_balls Balls()
+    public static round_manager_balls Balls(int arenaType = 0)
     {
         round_manager_balls r = Family<round_manager_balls>("round_manager_balls");
+        r.ArenaType = arenaType;
         r.ballPrefab = r.ball_prefab = Ball();
         // Spawn n launches its balls at goal n + 1.
         r.ball_spawns = Many("ball_spawn_", null, 4);
@@ -524,6 +545,24 @@ public static class Arenas
             g.goal_barrier.SetActive(false);
             Art(g);
             Art(Obj("arrow_" + i, null, typeof(MeshRenderer)).AddComponent<crashballs_arrow>());
+        }
+        Counters<arena_balls_score_count>("balls_score_", (c, i) => c.display_player = i);
+        if (arenaType == 2 || arenaType == 3)
+        {
+            // N. BALLISM's N.Gin, who sweeps the middle and fires from a fifth spawn; SEWER BALL's
+            // floor, whose eels stun.
+            gimmick_manager g = Obj("gimmick_manager", null, typeof(AudioSource)).AddComponent<gimmick_manager>();
+            g.round_manager = r.gameObject;
+            g.floor_obj = Obj("floor_obj", null, typeof(MeshRenderer));
+            if (arenaType == 2)
+            {
+                g.bumper = Obj("nb_middle", null, typeof(AudioSource), typeof(MeshRenderer));
+                Art(g.bumper.AddComponent<nb_middle>());
+                g.bumper.GetComponent<nb_middle>().manager = r.gameObject;
+                g.bumper.SetActive(false);
+                r.ball_spawns = r.ball_spawns.Concat(new[] { Obj("ball_spawn_middle", null) }).ToArray();
+            }
+            Art(g);
         }
         return r;
     }
@@ -666,6 +705,13 @@ public static class Arenas
             r.launchers[i] = Obj("launcher_" + i, null, typeof(AudioSource));
             rocket_tower t = r.launchers[i].AddComponent<rocket_tower>();
             t.manager = r.gameObject;
+            t.rocket_prefab = Engine.Prefab("rocket_oxide");
+            t.rocket_prefab.AddComponent<AudioSource>();
+            t.rocket_prefab.AddComponent<CapsuleCollider>().isTrigger = true;
+            t.rocket_prefab.AddComponent<Rigidbody>().isKinematic = true;
+            rocket_oxide ro = t.rocket_prefab.AddComponent<rocket_oxide>();
+            ro.lifeTimer = 5f;
+            Art(ro);
             Art(t);
         }
         foreach (bool owner in new[] { true, false })
@@ -677,6 +723,15 @@ public static class Arenas
             goal.transform.localScale = new Vector3(10f, 2f, 1f);
             goal.AddComponent<goal_oxide>().owner_player = owner;
         }
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject wall = Obj("wall_" + i, null, typeof(BoxCollider));
+            wall.tag = "Walls";
+            wall.transform.position = Goal(i) * 1.1f;
+            wall.transform.localScale = i < 3 ? new Vector3(48f, 4f, 1f) : new Vector3(1f, 4f, 48f);
+        }
+        BossBars<lifebar_boss_oxide>((b, i) => b.playerDisplay = i);
+        Obj("oxide_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<oxide_score_count>();
         return r;
     }
 
@@ -747,14 +802,8 @@ public static class Arenas
         b.summon_encore = Many("encore_", null, 4).Select(g => g.transform).ToArray();
         Art(b);
         r.bossObject = b;
-        Transform cam = GameObject.Find("Main Camera").transform;
-        for (int i = 1; i <= 3; i++)
-        {
-            lifebar_player_boss bar = Obj("lifebar_boss_" + i, cam, typeof(SpriteRenderer), typeof(RectTransform)).AddComponent<lifebar_player_boss>();
-            bar.playerDisplay = i;
-            bar.hudType = 2;
-        }
-        Obj("papu_score", cam, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<papu_score_count>();
+        BossBars<lifebar_player_boss>((bar, i) => { bar.playerDisplay = i; bar.hudType = 2; });
+        Obj("papu_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<papu_score_count>();
         return r;
     }
 
