@@ -24,7 +24,7 @@ public static class Arenas
         Engine.Register(14, "ring", () => RingDing());
         Engine.Register(15, "mallet", () => Mallet(false));
         Engine.Register(16, "warp_room", Rigs.WarpRoom);
-        for (int b = 17; b <= 21; b++) Engine.Register(b, "polar", () => Polar());
+        for (int t = 0; t < 5; t++) { int type = t; Engine.Register(17 + t, "polar", () => Polar(type)); }
         Engine.Register(22, "boss_bearminator", () => Bearminator());
         for (int t = 0; t < 5; t++) { int type = t; Engine.Register(23 + t, "pogo", () => Pogo(type)); }
         Engine.Register(28, "arcade_hub", () => ArcadeHub());
@@ -571,11 +571,44 @@ public static class Arenas
     static Vector3 Goal(int n) { return new[] { new Vector3(0f, 1f, -20f), new Vector3(0f, 1f, 20f), new Vector3(-20f, 1f, 0f), new Vector3(20f, 1f, 0f) }[n - 1]; }
 
     /// <summary>POLAR PANIC: round_manager_polar on its ice floor over the water (trigger1), with the mask.</summary>
-    public static round_manager_polar Polar()
+    public static round_manager_polar Polar(int arenaType = 0)
     {
         round_manager_polar r = Family<round_manager_polar>("round_manager_polar");
+        // The ice: the floor's tiles under one object, which the mask shrinks, tilts or melts.
+        GameObject ice = Obj("ice", null, typeof(MeshRenderer));
+        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor")) tile.transform.SetParent(ice.transform, true);
+        r.arena_floor = ice;
+        r.TiltingArena = arenaType == 1;
+        r.WindyArena = arenaType == 3;
+        r.SplittingArena = arenaType == 4;
+        r.prefab_bomb = Powerup("powerup_bomb");
+        r.arena_walls = Many("arena_wall_", null, 4, typeof(BoxCollider));
         GameObject mask = Obj("mask", null, typeof(AudioSource), typeof(MeshRenderer));
-        Art(mask.AddComponent<mask_script>());
+        mask_script m = mask.AddComponent<mask_script>();
+        m.type = arenaType;
+        m.floor = ice;
+        m.powerup_prefabs = new[] { Powerup("powerup_weight"), Powerup("powerup_lightning") };
+        m.laser = Obj("laser", mask.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource));
+        m.laser.GetComponent<BoxCollider>().isTrigger = true;
+        m.laser.AddComponent<laser_trigger>().mask = m;
+        m.laser.SetActive(false);
+        if (arenaType == 0)
+        {
+            m.earth_walls = Many("earth_wall_", null, 4, typeof(AudioSource), typeof(MeshRenderer), typeof(BoxCollider));
+            foreach (GameObject wall in m.earth_walls) wall.SetActive(false);
+        }
+        if (arenaType == 1) ice.AddComponent<tilting_floor>();
+        if (arenaType == 2)
+        {
+            m.melt_material = ice.GetComponent<MeshRenderer>();
+            m.melt_material.materials = new[] { new Material((Material)null), new Material((Material)null) };
+        }
+        if (arenaType == 4)
+        {
+            r.assist_floors = m.assist_floors = Many("assist_floor_", ice.transform, 4, typeof(BoxCollider));
+            foreach (GameObject f in r.assist_floors) f.tag = "Floor";
+        }
+        Art(m);
         r.arena_mask = mask;
         GameObject water = Obj("water", null);
         water.tag = "trigger1";
