@@ -30,8 +30,8 @@ public static class Arenas
         Engine.Register(28, "arcade_hub", () => ArcadeHub());
         for (int t = 0; t < 5; t++) { int type = t; Engine.Register(29 + t, "rave", () => Rave(type)); }
         Engine.Register(34, "boss_viscount", () => Viscount());
-        Engine.Register(35, "dragon", () => Family<round_manager_dragon>("round_manager_dragon"));
-        Engine.Register(36, "joust", () => Family<round_manager_dragon>("round_manager_dragon").isJoust = true);
+        Engine.Register(35, "dragon", () => Dragon(false));
+        Engine.Register(36, "joust", () => Dragon(true));
         Engine.Register(37, "knight", () => Mallet(true));
         Engine.Register(38, "cutscene", () => Cutscene());
         Engine.Register(39, "royale", () => Royale());
@@ -326,6 +326,23 @@ public static class Arenas
         return r;
     }
 
+    /// <summary>DRAGON DROP and JOUST DESSERTS: the turning target, the scoring zone's two materials, each player's count.</summary>
+    public static round_manager_dragon Dragon(bool joust)
+    {
+        GameObject rotator = Obj("dd_target_rotator", null);
+        GameObject target = Obj("dd_target", rotator.transform, typeof(MeshRenderer));
+        target.transform.localPosition = new Vector3(0f, 1f, 12f);
+        GameObject zone = Obj("dd_zone", null, typeof(MeshRenderer));
+        zone.GetComponent<MeshRenderer>().materials = new[] { new Material((Material)null), new Material((Material)null) };
+        round_manager_dragon r = Family<round_manager_dragon>("round_manager_dragon");
+        r.isJoust = joust;
+        r.dd_target_rotator = rotator.transform;
+        r.dd_target = target.transform;
+        r.dd_zone_rend = zone.GetComponent<MeshRenderer>();
+        Counters<dragon_score_count>("dragon_score_", (c, i) => c.display_player = i);
+        return r;
+    }
+
     /// <summary>MALLET MASH and FIGHT KNIGHT: the mallet round with each player's count.</summary>
     public static round_manager_mallet Mallet(bool knight)
     {
@@ -466,7 +483,7 @@ public static class Arenas
             else if (n.Contains("crate") && n.Contains("power") || n == "crateprefab") f.SetValue(r, PowerupCrate());
             else if (n.Contains("crate")) f.SetValue(r, Prefab<crate_behaviour>("crate_basic", "crate"));
             else if (n.Contains("mush")) f.SetValue(r, Prefab<mush_object>("mush", "wumpa"));
-            else if (n.Contains("jewel")) f.SetValue(r, Prefab<powerup_pickup>("jewel", "wumpa"));
+            else if (n.Contains("jewel")) f.SetValue(r, Prefab<powerup_pickup>("powerup_jewel", "wumpa"));
             else if (n.Contains("pulse")) { GameObject pulse = Prefab<ring_deployed>("pulse", "Untagged"); pulse.AddComponent<SphereCollider>().isTrigger = true; f.SetValue(r, pulse); }
             else if (n.Contains("balloon")) { GameObject b = Prefab<wumpa_pickup>("balloon", "wumpa"); b.GetComponent<wumpa_pickup>().isBalloon = true; f.SetValue(r, b); }
             else if (n.Contains("wumpa")) f.SetValue(r, Prefab<wumpa_pickup>(f.Name, "wumpa"));
