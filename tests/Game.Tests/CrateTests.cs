@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -90,5 +91,50 @@ public class CrateTests
         Assert.Equal(8f, f.powerup_timer, 1);
         Engine.Run(8.5f);
         Assert.Equal(0f, f.Health);
+    }
+}
+
+public class CrateHazardTests
+{
+    static round_behaviour Round() { return GameObject.Find("game_manager").GetComponent<round_behaviour>(); }
+
+    [Fact]
+    public void SpaceBashAnExplosionBreaksTheFloorUnderIt()
+    {
+        Match.Start(2, "crate", humans: 4);
+        Match.Countdown();
+        GameObject tile = GameObject.FindGameObjectsWithTag("Floor").First(t => t.name == "floor_metal_test");
+        GameObject tnt = null;
+        Engine.Build(() => tnt = (GameObject)Object.Instantiate(Round().crate_TNT_prefab, tile.transform.position + Vector3.up, Quaternion.identity));
+        tnt.GetComponent<crate_TNT_script>().ArenaType = Round().ArenaType;
+        Engine.Run(1f);
+        tnt.GetComponent<crate_TNT_script>().Explode(tile.transform.position + Vector3.up);
+        Assert.False(tile.activeSelf);
+    }
+
+    [Fact]
+    public void FactoryBashTheBeltsCarryAFighterStandingOnThem()
+    {
+        Match.Start(5, "crate", humans: 4);
+        Match.Countdown();
+        GameObject belt = GameObject.Find("conveyor");
+        GameObject one = Round().playerObjects[1];
+        one.transform.position = belt.transform.position + new Vector3(0f, 1.6f, 0f);
+        Engine.Run(1f);
+        Assert.True(one.transform.position.x > belt.transform.position.x + 2f);
+    }
+
+    [Fact]
+    public void APowerUpCrateBrokenReleasesAPickupTheFightersHandle()
+    {
+        Match.Start(3, "crate", humans: 4);
+        Match.Countdown();
+        GameObject crate = null;
+        Engine.Build(() => crate = (GameObject)Object.Instantiate(Round().crate_powerup_prefab, new Vector3(5f, 0f, 5f), Quaternion.identity));
+        Engine.Run(1f);
+        crate.GetComponent<crate_powerup>().Explode(crate.transform.position);
+        Engine.Run(1f);
+        Assert.Contains(Object.FindObjectsOfType<powerup_pickup>(), p => p.name.StartsWith("powerup_") && p.name.EndsWith("(Clone)"));
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
