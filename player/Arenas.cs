@@ -639,7 +639,7 @@ public static class Arenas
     /// <summary>Tile i of a 10 by 10 board, 5 units a tile.</summary>
     static GameObject BoardTile(int i)
     {
-        GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider));
+        GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource));
         t.tag = "Floor";
         t.transform.position = new Vector3((i % 10 - 4.5f) * 5f, -0.5f, (i / 10 - 4.5f) * 5f);
         t.transform.localScale = new Vector3(5f, 1f, 5f);
@@ -690,6 +690,7 @@ public static class Arenas
             GameObject roo = UnityEngine.Object.Instantiate(Fighter<arena_pogo_controller, arena_pogo_ai>("ripper_roo", 1), Vector3.zero, Quaternion.identity);
             roo.name = "ripper_roo";
             roo.GetComponent<arena_pogo_controller>().isRipperRoo = true;
+            roo.GetComponent<arena_pogo_controller>().isAI = true;
             roo.GetComponent<arena_pogo_controller>().pogoManager = r;
             roo.GetComponent<arena_pogo_ai>().isRipperRoo = true;
             roo.GetComponent<arena_pogo_ai>().pogoManager = r;

@@ -92,3 +92,49 @@ public class PogoTests
         Assert.Equal(before - owned, two.Health);
     }
 }
+
+public class PogoArenaTests
+{
+    static round_manager_pogo Round() { return GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>(); }
+
+    [Fact]
+    public void PogoAGogoTheBorderTurnsItsOwnersRoundTheBoard()
+    {
+        Match.Start(23, "pogo", humans: 4);
+        Match.Countdown();
+        round_manager_pogo r = Round();
+        int[] before = r.borderChain.Select(i => r.tiles[i].owner).ToArray();
+        Assert.Equal(4, before.Distinct().Count());
+        Engine.Run(25f);
+        int[] after = r.borderChain.Select(i => r.tiles[i].owner).ToArray();
+        Assert.NotEqual(before, after);
+        Assert.Equal(before.OrderBy(o => o), after.OrderBy(o => o));
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
+    public void PogoPadlockAPadlockComesDownOnTheBoard()
+    {
+        Match.Start(25, "pogo", humans: 4);
+        Match.Countdown();
+        bool seen = false;
+        for (int i = 0; i < 16 && !seen; i++)
+        {
+            Engine.Run(0.5f);
+            seen = GameObject.Find("padlock(Clone)") != null;
+        }
+        Assert.True(seen);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
+    public void ElPogoLocoRipperRooHopsAcrossTheBoard()
+    {
+        Match.Start(24, "pogo", humans: 4);
+        Match.Countdown();
+        Vector3 start = Round().ripper_roo.transform.position;
+        Engine.Run(8f);
+        Assert.NotEqual(start, Round().ripper_roo.transform.position);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
