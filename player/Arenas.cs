@@ -577,7 +577,9 @@ public static class Arenas
                 Art(g.bumper.AddComponent<nb_middle>());
                 g.bumper.GetComponent<nb_middle>().manager = r.gameObject;
                 g.bumper.SetActive(false);
-                r.ball_spawns = r.ball_spawns.Concat(new[] { Obj("ball_spawn_middle", null) }).ToArray();
+                GameObject middle = Obj("ball_spawn_middle", null);
+                middle.transform.position = new Vector3(0f, 0f, 5f);
+                r.ball_spawns = r.ball_spawns.Concat(new[] { middle }).ToArray();
             }
             Art(g);
         }

@@ -133,3 +133,23 @@ public class BallsTests
         Assert.False(GameObject.Find("goal_2").GetComponent<goal_behaviour>().goal_barrier.activeSelf);
     }
 }
+
+public class BallsArenaTests
+{
+    [Fact]
+    public void NBallismNGinComesOutAndFiresBallsFromTheMiddle()
+    {
+        Match.Start(9, "balls", humans: 4);
+        Match.Countdown();
+        GameObject ngin = GameObject.Find("gimmick_manager").GetComponent<gimmick_manager>().bumper;
+        Transform middle = GameObject.Find("ball_spawn_middle").transform;
+        bool fired = false;
+        for (int i = 0; i < 60 && !fired; i++)
+        {
+            Engine.Run(0.5f);
+            fired = ngin.activeSelf && Object.FindObjectsOfType<ball_behaviour>().Any(b => (b.transform.position - middle.position).magnitude < 3f);
+        }
+        Assert.True(fired);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
