@@ -317,7 +317,7 @@ public static class Arenas
         GameObject floor = Obj("ring_visual", ring.transform, typeof(BoxCollider), typeof(MeshRenderer));
         floor.tag = "Floor";
         floor.transform.position = new Vector3(0f, -0.4f, 0f);
-        floor.transform.localScale = new Vector3(30f, 1f, 30f);
+        floor.GetComponent<BoxCollider>().size = new Vector3(30f, 1f, 30f);
         r.level_base = ring;
         r.level_boxspawn = Many("boxspawn_", ring.transform, 5).Select(b => b.transform).ToArray();
         for (int i = 1; i < 5; i++) r.level_boxspawn[i].position = Goal(i) * 0.5f;

@@ -138,3 +138,58 @@ public class CrateHazardTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
+
+public class CrateArenaTests
+{
+    static round_behaviour Round() { return GameObject.Find("game_manager").GetComponent<round_behaviour>(); }
+
+    [Fact]
+    public void SnowBashThePenguinWokenByABlastSpinsAndHurts()
+    {
+        Match.Start(4, "crate", humans: 4);
+        Match.Countdown();
+        penguin_script penguin = GameObject.Find("penguin").GetComponent<penguin_script>();
+        GameObject tnt = null;
+        Engine.Build(() => tnt = (GameObject)Object.Instantiate(Round().crate_TNT_prefab, penguin.transform.position + Vector3.up * 4f, Quaternion.identity));
+        Engine.Run(1f);
+        tnt.GetComponent<crate_TNT_script>().Explode(tnt.transform.position);
+        Assert.True(penguin.wokenUp);
+        arena_crate_controller one = Round().playerObjects[1].GetComponent<arena_crate_controller>();
+        float before = one.Health;
+        for (int i = 0; i < 40 && one.Health == before; i++)
+        {
+            one.transform.position = penguin.spin_model.transform.position;
+            Engine.Run(0.2f);
+        }
+        Assert.True(one.Health < before);
+    }
+
+    [Fact]
+    public void JungleBashWithNitroLaunchTheIdolLobsNitros()
+    {
+        Match.Start(3, "crate", () =>
+        {
+            gamemodes gm = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+            gm.isModBattle = true;
+            gm.modifiers = new[] { "NITRO LAUNCH", "", "", "", "", "" };
+            Arenas.Crate(0);
+        }, humans: 4);
+        Match.Countdown();
+        Engine.Run(12f);
+        Assert.Contains(Object.FindObjectsOfType<crate_nitro_script>(), n => n.target_player != null);
+    }
+
+    [Fact]
+    public void RingDingTheRingTurnsAndCarriesAFighter()
+    {
+        Match.Start(14, "ring", humans: 4);
+        Match.Countdown();
+        GameObject one = GameObject.Find("round_manager_ring").GetComponent<round_manager_ring>().playerObjects[1];
+        one.transform.position = new Vector3(10f, 1.5f, 0f);
+        Engine.Run(0.5f);
+        Assert.Equal("ring_visual", one.transform.parent.name);
+        Vector3 at = one.transform.position;
+        Engine.Run(2f);
+        Assert.True((one.transform.position - at).magnitude > 1f);
+    }
+}
