@@ -193,3 +193,36 @@ public class CrateArenaTests
         Assert.True((one.transform.position - at).magnitude > 1f);
     }
 }
+
+public class CrateStageTests
+{
+    [Fact]
+    public void FactoryBashTheMiddleOfTheFloorOpensAndCloses()
+    {
+        Match.Start(5, "crate", humans: 4);
+        Match.Countdown();
+        GameObject[] middle = GameObject.Find("gimmick_manager").GetComponent<gimmick_manager>().factory_platforms;
+        bool opened = false;
+        for (int i = 0; i < 80 && !opened; i++)
+        {
+            Engine.Run(0.5f);
+            opened = middle.All(p => !p.activeSelf);
+        }
+        Assert.True(opened);
+        Engine.Run(13f);
+        Assert.All(middle, p => Assert.True(p.activeSelf));
+    }
+
+    [Fact]
+    public void BashRoyaleGivesEachHumanPlayerACamera()
+    {
+        Match.Start(39, "crate", humans: 2, count: 2);
+        Match.Countdown();
+        Camera main = GameObject.Find("Main Camera").GetComponent<Camera>();
+        Camera second = GameObject.Find("Camera_p2").GetComponent<Camera>();
+        Assert.Null(GameObject.Find("Camera_p3"));
+        Assert.Equal(0.5f, main.rect.width);
+        Assert.Equal(0.5f, second.rect.width);
+        Assert.NotEqual(main.rect.x, second.rect.x);
+    }
+}
