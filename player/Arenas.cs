@@ -70,7 +70,7 @@ public static class Arenas
     /// <summary>The pickups that power-up crates release, named as the fighters' code compares them.</summary>
     public static GameObject[] Powerups()
     {
-        return new[] { "powerup_rocket", "powerup_weight", "powerup_shoes", "powerup_ring", "powerup_aku", "powerup_glove", "powerup_slomo", "powerup_hoover" }.Select(Powerup).ToArray();
+        return new[] { "powerup_rocket", "powerup_weight", "powerup_shoes", "powerup_ring", "powerup_aku", "powerup_glove", "powerup_slomo" }.Select(Powerup).ToArray();
     }
 
     /// <summary>A pickup with what it deploys: rockets (the ring pickup's are rings) and the big weight.</summary>
@@ -322,6 +322,9 @@ public static class Arenas
         r.level_boxspawn = Many("boxspawn_", ring.transform, 5).Select(b => b.transform).ToArray();
         for (int i = 1; i < 5; i++) r.level_boxspawn[i].position = Goal(i) * 0.5f;
         Obj("sound_balloons", null, typeof(AudioSource));
+        // The hoover pulls in its holder's balloons round the ring: RING DING's crates alone hold it.
+        crate_powerup crates = r.cratePrefab.GetComponent<crate_powerup>();
+        crates.powerup_prefabs = crates.powerup_prefabs.Concat(new[] { Powerup("powerup_hoover") }).ToArray();
         Counters<ring_score_counter>("ring_score_", (c, i) => c.display_player = i);
         return r;
     }
