@@ -245,7 +245,12 @@ public static class Arenas
         r.maxBoxes = 6; r.maxBasicBoxes = 3; r.maxTNTBoxes = 2; r.maxNitroBoxes = 1;
         Stage(go);
         if (arenaType == 0) NitroLauncher();
-        if (arenaType == 1) foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor")) tile.name = "floor_metal_test";
+        if (arenaType == 1)
+            foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor"))
+            {
+                tile.name = "floor_metal_test";
+                tile.AddComponent<floor_script>();
+            }
         if (arenaType == 2) Penguin();
         if (arenaType == 3) Factory();
         if (arenaType == 4) Obj("lava", null, typeof(MeshRenderer)).AddComponent<ashbash_lava>().transform.position = new Vector3(0f, -20f, 0f);
@@ -494,6 +499,22 @@ public static class Arenas
         Art(r);
         Stage(go);
         return r;
+    }
+
+    /// <summary>A polar fighter's rideable bear, with the "attach" point and the centre its rig rides on.</summary>
+    public static void Bear(GameObject fighter)
+    {
+        arena_polar_controller c = fighter.GetComponent<arena_polar_controller>();
+        c.rig = Obj("rig", fighter.transform).transform;
+        c.rig_holder = Obj("rig_holder", fighter.transform).transform;
+        GameObject bear = Obj("bear", fighter.transform, typeof(BoxCollider), typeof(AudioSource), typeof(MeshRenderer));
+        bear.GetComponent<BoxCollider>().enabled = false;
+        bear_script b = bear.AddComponent<bear_script>();
+        Obj("attach", bear.transform).transform.localPosition = new Vector3(0f, 1f, 0f);
+        b.center = Obj("center", bear.transform).transform;
+        Art(b);
+        c.bear = bear;
+        c.bear_solo = b;
     }
 
     /// <summary>A fighter prefab of another mode: its controller and CPU script with their parts and art.</summary>
@@ -802,13 +823,28 @@ public static class Arenas
         GameObject boss2 = Obj("bearminator_phase2", null, typeof(AudioSource));
         bearm_phase2_object b2 = boss2.AddComponent<bearm_phase2_object>();
         b2.manager = r;
-        b2.cannons = Many("cannon_", boss2.transform, 2);
+        b2.cannons = Many("cannon_", boss2.transform, 3, typeof(AudioSource));
         Art(b2);
         r.boss = boss;
         r.boss_phase2 = boss2;
+        r.robo_polar_prefab = Fighter<arena_polar_controller, arena_polar_ai>("robo_polar", 1);
+        Bear(r.robo_polar_prefab);
+        GameObject rocket = r.robo_polar_prefab.GetComponent<arena_polar_controller>().robo_rocket;
+        rocket.AddComponent<CapsuleCollider>().isTrigger = true;
+        rocket.AddComponent<AudioSource>();
+        rocket_deployed carried = rocket.AddComponent<rocket_deployed>();
+        carried.deployed = false;
+        carried.lifeTimer = 3f;
+        Art(carried);
+        carried.laser.SetActive(false);
+        r.prefab_tnt = Prefab<bearm_tnt_rigid>("tnt", "crate");
+        BossBars<lifebar_boss_bear>((bar, i) => bar.playerDisplay = i);
+        Obj("bearm_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<bearm_score_count>();
         r.boss_hitbox = Obj("hitbox", null, typeof(BoxCollider));
+        r.boss_hitbox.tag = "trigger1";
         r.boss_hitbox.AddComponent<bearm_hitbox>().boss = b;
         r.boss_phase2_hitbox = Obj("hitbox_phase2", null, typeof(BoxCollider));
+        r.boss_phase2_hitbox.tag = "trigger1";
         r.boss_phase2_hitbox.AddComponent<bearm_hitbox>().boss_phase2 = b2;
         b2.hitbox = r.boss_phase2_hitbox;
         boss2.SetActive(false);

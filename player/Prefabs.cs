@@ -87,7 +87,11 @@ public static class Prefabs
             for (int k = 0; k < 5; k++) all[c].prefab_crate[k] = CrateFighter(char_info.name[c] + "_" + k, c + 1, k);
             all[c].prefab_balls = Mode<arena_balls_controller, arena_balls_ai>(c, "balls");
             all[c].prefab_polar = Mode<arena_polar_controller, arena_polar_ai>(c, "polar");
-            foreach (GameObject p in all[c].prefab_polar) p.GetComponent<arena_polar_controller>().robo_rocket = null;
+            foreach (GameObject p in all[c].prefab_polar)
+            {
+                p.GetComponent<arena_polar_controller>().robo_rocket = null;
+                global::Arenas.Bear(p);
+            }
             all[c].prefab_pogo = Mode<arena_pogo_controller, arena_pogo_ai>(c, "pogo");
             all[c].prefab_rave = Mode<arena_rave_controller, arena_rave_ai>(c, "rave");
             // No arena of the tank and dash modes is in the build: their slots keep the crate fighters.

@@ -149,3 +149,27 @@ public class PolarTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
+
+public class BearminatorTests
+{
+    [Fact]
+    public void BearminatorRiseFiresRobotsThenTntFromItsCannons()
+    {
+        Match.Start(22, "polar", humans: 1);
+        round_manager_boss_bearminator r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+        Match.Countdown();
+        for (int i = 0; i < 5; i++) r.boss_hitbox.GetComponent<bearm_hitbox>().GotHit();
+        Engine.Run(7f);
+        bool robots = false, tnt = false;
+        for (int i = 0; i < 120 && !(robots && tnt); i++)
+        {
+            if (i % 20 == 10) r.boss_phase2_hitbox.GetComponent<bearm_hitbox>().GotHit();
+            Engine.Run(0.5f);
+            robots |= Object.FindObjectsOfType<arena_polar_ai>().Any(a => a.BossMode);
+            tnt |= Object.FindObjectsOfType<bearm_tnt_rigid>().Length > 0;
+        }
+        Assert.True(r.boss_phase2.activeSelf);
+        Assert.True(robots && tnt);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
