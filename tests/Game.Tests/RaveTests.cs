@@ -118,3 +118,32 @@ public class RaveTests
         Assert.Equal(0.0, System.Math.Round(moved.x) % 5.0);
     }
 }
+
+public class JamArenaTests
+{
+    static round_manager_rave Round() { return GameObject.Find("round_manager_rave").GetComponent<round_manager_rave>(); }
+
+    [Fact]
+    public void EachJamKeepsItsOwnBeatAndOnlyTheViscountAnnounces()
+    {
+        float[] spacing = new float[3];
+        int[] builds = { 29, 30, 33 };
+        for (int k = 0; k < builds.Length; k++)
+        {
+            Match.Start(builds[k], "rave");
+            rave_music m = Round().raveMusic;
+            Assert.Equal(builds[k] - 29, m.arenaType);
+            spacing[k] = m.beats[1].time - m.beats[0].time;
+            Assert.Null(Round().visc_ann);
+        }
+        Assert.Equal(3, spacing.Distinct().Count());
+
+        Match.Start(34, "rave", () =>
+        {
+            GameObject.Find("gamemode_manager").GetComponent<gamemodes>().advActive = true;
+            Arenas.Viscount();
+        });
+        Engine.Run(1f);
+        Assert.True(Round().visc_ann.isPlaying);
+    }
+}
