@@ -173,3 +173,24 @@ public class BearminatorTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
+
+public class PolarArenaTests
+{
+    static round_manager_polar Round() { return GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>(); }
+
+    [Fact]
+    public void PolarPanicTheMasksLaserGivesThePlayerItTouchesAPowerUp()
+    {
+        Match.Start(17, "polar", humans: 4);
+        Match.Countdown();
+        GameObject laser = Round().arena_mask.GetComponent<mask_script>().laser;
+        arena_polar_controller one = Round().playerObjects[1].GetComponent<arena_polar_controller>();
+        for (int i = 0; i < 120 && !one.powerup_active; i++)
+        {
+            if (laser.activeInHierarchy) one.transform.position = laser.transform.position;
+            Engine.Run(0.5f);
+        }
+        Assert.True(one.powerup_active);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
