@@ -153,3 +153,22 @@ public class BallsArenaTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
+
+public class SewerBallTests
+{
+    [Fact]
+    public void SewerBallTheEelsStunEveryShip()
+    {
+        Match.Start(10, "balls", humans: 4);
+        round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
+        Match.Countdown();
+        bool stunned = false;
+        for (int i = 0; i < 60 && !stunned; i++)
+        {
+            Engine.Run(0.5f);
+            stunned = Enumerable.Range(1, 4).Select(p => r.playerObjects[p].GetComponent<arena_balls_controller>()).All(c => c.ship_side.GetComponent<MeshRenderer>().material.mainTexture == c.ship_side_tex_empty);
+        }
+        Assert.True(stunned);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
