@@ -619,6 +619,7 @@ public static class Arenas
         round_manager_polar r = Family<round_manager_polar>("round_manager_polar");
         // The ice: the floor's tiles under one object, which the mask shrinks, tilts or melts.
         GameObject ice = Obj("ice", null, typeof(MeshRenderer));
+        ice.transform.localScale = new Vector3(40f, 1f, 40f);
         foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor")) tile.transform.SetParent(ice.transform, true);
         r.arena_floor = ice;
         r.TiltingArena = arenaType == 1;

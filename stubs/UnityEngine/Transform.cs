@@ -40,7 +40,7 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            Vector3 pos = position; Quaternion rot = rotation;
+            Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
             if (parentT != null) parentT.children.Remove(this);
             parentT = p;
@@ -49,7 +49,13 @@ namespace UnityEngine
                 p.children.Add(this);
                 gameObject.MoveToScene(p.gameObject.scene);
             }
-            if (worldPositionStays) { position = pos; rotation = rot; }
+            if (worldPositionStays)
+            {
+                // As in Unity, the object keeps its world position, rotation and scale.
+                position = pos; rotation = rot;
+                Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+                if (ps.x != 0f && ps.y != 0f && ps.z != 0f) localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+            }
             if (!wasActive && gameObject.activeInHierarchy) Engine.Activated(gameObject);
         }
 

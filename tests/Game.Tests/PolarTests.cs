@@ -179,6 +179,29 @@ public class PolarArenaTests
     static round_manager_polar Round() { return GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>(); }
 
     [Fact]
+    public void TiltPanicTheMaskTiltsTheIceAndMeltPanicShrinksIt()
+    {
+        Match.Start(18, "polar", humans: 4);
+        Match.Countdown();
+        Transform ice = Round().arena_floor.transform;
+        bool tilted = false;
+        for (int i = 0; i < 120 && !tilted; i++)
+        {
+            Engine.Run(0.5f);
+            tilted = ice.rotation != Quaternion.identity;
+        }
+        Assert.True(tilted);
+
+        Match.Start(19, "polar", humans: 4);
+        Match.Countdown();
+        ice = Round().arena_floor.transform;
+        Vector3 size = ice.localScale;
+        for (int i = 0; i < 120 && ice.localScale == size; i++) Engine.Run(0.5f);
+        Assert.True(ice.localScale.x < size.x);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
     public void PolarPanicTheMasksLaserGivesThePlayerItTouchesAPowerUp()
     {
         Match.Start(17, "polar", humans: 4);
