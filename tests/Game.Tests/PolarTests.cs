@@ -217,3 +217,22 @@ public class PolarArenaTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
+
+public class DragonDropTests
+{
+    [Fact]
+    public void DragonDropSpawnsJewelsAndCrates()
+    {
+        Match.Start(35, "dragon", humans: 4);
+        Match.Countdown();
+        bool jewels = false, crates = false;
+        for (int i = 0; i < 60 && !(jewels && crates); i++)
+        {
+            Engine.Run(0.5f);
+            jewels |= GameObject.Find("powerup_jewel(Clone)") != null;
+            crates |= GameObject.FindGameObjectsWithTag("crate").Length > 0;
+        }
+        Assert.True(jewels && crates);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
