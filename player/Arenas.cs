@@ -721,6 +721,11 @@ public static class Arenas
             roo.GetComponent<arena_pogo_controller>().pogoManager = r;
             roo.GetComponent<arena_pogo_ai>().isRipperRoo = true;
             roo.GetComponent<arena_pogo_ai>().pogoManager = r;
+            // Ripper Roo holds his rocket launcher for good.
+            GameObject bazooka = UnityEngine.Object.Instantiate(Powerup("powerup_rocket"), roo.transform);
+            bazooka.GetComponent<powerup_pickup>().fell = true;
+            bazooka.GetComponent<powerup_pickup>().isForever = true;
+            roo.GetComponent<arena_pogo_controller>().powerup_type = bazooka.name;
             r.ripper_roo = roo;
         }
         if (arenaType == 2)
