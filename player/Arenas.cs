@@ -773,7 +773,9 @@ public static class Arenas
     {
         game_manager_boss_oxide r = Family<game_manager_boss_oxide>("game_manager_boss_oxide");
         r.ballPrefab = r.ball_prefab = Ball();
+        // The spawns launch at the players' goal and at Oxide's in turn.
         r.ball_spawns = Many("ball_spawn_", null, 4);
+        for (int i = 0; i < 4; i++) r.ball_spawns[i].transform.rotation = Quaternion.Euler(0f, i % 2 == 0 ? 180f : 0f, 0f);
         r.barriers = Many("barrier_", null, 4, typeof(MeshRenderer), typeof(BoxCollider));
         r.spawns = new[] { GameObject.Find("charspawn1").transform, GameObject.Find("charspawn1").transform, GameObject.Find("charspawn2").transform };
         GameObject boss = UnityEngine.Object.Instantiate(Fighter<arena_balls_controller, arena_balls_ai>("oxide", 12), new Vector3(0f, 1f, 20f), Quaternion.identity);

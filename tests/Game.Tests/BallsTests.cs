@@ -172,3 +172,24 @@ public class SewerBallTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
+
+public class OxideRideTests
+{
+    [Fact]
+    public void OxideRideTheTowersFireRocketsThatFly()
+    {
+        Match.Start(12, "balls", sceneName: "boss_oxide");
+        Match.Countdown();
+        rocket_oxide fired = null;
+        for (int i = 0; i < 300 && fired == null; i++)
+        {
+            Engine.Run(0.1f);
+            fired = Object.FindObjectsOfType<rocket_oxide>().FirstOrDefault(r => r.fired);
+        }
+        Assert.NotNull(fired);
+        Vector3 at = fired.transform.position;
+        Engine.Frames(3);
+        Assert.True(!fired || fired.transform.position != at);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
