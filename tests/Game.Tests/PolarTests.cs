@@ -202,6 +202,29 @@ public class PolarArenaTests
     }
 
     [Fact]
+    public void BlizzardPanicTheWindPushesAStandingFighterAndEvilPanicSplitsTheIce()
+    {
+        Match.Start(20, "polar", humans: 4);
+        Match.Countdown();
+        GameObject one = Round().playerObjects[1];
+        Vector3 at = one.transform.position;
+        for (int i = 0; i < 120 && (one.transform.position - at).magnitude < 1f; i++) Engine.Run(0.5f);
+        Assert.True((one.transform.position - at).magnitude >= 1f);
+
+        Match.Start(21, "polar", humans: 4);
+        Match.Countdown();
+        GameObject[] parts = Round().assist_floors;
+        bool split = false;
+        for (int i = 0; i < 120 && !split; i++)
+        {
+            Engine.Run(0.5f);
+            split = parts.Any(p => Mathf.Abs(p.transform.localPosition.x) > 10.5f);
+        }
+        Assert.True(split);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
     public void PolarPanicTheMasksLaserGivesThePlayerItTouchesAPowerUp()
     {
         Match.Start(17, "polar", humans: 4);
