@@ -176,9 +176,10 @@ public class SewerBallTests
 public class OxideRideTests
 {
     [Fact]
-    public void OxideRideTheTowersFireRocketsThatFly()
+    public void OxideRideTheTowersFireRocketsThatFlyAndHurt()
     {
         Match.Start(12, "balls", sceneName: "boss_oxide");
+        arena_balls_controller one = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>().playerObjects[1].GetComponent<arena_balls_controller>();
         Match.Countdown();
         rocket_oxide fired = null;
         for (int i = 0; i < 300 && fired == null; i++)
@@ -188,8 +189,12 @@ public class OxideRideTests
         }
         Assert.NotNull(fired);
         Vector3 at = fired.transform.position;
-        Engine.Frames(3);
-        Assert.True(!fired || fired.transform.position != at);
+        Engine.Frame();
+        Assert.NotEqual(at, fired.transform.position);
+        float before = one.Health;
+        fired.transform.position = one.transform.position;
+        Engine.Frames(2);
+        Assert.Equal(before - 2, one.Health);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
