@@ -56,12 +56,10 @@ namespace UnityEngine
             Vector3 start = transform.position;
             transform.position = start + motion;
             CollisionFlags flags = CollisionFlags.None;
-            float half = Extents().y;
             RaycastHit hit;
             Collider below = null;
-            if (motion.y <= 0f && Physics.CastBelow(this, start + new Vector3(motion.x, 0f, motion.z), half - motion.y + 0.01f, out hit))
+            if (motion.y <= 0f && Physics.Land(this, start, motion, out hit))
             {
-                transform.position = new Vector3(transform.position.x, hit.point.y + half, transform.position.z);
                 flags = CollisionFlags.CollidedBelow;
                 below = hit.collider;
                 Hit(below, motion);
@@ -170,16 +168,18 @@ namespace UnityEngine
             bodies.RemoveAll(b => b.destroyed);
             foreach (Rigidbody b in bodies.ToArray()) Move(b, dt);
             List<Collider> all = All().ToList();
+            // Those with a CharacterController or a Rigidbody, found once a step.
+            List<Collider> movers = all.Where(c => c is CharacterController || c.attachedRigidbody != null).ToList();
+            HashSet<Collider> moving = new HashSet<Collider>(movers);
             foreach (Contact k in contacts.Values) k.seen = false;
-            foreach (Collider a in all)
+            foreach (Collider a in movers)
             {
-                if (!Mover(a)) continue;
                 foreach (Collider b in all)
                 {
-                    if (a == b || (Mover(b) && b.id < a.id) || a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform) || !Touch(a, b)) continue;
+                    if (a == b || (moving.Contains(b) && b.id < a.id) || !Apart(a, b) || !Touch(a, b)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     long key = Key(a, b);
-                    if (!trigger && !Dynamic(a) && !Dynamic(b) || ignored.Contains(key)) continue;
+                    if (!trigger && !Dynamic(a) && !Dynamic(b)) continue;
                     Contact k;
                     if (!contacts.TryGetValue(key, out k)) { contacts[key] = k = new Contact { a = a, b = b, trigger = trigger }; Message(k, "Enter"); }
                     else Message(k, "Stay");
@@ -193,7 +193,11 @@ namespace UnityEngine
             }
         }
 
-        static bool Mover(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
+        /// <summary>Two colliders that can meet: not parts of one object and not an ignored pair.</summary>
+        static bool Apart(Collider a, Collider b)
+        {
+            return !a.transform.IsChildOf(b.transform) && !b.transform.IsChildOf(a.transform) && !ignored.Contains(Key(a, b));
+        }
         static bool Dynamic(Collider c) { Rigidbody r = c.attachedRigidbody; return r != null && !r.isKinematic; }
 
         static void Message(Contact k, string phase)
@@ -227,12 +231,20 @@ namespace UnityEngine
             Collider own = b.GetComponent<Collider>();
             RaycastHit hit;
             if (v.y >= 0f || own == null || own.isTrigger || !own.enabled) return;
-            float half = Math.Abs(own.Extents().y);
-            if (CastBelow(own, start + new Vector3(v.x * dt, 0f, v.z * dt), half - v.y * dt + 0.01f, out hit))
-            {
-                b.transform.position = new Vector3(b.transform.position.x, hit.point.y + half, b.transform.position.z);
-                b.velocity = new Vector3(v.x, 0f, v.z);
-            }
+            if (Land(own, start, v * dt, out hit)) b.velocity = new Vector3(v.x, 0f, v.z);
+        }
+
+        /// <summary>
+        /// A downward move from start that reaches the top of a solid collider below stops there:
+        /// the mover is set standing on it.
+        /// </summary>
+        internal static bool Land(Collider self, Vector3 start, Vector3 motion, out RaycastHit hit)
+        {
+            float half = Math.Abs(self.Extents().y);
+            if (!CastBelow(self, start + new Vector3(motion.x, 0f, motion.z), half - motion.y + 0.01f, out hit)) return false;
+            Transform t = self.transform;
+            t.position = new Vector3(t.position.x, hit.point.y + half, t.position.z);
+            return true;
         }
 
         /// <summary>Bounds that overlap or touch.</summary>
@@ -247,7 +259,7 @@ namespace UnityEngine
         internal static IEnumerable<Collider> Overlapping(Collider self)
         {
             foreach (Collider c in All().ToArray())
-                if (c != self && !c.transform.IsChildOf(self.transform) && !self.transform.IsChildOf(c.transform) && !ignored.Contains(Key(self, c)) && Touch(self, c))
+                if (c != self && Apart(self, c) && Touch(self, c))
                     yield return c;
         }
 
