@@ -73,6 +73,9 @@ public static class Arenas
         return new[] { "powerup_rocket", "powerup_weight", "powerup_shoes", "powerup_ring", "powerup_aku", "powerup_glove", "powerup_slomo" }.Select(Powerup).ToArray();
     }
 
+    /// <summary>The shoes, rocket and ring that the POGO and JAM boards hand out, in the order their code picks them.</summary>
+    static GameObject[] BoardPowerups() { return new[] { Powerup("powerup_shoes"), Powerup("powerup_rocket"), Powerup("powerup_ring") }; }
+
     /// <summary>A pickup with what it deploys: rockets (the ring pickup's are rings) and the big weight.</summary>
     public static GameObject Powerup(string kind)
     {
@@ -91,14 +94,21 @@ public static class Arenas
     {
         GameObject r = Engine.Prefab("rocket");
         r.AddComponent<MeshRenderer>();
+        r.AddComponent<Rigidbody>().isKinematic = true;
+        Rocket(r);
+        return r;
+    }
+
+    /// <summary>Makes the object a rocket: its sound, trigger, script and laser, the laser off.</summary>
+    static rocket_deployed Rocket(GameObject r)
+    {
         r.AddComponent<AudioSource>();
         r.AddComponent<CapsuleCollider>().isTrigger = true;
-        r.AddComponent<Rigidbody>().isKinematic = true;
         rocket_deployed d = r.AddComponent<rocket_deployed>();
         d.lifeTimer = 3f;
         Art(d);
         d.laser.SetActive(false);
-        return r;
+        return d;
     }
 
     /// <summary>A ring that spreads out from its source; its "ring_visual" grows until the ring ends.</summary>
@@ -561,7 +571,7 @@ public static class Arenas
     {
         round_manager_balls r = Family<round_manager_balls>("round_manager_balls");
         r.ArenaType = arenaType;
-        r.ballPrefab = r.ball_prefab = Ball();
+        r.ball_prefab = r.ballPrefab;
         // Spawn n launches its balls at goal n + 1.
         r.ball_spawns = Many("ball_spawn_", null, 4);
         float[] toGoal = { 180f, 0f, 270f, 90f };
@@ -574,10 +584,6 @@ public static class Arenas
             goal.GetComponent<BoxCollider>().isTrigger = true;
             goal.transform.position = Goal(i);
             goal.transform.localScale = i < 3 ? new Vector3(30f, 2f, 1f) : new Vector3(1f, 2f, 30f);
-            GameObject wall = Obj("wall_" + i, null, typeof(BoxCollider));
-            wall.tag = "Walls";
-            wall.transform.position = Goal(i) * 1.1f;
-            wall.transform.localScale = i < 3 ? new Vector3(48f, 4f, 1f) : new Vector3(1f, 4f, 48f);
             goal_behaviour g = goal.AddComponent<goal_behaviour>();
             g.goal_owner = i;
             // The goal's electric barrier, which the round manager also raises and drops.
@@ -587,6 +593,7 @@ public static class Arenas
             Art(g);
             Art(Obj("arrow_" + i, null, typeof(MeshRenderer)).AddComponent<crashballs_arrow>());
         }
+        Walls();
         Counters<arena_balls_score_count>("balls_score_", (c, i) => c.display_player = i);
         if (arenaType == 2 || arenaType == 3)
         {
@@ -608,6 +615,18 @@ public static class Arenas
             Art(g);
         }
         return r;
+    }
+
+    /// <summary>The walls tagged "Walls" behind the four sides, that the balls bounce off.</summary>
+    static void Walls()
+    {
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject wall = Obj("wall_" + i, null, typeof(BoxCollider));
+            wall.tag = "Walls";
+            wall.transform.position = Goal(i) * 1.1f;
+            wall.transform.localScale = i < 3 ? new Vector3(48f, 4f, 1f) : new Vector3(1f, 4f, 48f);
+        }
     }
 
     /// <summary>Where goal n stands: a side of the stage each.</summary>
@@ -709,7 +728,7 @@ public static class Arenas
         r.borderSounds = r.GetComponent<AudioSource>();
         r.spawns = BoardSpawns();
         r.level_boxspawn = Many("boxspawn_", null, 4).Select(g => g.transform).ToArray();
-        r.powerupPrefabs = new[] { Powerup("powerup_shoes"), Powerup("powerup_rocket"), Powerup("powerup_ring") };
+        r.powerupPrefabs = BoardPowerups();
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
         Counters<arena_pogo_score_count>("pogo_score_", (c, i) => c.display_player = i);
         if (arenaType == 1)
@@ -755,7 +774,7 @@ public static class Arenas
             r.tiles[i] = new Rave_Tile { obj = t, transform = t.transform, renderer = t.GetComponent<MeshRenderer>(), dyn = dyn, row = i / 10, col = i % 10, accessible = Inner(i) };
         }
         r.spawns = BoardSpawns();
-        r.powerupPrefabs = new[] { Powerup("powerup_shoes"), Powerup("powerup_rocket"), Powerup("powerup_ring") };
+        r.powerupPrefabs = BoardPowerups();
         r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
         Counters<arena_rave_score_count>("rave_score_", (c, i) => c.display_player = i);
         GameObject cam = GameObject.Find("Main Camera");
@@ -772,7 +791,7 @@ public static class Arenas
     public static game_manager_boss_oxide Oxide()
     {
         game_manager_boss_oxide r = Family<game_manager_boss_oxide>("game_manager_boss_oxide");
-        r.ballPrefab = r.ball_prefab = Ball();
+        r.ball_prefab = r.ballPrefab;
         // The spawns launch at the players' goal and at Oxide's in turn.
         r.ball_spawns = Many("ball_spawn_", null, 4);
         for (int i = 0; i < 4; i++) r.ball_spawns[i].transform.rotation = Quaternion.Euler(0f, i % 2 == 0 ? 180f : 0f, 0f);
@@ -808,13 +827,7 @@ public static class Arenas
             goal.transform.localScale = new Vector3(10f, 2f, 1f);
             goal.AddComponent<goal_oxide>().owner_player = owner;
         }
-        for (int i = 1; i <= 4; i++)
-        {
-            GameObject wall = Obj("wall_" + i, null, typeof(BoxCollider));
-            wall.tag = "Walls";
-            wall.transform.position = Goal(i) * 1.1f;
-            wall.transform.localScale = i < 3 ? new Vector3(48f, 4f, 1f) : new Vector3(1f, 4f, 48f);
-        }
+        Walls();
         BossBars<lifebar_boss_oxide>((b, i) => b.playerDisplay = i);
         Obj("oxide_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<oxide_score_count>();
         return r;
@@ -837,14 +850,7 @@ public static class Arenas
         r.boss_phase2 = boss2;
         r.robo_polar_prefab = Fighter<arena_polar_controller, arena_polar_ai>("robo_polar", 1);
         Bear(r.robo_polar_prefab);
-        GameObject rocket = r.robo_polar_prefab.GetComponent<arena_polar_controller>().robo_rocket;
-        rocket.AddComponent<CapsuleCollider>().isTrigger = true;
-        rocket.AddComponent<AudioSource>();
-        rocket_deployed carried = rocket.AddComponent<rocket_deployed>();
-        carried.deployed = false;
-        carried.lifeTimer = 3f;
-        Art(carried);
-        carried.laser.SetActive(false);
+        Rocket(r.robo_polar_prefab.GetComponent<arena_polar_controller>().robo_rocket).deployed = false;
         r.prefab_tnt = Prefab<bearm_tnt_rigid>("tnt", "crate");
         BossBars<lifebar_boss_bear>((bar, i) => bar.playerDisplay = i);
         Obj("bearm_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<bearm_score_count>();
