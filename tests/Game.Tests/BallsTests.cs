@@ -143,13 +143,7 @@ public class BallsArenaTests
         Match.Countdown();
         GameObject ngin = GameObject.Find("gimmick_manager").GetComponent<gimmick_manager>().bumper;
         Transform middle = GameObject.Find("ball_spawn_middle").transform;
-        bool fired = false;
-        for (int i = 0; i < 60 && !fired; i++)
-        {
-            Engine.Run(0.5f);
-            fired = ngin.activeSelf && Object.FindObjectsOfType<ball_behaviour>().Any(b => (b.transform.position - middle.position).magnitude < 3f);
-        }
-        Assert.True(fired);
+        Assert.True(Match.Until(30f, () => ngin.activeSelf && Object.FindObjectsOfType<ball_behaviour>().Any(b => (b.transform.position - middle.position).magnitude < 3f)));
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
@@ -162,13 +156,7 @@ public class SewerBallTests
         Match.Start(10, "balls", humans: 4);
         round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
         Match.Countdown();
-        bool stunned = false;
-        for (int i = 0; i < 60 && !stunned; i++)
-        {
-            Engine.Run(0.5f);
-            stunned = Enumerable.Range(1, 4).Select(p => r.playerObjects[p].GetComponent<arena_balls_controller>()).All(c => c.ship_side.GetComponent<MeshRenderer>().material.mainTexture == c.ship_side_tex_empty);
-        }
-        Assert.True(stunned);
+        Assert.True(Match.Until(30f, () => Enumerable.Range(1, 4).Select(p => r.playerObjects[p].GetComponent<arena_balls_controller>()).All(c => c.ship_side.GetComponent<MeshRenderer>().material.mainTexture == c.ship_side_tex_empty)));
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }

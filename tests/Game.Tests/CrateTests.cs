@@ -202,13 +202,7 @@ public class CrateStageTests
         Match.Start(5, "crate", humans: 4);
         Match.Countdown();
         GameObject[] middle = GameObject.Find("gimmick_manager").GetComponent<gimmick_manager>().factory_platforms;
-        bool opened = false;
-        for (int i = 0; i < 80 && !opened; i++)
-        {
-            Engine.Run(0.5f);
-            opened = middle.All(p => !p.activeSelf);
-        }
-        Assert.True(opened);
+        Assert.True(Match.Until(40f, () => middle.All(p => !p.activeSelf)));
         Engine.Run(13f);
         Assert.All(middle, p => Assert.True(p.activeSelf));
     }

@@ -46,6 +46,17 @@ public static class Match
         t.RoundTime = seconds;
     }
 
+    /// <summary>Runs the game in half-second steps until the condition holds, for at most the given seconds; whether it held.</summary>
+    public static bool Until(float seconds, Func<bool> condition)
+    {
+        for (int i = 0; i < seconds * 2; i++)
+        {
+            Engine.Run(0.5f);
+            if (condition()) return true;
+        }
+        return false;
+    }
+
     /// <summary>Fighters knocked off the stage: they drop onto the death plane below.</summary>
     public static void Fall(params GameObject[] fighters)
     {

@@ -79,11 +79,7 @@ public class PogoTests
         Assert.True(owned > 0);
         float before = two.Health;
         GameObject crate = null;
-        for (int i = 0; i < 40 && crate == null; i++)
-        {
-            Engine.Run(0.5f);
-            crate = GameObject.FindGameObjectsWithTag("crate").FirstOrDefault();
-        }
+        Match.Until(20f, () => (crate = GameObject.FindGameObjectsWithTag("crate").FirstOrDefault()) != null);
         owned = r.tiles.Count(t => t.owner == 2 && t.accessible);
         before = two.Health;
         crate.transform.position = r.playerObjects[2].transform.position;
@@ -117,13 +113,7 @@ public class PogoArenaTests
     {
         Match.Start(25, "pogo", humans: 4);
         Match.Countdown();
-        bool seen = false;
-        for (int i = 0; i < 16 && !seen; i++)
-        {
-            Engine.Run(0.5f);
-            seen = GameObject.Find("padlock(Clone)") != null;
-        }
-        Assert.True(seen);
+        Assert.True(Match.Until(8f, () => GameObject.Find("padlock(Clone)") != null));
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 

@@ -184,19 +184,13 @@ public class PolarArenaTests
         Match.Start(18, "polar", humans: 4);
         Match.Countdown();
         Transform ice = Round().arena_floor.transform;
-        bool tilted = false;
-        for (int i = 0; i < 120 && !tilted; i++)
-        {
-            Engine.Run(0.5f);
-            tilted = ice.rotation != Quaternion.identity;
-        }
-        Assert.True(tilted);
+        Assert.True(Match.Until(60f, () => ice.rotation != Quaternion.identity));
 
         Match.Start(19, "polar", humans: 4);
         Match.Countdown();
         ice = Round().arena_floor.transform;
         Vector3 size = ice.localScale;
-        for (int i = 0; i < 120 && ice.localScale == size; i++) Engine.Run(0.5f);
+        Match.Until(60f, () => ice.localScale != size);
         Assert.True(ice.localScale.x < size.x);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
@@ -208,19 +202,12 @@ public class PolarArenaTests
         Match.Countdown();
         GameObject one = Round().playerObjects[1];
         Vector3 at = one.transform.position;
-        for (int i = 0; i < 120 && (one.transform.position - at).magnitude < 1f; i++) Engine.Run(0.5f);
-        Assert.True((one.transform.position - at).magnitude >= 1f);
+        Assert.True(Match.Until(60f, () => (one.transform.position - at).magnitude >= 1f));
 
         Match.Start(21, "polar", humans: 4);
         Match.Countdown();
         GameObject[] parts = Round().assist_floors;
-        bool split = false;
-        for (int i = 0; i < 120 && !split; i++)
-        {
-            Engine.Run(0.5f);
-            split = parts.Any(p => Mathf.Abs(p.transform.localPosition.x) > 10.5f);
-        }
-        Assert.True(split);
+        Assert.True(Match.Until(60f, () => parts.Any(p => Mathf.Abs(p.transform.localPosition.x) > 10.5f)));
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 
@@ -249,13 +236,12 @@ public class DragonDropTests
         Match.Start(35, "dragon", humans: 4);
         Match.Countdown();
         bool jewels = false, crates = false;
-        for (int i = 0; i < 60 && !(jewels && crates); i++)
+        Assert.True(Match.Until(30f, () =>
         {
-            Engine.Run(0.5f);
             jewels |= GameObject.Find("powerup_jewel(Clone)") != null;
             crates |= GameObject.FindGameObjectsWithTag("crate").Length > 0;
-        }
-        Assert.True(jewels && crates);
+            return jewels && crates;
+        }));
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }

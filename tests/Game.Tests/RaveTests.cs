@@ -92,12 +92,7 @@ public class RaveTests
         Match.Countdown();
         Assert.Equal(2, r.playerObjects[4].GetComponent<arena_rave_ai>().skill);
         Vector3[] start = r.playerObjects.Skip(2).Take(3).Select(p => p.transform.position).ToArray();
-        bool moved = false;
-        for (int i = 0; i < 20 && !moved; i++)
-        {
-            Engine.Run(0.5f);
-            moved = Enumerable.Range(2, 3).Any(p => r.playerObjects[p].transform.position != start[p - 2]);
-        }
+        bool moved = Match.Until(10f, () => Enumerable.Range(2, 3).Any(p => r.playerObjects[p].transform.position != start[p - 2]));
         // A CPU steers for its target every beat, and moves unless the board blocks that tile.
         Assert.True(moved || Enumerable.Range(2, 3).Any(p => r.playerObjects[p].GetComponent<arena_rave_controller>().signal_horizontal != 0f || r.playerObjects[p].GetComponent<arena_rave_controller>().signal_vertical != 0f));
     }
