@@ -63,7 +63,7 @@ public class CrateTests
     /// <summary>A power-up of the given kind dropped in the arena and walked into by the fighter.</summary>
     static GameObject PickUp(string kind, GameObject fighter)
     {
-        GameObject prefab = Arenas.Prefab<powerup_pickup>(kind, "wumpa");
+        GameObject prefab = Arenas.Powerup(kind);
         GameObject p = null;
         Engine.Build(() => p = (GameObject)Object.Instantiate(prefab, fighter.transform.position, Quaternion.identity));
         Engine.Frames(2);
