@@ -799,6 +799,8 @@ public static class Arenas
         r.spawns = new[] { GameObject.Find("charspawn1").transform, GameObject.Find("charspawn1").transform, GameObject.Find("charspawn2").transform };
         GameObject boss = UnityEngine.Object.Instantiate(Fighter<arena_balls_controller, arena_balls_ai>("oxide", 12), new Vector3(0f, 1f, 20f), Quaternion.identity);
         boss.name = "oxide";
+        // Not tagged "Player": a new round destroys those and keeps the boss.
+        boss.tag = "Untagged";
         boss.GetComponent<arena_balls_controller>().isAI = true;
         Art(boss.AddComponent<oxide_object>());
         r.bossObject = r.bossObject_phase1 = boss;
@@ -807,6 +809,8 @@ public static class Arenas
         for (int i = 0; i < 2; i++)
         {
             r.launchers[i] = Obj("launcher_" + i, null, typeof(AudioSource));
+            // Outside the side walls and above them, so the rocket that waits under a tower is out of the fighters' way.
+            r.launchers[i].transform.position = new Vector3(i == 0 ? -26f : 26f, 6f, 0f);
             rocket_tower t = r.launchers[i].AddComponent<rocket_tower>();
             t.manager = r.gameObject;
             t.rocket_prefab = Engine.Prefab("rocket_oxide");
@@ -836,28 +840,41 @@ public static class Arenas
     /// <summary>BEARMINATOR RISE: the boss manager with both phases and their hitboxes, over the ice.</summary>
     public static round_manager_boss_bearminator Bearminator()
     {
-        round_manager_boss_bearminator r = Family<round_manager_boss_bearminator>("round_manager_boss_bearminator");
+        // The sub patrols the water behind the ice and fires its robots over it. It starts before
+        // the manager, which sends it back to where its Start found it.
         GameObject boss = Obj("bearminator", null, typeof(AudioSource));
+        boss.transform.position = new Vector3(0f, 0f, 45f);
         bearm_object b = boss.AddComponent<bearm_object>();
+        round_manager_boss_bearminator r = Family<round_manager_boss_bearminator>("round_manager_boss_bearminator");
         b.manager = r;
         Art(b);
         GameObject boss2 = Obj("bearminator_phase2", null, typeof(AudioSource));
+        boss2.transform.position = new Vector3(0f, -10f, 30f);
+        boss2.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         bearm_phase2_object b2 = boss2.AddComponent<bearm_phase2_object>();
         b2.manager = r;
         b2.cannons = Many("cannon_", boss2.transform, 3, typeof(AudioSource));
+        for (int i = 0; i < 3; i++) b2.cannons[i].transform.localPosition = new Vector3(10f * (i - 1), 0f, 0f);
         Art(b2);
         r.boss = boss;
         r.boss_phase2 = boss2;
-        r.robo_polar_prefab = Fighter<arena_polar_controller, arena_polar_ai>("robo_polar", 1);
+        r.robo_polar_prefab = Fighter<arena_polar_controller, arena_polar_ai>("robo_polar", -1);
         Bear(r.robo_polar_prefab);
-        Rocket(r.robo_polar_prefab.GetComponent<arena_polar_controller>().robo_rocket).deployed = false;
+        // A rocket flies along its up: the robot's lies along its facing.
+        GameObject carried = r.robo_polar_prefab.GetComponent<arena_polar_controller>().robo_rocket;
+        carried.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+        carried.AddComponent<Rigidbody>().isKinematic = true;
+        Rocket(carried).deployed = false;
         r.prefab_tnt = Prefab<bearm_tnt_rigid>("tnt", "crate");
         BossBars<lifebar_boss_bear>((bar, i) => bar.playerDisplay = i);
         Obj("bearm_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<bearm_score_count>();
-        r.boss_hitbox = Obj("hitbox", null, typeof(BoxCollider));
+        r.boss_hitbox = Obj("hitbox", boss.transform, typeof(BoxCollider));
+        r.boss_hitbox.transform.localScale = new Vector3(8f, 8f, 4f);
         r.boss_hitbox.tag = "trigger1";
         r.boss_hitbox.AddComponent<bearm_hitbox>().boss = b;
         r.boss_phase2_hitbox = Obj("hitbox_phase2", null, typeof(BoxCollider));
+        r.boss_phase2_hitbox.transform.position = boss2.transform.position;
+        r.boss_phase2_hitbox.transform.localScale = r.boss_hitbox.transform.localScale;
         r.boss_phase2_hitbox.tag = "trigger1";
         r.boss_phase2_hitbox.AddComponent<bearm_hitbox>().boss_phase2 = b2;
         b2.hitbox = r.boss_phase2_hitbox;

@@ -90,7 +90,7 @@ namespace UnityEngine
             float t = maxRadiansDelta / angle;
             float s = (float)Math.Sin(angle);
             Vector3 dir = s < 1E-05f
-                ? Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, Cross(cn, Math.Abs(cn.y) < 0.9f ? up : right).normalized) * cn
+                ? Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, (Math.Abs(cn.y) < 0.9f ? Cross(Cross(cn, up), cn) : Cross(cn, right)).normalized) * cn
                 : cn * ((float)Math.Sin((1f - t) * angle) / s) + tn * ((float)Math.Sin(t * angle) / s);
             return dir.normalized * mag;
         }
@@ -144,25 +144,26 @@ namespace UnityEngine
         {
             get
             {
-                float sx = 2f * (w * x - y * z);
-                float ex, ey, ez;
-                if (Math.Abs(sx) < 0.99999f)
+                // Worked in double, so that whole angles such as Euler(0, 180, 0) read back exactly.
+                double sx = 2.0 * ((double)w * x - (double)y * z);
+                double ex, ey, ez;
+                if (Math.Abs(sx) < 0.99999)
                 {
-                    ex = (float)Math.Asin(sx);
-                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+                    ex = Math.Asin(sx);
+                    ey = Math.Atan2(2.0 * ((double)x * z + (double)w * y), 1.0 - 2.0 * ((double)x * x + (double)y * y));
+                    ez = Math.Atan2(2.0 * ((double)x * y + (double)w * z), 1.0 - 2.0 * ((double)x * x + (double)z * z));
                 }
                 else
                 {
-                    ex = (float)(Math.PI / 2 * Math.Sign(sx));
-                    ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
+                    ex = Math.PI / 2 * Math.Sign(sx);
+                    ey = Math.Atan2(-2.0 * ((double)x * z - (double)w * y), 1.0 - 2.0 * ((double)y * y + (double)z * z));
+                    ez = 0.0;
                 }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+                return new Vector3(Wrap(ex * 180.0 / Math.PI), Wrap(ey * 180.0 / Math.PI), Wrap(ez * 180.0 / Math.PI));
             }
             set { this = Euler(value); }
         }
-        static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
+        static float Wrap(double a) { a %= 360.0; float f = (float)(a < 0.0 ? a + 360.0 : a); return f == 360f ? 0f : f; }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
@@ -222,8 +223,8 @@ namespace UnityEngine
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
             float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
+            if (angle <= maxDegreesDelta) return to;
+            return SlerpUnclamped(from, to, maxDegreesDelta / angle);
         }
     }
 

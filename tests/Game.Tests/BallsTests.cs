@@ -61,6 +61,15 @@ public class BallsTests
         OxideGoal("goal_player");
         Engine.Run(1f);
         Assert.Equal(6, r.won);
+        // RETRY on the fail menu plays the round again against the same Oxide, at full health.
+        r.bossCont.Health = 3;
+        Engine.Run(2f);
+        Input.Press("Jump1");
+        Engine.Run(3f);
+        Assert.Equal(0, r.won);
+        Assert.True(r.bossObject);
+        Assert.Equal(r.bossCont.maxHealth, r.bossCont.Health);
+        Assert.True(r.playerObjects[1]);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 

@@ -94,7 +94,7 @@ public class PolarTests
         for (int i = 0; i < 240; i++)
         {
             Engine.Frame();
-            for (int p = 2; p <= 4; p++) tasks.Add(r.playerObjects[p].GetComponent<arena_polar_ai>().task);
+            for (int p = 2; p <= 4; p++) if (r.playerObjects[p]) tasks.Add(r.playerObjects[p].GetComponent<arena_polar_ai>().task);
         }
         Assert.NotEqual(start, r.playerObjects[3].transform.position);
         Assert.Contains(1, tasks);
@@ -170,6 +170,34 @@ public class BearminatorTests
         }
         Assert.True(r.boss_phase2.activeSelf);
         Assert.True(robots && tnt);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+}
+
+public class BearminatorRobotTests
+{
+    [Fact]
+    public void BearminatorRiseTheSubPatrolsAndARobotsRocketThatReachesItTakesOneHealth()
+    {
+        Match.Start(22, "polar", humans: 1);
+        round_manager_boss_bearminator r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+        bearm_object sub = r.boss.GetComponent<bearm_object>();
+        Match.Countdown();
+        float left = 0f, right = 0f;
+        rocket_deployed fired = null;
+        Assert.True(Match.Until(120f, () =>
+        {
+            left = Mathf.Min(left, sub.transform.position.x);
+            right = Mathf.Max(right, sub.transform.position.x);
+            fired = Object.FindObjectsOfType<rocket_deployed>().FirstOrDefault(d => d.deployed);
+            return fired != null;
+        }));
+        Assert.True(left <= -19f && right >= 19f);
+        Assert.Contains(Object.FindObjectsOfType<arena_polar_controller>(), c => c.Char == -1 && !c.isFlying && c.transform.position.y > 0f);
+        float before = sub.Health;
+        fired.transform.position = r.boss_hitbox.transform.position;
+        Engine.Frames(2);
+        Assert.Equal(before - 1, sub.Health);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 }
