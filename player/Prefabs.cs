@@ -20,7 +20,8 @@ public static class Prefabs
         {
             gm.globalVoiceBanks[i] = new VoiceBank { name = char_info.name[i] };
             foreach (System.Reflection.FieldInfo f in typeof(VoiceBank).GetFields())
-                if (f.FieldType == typeof(AudioClip[])) f.SetValue(gm.globalVoiceBanks[i], Clips(f.Name, 2));
+                // The mode announcements: one for each pair of characters a reroll can land on.
+                if (f.FieldType == typeof(AudioClip[])) f.SetValue(gm.globalVoiceBanks[i], Clips(f.Name, f.Name.EndsWith("SpawnMode") ? 6 : 2));
             gm.globalCharIcons[i] = new CharIconBank { name = char_info.name[i], icons = Sprites(2) };
         }
         AnnouncerBank ann = new AnnouncerBank();

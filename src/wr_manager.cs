@@ -154,6 +154,11 @@ public class wr_manager : MonoBehaviour {
         gm.arena = arenas[pad];
         gm.gamemode = arena_info.gamemode_by_build_index[gm.arena];
         gm.SetChallenge(adv_selection);
+        // VISCOUNT BOUT's boss slots hold character 11, as the arcade sets them before arena 34.
+        if (gm.arena == 34 && gm.playerChars[1] <= 10 && gm.playerChars[2] <= 10) {
+            gm.playerChars[3] = 11;
+            gm.playerChars[4] = 11;
+        }
         gm.LoadPrefabsIntoGamemode();
         string t = gm.time_at_start;
         LoadingScreenManager.LoadScene(gm.arena, t, arena_info.name_by_build_index[gm.arena]);

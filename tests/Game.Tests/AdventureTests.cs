@@ -10,9 +10,9 @@ public class AdventureTests
     static wr_manager Room() { return GameObject.Find("warp_room_manager").GetComponent<wr_manager>(); }
 
     /// <summary>From a new profile: ADVENTURE, NEW GAME, ORIGINAL, solo, a character, to the warp room.</summary>
-    static wr_manager NewAdventure(bool randomized = false, string seed = "")
+    static wr_manager NewAdventure(bool randomized = false, string seed = "", string name = "ALICE")
     {
-        menu_manager m = NewProfile("ALICE", "BOB");
+        menu_manager m = NewProfile(name, "BOB");
         Choose(m, 1);
         Assert.Equal(18, m.menu);
         Choose(m, 4);
@@ -79,6 +79,22 @@ public class AdventureTests
         Assert.Equal(90, gm.time_limit);
         ThroughLoading();
         Assert.Equal(arena_info.indexes_adventure[1], SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void TheViscountsPadPutsTheViscountInTheBossSlotOfVISCOUNT_BOUT()
+    {
+        Fresh();
+        // The name "Debug" opens every pad, the bosses' too.
+        wr_manager w = NewAdventure(name: "Debug");
+        Match.Enter(GameObject.Find("pad_30"), w.playerObject);
+        Confirm();
+        ThroughLoading();
+        Assert.Equal(34, SceneManager.GetActiveScene().buildIndex);
+        Engine.Run(12f);
+        round_manager_rave r = GameObject.Find("round_manager_rave").GetComponent<round_manager_rave>();
+        Assert.Equal(11, r.playerObjects[3].GetComponent<arena_rave_controller>().Char);
+        Assert.True(Engine.errors.Count == 0, Errors());
     }
 
     [Fact]
