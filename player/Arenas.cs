@@ -805,6 +805,13 @@ public static class Arenas
         Art(boss.AddComponent<oxide_object>());
         r.bossObject = r.bossObject_phase1 = boss;
         r.bossCont = boss.GetComponent<arena_balls_controller>();
+        GameObject rocket = Engine.Prefab("rocket_oxide");
+        rocket.AddComponent<AudioSource>();
+        rocket.AddComponent<CapsuleCollider>().isTrigger = true;
+        rocket.AddComponent<Rigidbody>().isKinematic = true;
+        rocket_oxide ro = rocket.AddComponent<rocket_oxide>();
+        ro.lifeTimer = 5f;
+        Art(ro);
         r.launchers = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
@@ -813,13 +820,7 @@ public static class Arenas
             r.launchers[i].transform.position = new Vector3(i == 0 ? -26f : 26f, 6f, 0f);
             rocket_tower t = r.launchers[i].AddComponent<rocket_tower>();
             t.manager = r.gameObject;
-            t.rocket_prefab = Engine.Prefab("rocket_oxide");
-            t.rocket_prefab.AddComponent<AudioSource>();
-            t.rocket_prefab.AddComponent<CapsuleCollider>().isTrigger = true;
-            t.rocket_prefab.AddComponent<Rigidbody>().isKinematic = true;
-            rocket_oxide ro = t.rocket_prefab.AddComponent<rocket_oxide>();
-            ro.lifeTimer = 5f;
-            Art(ro);
+            t.rocket_prefab = rocket;
             Art(t);
         }
         foreach (bool owner in new[] { true, false })
@@ -889,13 +890,7 @@ public static class Arenas
     public static game_manager_boss Papu()
     {
         game_manager_boss r = Family<game_manager_boss>("game_manager_boss");
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor"))
-        {
-            floor_script f = tile.AddComponent<floor_script>();
-            f.aud = tile.AddComponent<AudioSource>();
-            f.rend = tile.AddComponent<MeshRenderer>();
-            Art(f);
-        }
+        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("Floor")) FloorPiece(tile);
         r.prefab_summoned_crash = Prefabs.CrateFighter("summoned_crash", 1, 0);
         GameObject papu = Obj("papu", null, typeof(AudioSource), typeof(BoxCollider));
         papu.GetComponent<BoxCollider>().isTrigger = true;
@@ -910,13 +905,9 @@ public static class Arenas
             columns[c] = new floor_script[7];
             for (int i = 0; i < 7; i++)
             {
-                GameObject tile = Obj("papu_floor_" + c + "_" + i, null, typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource));
+                GameObject tile = Obj("papu_floor_" + c + "_" + i, null, typeof(BoxCollider));
                 tile.tag = "Floor";
-                floor_script f = tile.AddComponent<floor_script>();
-                f.aud = tile.GetComponent<AudioSource>();
-                f.rend = tile.GetComponent<MeshRenderer>();
-                Art(f);
-                columns[c][i] = f;
+                columns[c][i] = FloorPiece(tile);
             }
         }
         b.column_1 = columns[0]; b.column_2 = columns[1]; b.column_3 = columns[2]; b.column_4 = columns[3];
@@ -928,6 +919,16 @@ public static class Arenas
         BossBars<lifebar_player_boss>((bar, i) => { bar.playerDisplay = i; bar.hudType = 2; });
         Obj("papu_score", GameObject.Find("Main Camera").transform, typeof(Text), typeof(Gradient), typeof(Outline)).AddComponent<papu_score_count>();
         return r;
+    }
+
+    /// <summary>A piece of PAPU PUMMEL's floor that flips and sounds.</summary>
+    static floor_script FloorPiece(GameObject tile)
+    {
+        floor_script f = tile.AddComponent<floor_script>();
+        f.aud = tile.AddComponent<AudioSource>();
+        f.rend = tile.AddComponent<MeshRenderer>();
+        Art(f);
+        return f;
     }
 
     /// <summary>BASH ROYALE: round_manager_royale with its rank and fighters-left texts, its clock and gravity.</summary>

@@ -152,11 +152,16 @@ public class PolarTests
 
 public class BearminatorTests
 {
+    static round_manager_boss_bearminator Start()
+    {
+        Match.Start(22, "polar", humans: 1);
+        return GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+    }
+
     [Fact]
     public void BearminatorRiseFiresRobotsThenTntFromItsCannons()
     {
-        Match.Start(22, "polar", humans: 1);
-        round_manager_boss_bearminator r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+        round_manager_boss_bearminator r = Start();
         Match.Countdown();
         for (int i = 0; i < 5; i++) r.boss_hitbox.GetComponent<bearm_hitbox>().GotHit();
         Engine.Run(7f);
@@ -172,15 +177,11 @@ public class BearminatorTests
         Assert.True(robots && tnt);
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
-}
 
-public class BearminatorRobotTests
-{
     [Fact]
     public void BearminatorRiseTheSubPatrolsAndARobotsRocketThatReachesItTakesOneHealth()
     {
-        Match.Start(22, "polar", humans: 1);
-        round_manager_boss_bearminator r = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+        round_manager_boss_bearminator r = Start();
         bearm_object sub = r.boss.GetComponent<bearm_object>();
         Match.Countdown();
         float left = 0f, right = 0f;
