@@ -502,7 +502,7 @@ public static class Arenas
             else if (n.Contains("crate")) f.SetValue(r, Prefab<crate_behaviour>("crate_basic", "crate"));
             else if (n.Contains("mush")) f.SetValue(r, Prefab<mush_object>("mush", "wumpa"));
             else if (n.Contains("jewel")) f.SetValue(r, Prefab<powerup_pickup>("powerup_jewel", "wumpa"));
-            else if (n.Contains("pulse")) { GameObject pulse = Prefab<ring_deployed>("pulse", "Untagged"); pulse.AddComponent<SphereCollider>().isTrigger = true; f.SetValue(r, pulse); }
+            else if (n.Contains("pulse")) f.SetValue(r, Ring("pulse"));
             else if (n.Contains("balloon")) { GameObject b = Prefab<wumpa_pickup>("balloon", "wumpa"); b.GetComponent<wumpa_pickup>().isBalloon = true; f.SetValue(r, b); }
             else if (n.Contains("wumpa")) f.SetValue(r, Prefab<wumpa_pickup>(f.Name, "wumpa"));
         }
