@@ -451,10 +451,11 @@ public static class Arenas
         Art(a);
         Label("arc_caption_level", go.transform).gameObject.AddComponent<arc_caption>().content_type = 0;
         Label("arc_caption_time", go.transform).gameObject.AddComponent<arc_caption>().content_type = 1;
-        // The arcade hub keeps its objects under "wrapper": arc_manager clears any other root.
+        // The arcade hub keeps its objects under "wrapper": arc_manager clears any other root but the
+        // gamemode_manager, which outlives scene loads and stays out of the wrapper.
         Transform wrapper = GameObject.Find("wrapper").transform;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-            if (t.parent == null && t != wrapper) t.SetParent(wrapper, true);
+            if (t.parent == null && t != wrapper && t.name != "gamemode_manager") t.SetParent(wrapper, true);
         return a;
     }
 

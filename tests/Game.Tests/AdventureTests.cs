@@ -145,12 +145,6 @@ public class AdventureTests
         Assert.True(moved > 0);
     }
 
-    /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
-    static void BareArena(int build)
-    {
-        Engine.Register(build, "arena", () => Match.Bare());
-    }
-
     [Fact]
     public void WinningTheTrophyAwardsItOpensTheNextItemsAndReturnsToTheWarpRoom()
     {
@@ -158,7 +152,6 @@ public class AdventureTests
         wr_manager w = NewAdventure();
         gamemodes gm = Gm();
         int arena = arena_info.indexes_adventure[3];
-        BareArena(arena);
         Match.Enter(GameObject.Find("pad_3"), w.playerObject);
         Confirm();
         ThroughLoading();

@@ -13,8 +13,6 @@ public class ArcadeTests
     static arc_manager ToArcadeHub(bool endless)
     {
         menu_manager m = NewProfile("ALICE", "BOB");
-        for (int i = 2; i < 40; i++)
-            if (i != 16 && i != 28 && i != 38) Engine.Register(i, "arena", () => Match.Bare());
         Choose(m, 2);
         Choose(m, 4);
         Choose(m, endless ? 3 : 2);
@@ -79,7 +77,7 @@ public class ArcadeTests
         gm.arc_level_real = 10;
         Engine.Run(2f);
         EnterLevel(a);
-        gm.arc_timer = 200f;
+        GameObject.Find("gui_arcade_timer").GetComponent<arc_timer>().game_time = 200f;
         gm.Arcade_Progress(true);
         Engine.Run(6f);
         Assert.True(gm.arc_victory);
@@ -117,5 +115,33 @@ public class ArcadeTests
         Engine.Run(6f);
         Assert.True(gm.arc_game_over);
         Assert.Equal(28, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void ALevelPlaysToACpuFallThenGameOverAndExitLeadsBackToAWorkingMainMenu()
+    {
+        Fresh();
+        arc_manager a = ToArcadeHub(false);
+        gamemodes gm = Gm();
+        Engine.Run(2f);
+        EnterLevel(a);
+        Assert.Equal(19, SceneManager.GetActiveScene().buildIndex);
+        round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
+        Match.Countdown();
+        GameObject cpu = r.playerObjects[2];
+        cpu.transform.position = new Vector3(60f, 1f, 60f);
+        Engine.Run(1f);
+        Assert.True(!cpu || cpu.GetComponent<arena_polar_controller>().Health < 3f);
+        r.playerObjects[1].transform.position = new Vector3(60f, 1f, 60f);
+        Assert.True(Match.Until(60f, () => gm.arc_game_over), Errors());
+        Engine.Run(4f);
+        Assert.Equal("GAME OVER!", GameObject.Find("arc_caption_level").GetComponent<Text>().text);
+        Confirm();
+        Engine.Run(6f);
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        menu_manager m = GameObject.Find("menu_manager").GetComponent<menu_manager>();
+        Choose(m, 5);
+        Assert.Equal(15, m.menu);
+        Assert.True(Engine.errors.Count == 0, Errors());
     }
 }

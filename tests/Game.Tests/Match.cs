@@ -68,12 +68,4 @@ public static class Match
     /// <summary>Player 1 walking into a trigger, then out of it.</summary>
     public static void Enter(GameObject trigger, GameObject player) { player.transform.position = trigger.transform.position; Engine.Frames(3); }
     public static void Exit(GameObject trigger, GameObject player) { player.transform.position = trigger.transform.position + new Vector3(0f, 0f, 5f); Engine.Frames(3); }
-
-    /// <summary>An arena with just its manager and camera rig, for a round the test plays out.</summary>
-    public static void Bare()
-    {
-        GameObject mgr = Build.Obj("game_manager", null, typeof(AudioSource));
-        mgr.AddComponent<round_behaviour>().enabled = false;
-        Rigs.CameraRig(mgr).enabled = false;
-    }
 }
