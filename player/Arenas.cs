@@ -683,12 +683,14 @@ public static class Arenas
         return r;
     }
 
-    /// <summary>Tile i of a 10 by 10 board, 5 units a tile.</summary>
+    /// <summary>Tile i of a 10 by 10 board, 5 units a tile. Row 0 is the far side (+z), as forward lowers
+    /// the row. The stage's floor under the inner 8 by 8 tiles is their solid top, half a unit below
+    /// them, where a fighter made at a tile's position + 0.5 up stands.</summary>
     static GameObject BoardTile(int i)
     {
-        GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource));
+        GameObject t = Obj("tile_" + i, null, typeof(MeshRenderer), typeof(AudioSource));
         t.tag = "Floor";
-        t.transform.position = new Vector3((i % 10 - 4.5f) * 5f, -0.5f, (i / 10 - 4.5f) * 5f);
+        t.transform.position = new Vector3((i % 10 - 4.5f) * 5f, 0.5f, (4.5f - i / 10) * 5f);
         t.transform.localScale = new Vector3(5f, 1f, 5f);
         return t;
     }
@@ -730,7 +732,7 @@ public static class Arenas
         r.spawns = BoardSpawns();
         r.level_boxspawn = Many("boxspawn_", null, 4).Select(g => g.transform).ToArray();
         r.powerupPrefabs = BoardPowerups();
-        r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "Untagged") };
+        r.arrowPrefabs = new[] { Prefab<arrow_script>("arrow", "trigger1") };
         Counters<arena_pogo_score_count>("pogo_score_", (c, i) => c.display_player = i);
         if (arenaType == 1)
         {

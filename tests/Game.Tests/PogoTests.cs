@@ -21,16 +21,45 @@ public class PogoTests
     }
 
     [Fact]
-    public void PogoCpuPlayersReadTheSkillAndHopAcrossTheBoard()
+    public void PogoCpuPlayersReadTheSkillHopOverTheWholeBoardAndPlayToAResult()
     {
-        Match.Start(23, "pogo", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 3; Arenas.Pogo(); });
+        Match.Start(23, "pogo", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 3; Arenas.Pogo(); }, humans: 0);
         round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
         Match.Countdown();
         Assert.Equal(3, r.playerObjects[2].GetComponent<arena_pogo_ai>().skill);
-        Vector3 start = r.playerObjects[2].transform.position;
-        Engine.Run(4f);
-        Assert.NotEqual(start, r.playerObjects[2].transform.position);
-        Assert.Contains(r.tiles, t => t.owner == 2);
+        Assert.True(Match.Until(30f, () => r.tiles.Any(t => t.owner > 0 && t.row > 1 && t.row < 8)));
+        Assert.True(Match.Until(100f, () => r.won >= 1 && r.won <= 4));
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
+    [Fact]
+    public void PogoABoostRunsToTheBoardsEdgeAndEndsOnTheNextLanding()
+    {
+        Match.Start(23, "pogo");
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Match.Countdown();
+        arena_pogo_controller one = r.playerObjects[1].GetComponent<arena_pogo_controller>();
+        Input.Hold("Jump1", true);
+        Input.SetAxis("Horizontal1", 1f);
+        Assert.True(Match.Until(10f, () => one.isBoosting && one.transform.position.x > 17f));
+        Input.Hold("Jump1", false);
+        Input.SetAxis("Horizontal1", 0f);
+        Assert.True(Match.Until(2f, () => !one.isBoosting));
+    }
+
+    [Fact]
+    public void PogoArrowsStayFewAndAFighterLandingOnOneTakesIt()
+    {
+        Match.Start(23, "pogo");
+        round_manager_pogo r = GameObject.Find("round_manager_pogo").GetComponent<round_manager_pogo>();
+        Match.Countdown();
+        Engine.Run(30f);
+        arrow_script[] arrows = Object.FindObjectsOfType<arrow_script>();
+        Assert.InRange(arrows.Length, 1, 3);
+        GameObject one = r.playerObjects[1];
+        one.transform.position = new Vector3(arrows[0].transform.position.x, one.transform.position.y, arrows[0].transform.position.z);
+        Engine.Run(1f);
+        Assert.True(!arrows[0]);
     }
 
     [Fact]

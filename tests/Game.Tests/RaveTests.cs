@@ -85,16 +85,16 @@ public class RaveTests
     }
 
     [Fact]
-    public void JamCpuPlayersReadTheSkillAndMoveOnTheBeat()
+    public void JamCpuPlayersReadTheSkillMoveOnTheBeatAndPlayToAResult()
     {
-        Match.Start(29, "rave", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Rave(); });
+        Match.Start(29, "rave", () => { GameObject.Find("gamemode_manager").GetComponent<gamemodes>().skill = 2; Arenas.Rave(); }, humans: 0);
         round_manager_rave r = Round();
         Match.Countdown();
         Assert.Equal(2, r.playerObjects[4].GetComponent<arena_rave_ai>().skill);
-        Vector3[] start = r.playerObjects.Skip(2).Take(3).Select(p => p.transform.position).ToArray();
-        bool moved = Match.Until(10f, () => Enumerable.Range(2, 3).Any(p => r.playerObjects[p].transform.position != start[p - 2]));
-        // A CPU steers for its target every beat, and moves unless the board blocks that tile.
-        Assert.True(moved || Enumerable.Range(2, 3).Any(p => r.playerObjects[p].GetComponent<arena_rave_controller>().signal_horizontal != 0f || r.playerObjects[p].GetComponent<arena_rave_controller>().signal_vertical != 0f));
+        Vector3[] start = r.playerObjects.Skip(1).Take(4).Select(p => p.transform.position).ToArray();
+        Assert.True(Match.Until(20f, () => Enumerable.Range(1, 4).All(p => r.playerObjects[p].transform.position != start[p - 1])));
+        Assert.True(Match.Until(100f, () => r.won >= 1 && r.won <= 4));
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 
     [Fact]
@@ -111,6 +111,12 @@ public class RaveTests
         Vector3 moved = r.playerObjects[1].transform.position - start;
         Assert.True(moved.x > 4f, "moved " + moved);
         Assert.Equal(0.0, System.Math.Round(moved.x) % 5.0);
+        // Forward lowers the row, toward the far side of the board.
+        start = r.playerObjects[1].transform.position;
+        Input.SetAxis("Vertical1", 1f);
+        Engine.Run(3f);
+        Input.SetAxis("Vertical1", 0f);
+        Assert.True(r.playerObjects[1].transform.position.z - start.z > 4f);
     }
 }
 
