@@ -129,10 +129,10 @@ public class ArcadeTests
         round_manager_polar r = GameObject.Find("round_manager_polar").GetComponent<round_manager_polar>();
         Match.Countdown();
         GameObject cpu = r.playerObjects[2];
-        cpu.transform.position = new Vector3(60f, 1f, 60f);
+        PolarTests.IntoTheWater(cpu);
         Engine.Run(1f);
         Assert.True(!cpu || cpu.GetComponent<arena_polar_controller>().Health < 3f);
-        r.playerObjects[1].transform.position = new Vector3(60f, 1f, 60f);
+        PolarTests.IntoTheWater(r.playerObjects[1]);
         Assert.True(Match.Until(60f, () => gm.arc_game_over), Errors());
         Engine.Run(4f);
         Assert.Equal("GAME OVER!", GameObject.Find("arc_caption_level").GetComponent<Text>().text);

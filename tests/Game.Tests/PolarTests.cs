@@ -5,7 +5,7 @@ using Xunit;
 public class PolarTests
 {
     /// <summary>A fighter pushed off the ice, over the water.</summary>
-    static void IntoTheWater(GameObject fighter)
+    public static void IntoTheWater(GameObject fighter)
     {
         fighter.transform.position = new Vector3(60f, 1f, 60f);
     }
