@@ -151,9 +151,9 @@ public static class Prefabs
         cont.shieldPrefab.AddComponent<shield_script>();
         cont.angelPrefab = global::Arenas.Angel();
         cont.pulsePrefab = global::Arenas.Ring("pulse");
-        if (character == 7 || character == 8)
+        if (character == 7 || character == 8 || character == 12)
         {
-            // The punching characters' fist and the arm that stretches out to it.
+            // The punching characters' fist and the arm that stretches out to it; the assistant can play as either.
             cont.fist = Obj("fist", p.transform, typeof(MeshRenderer), typeof(CapsuleCollider));
             fist_col f = cont.fist.AddComponent<fist_col>();
             f.col = cont.fist.GetComponent<CapsuleCollider>();

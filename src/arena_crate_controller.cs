@@ -3093,10 +3093,12 @@ public class arena_crate_controller : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only local instances reset and destroy themselves here.
+	/// Only local instances reset and destroy themselves here. A fall sets both the death timer and
+	/// an Invoke of this; the first to run cancels the other, so one death respawns one fighter.
 	/// </summary>
 	public void KillPlayer()
 	{
+		CancelInvoke("KillPlayer");
 		if(isLocal)
 		{
 		Reset();

@@ -337,7 +337,9 @@ namespace UnityEngine
 
         internal static bool CastBelow(Collider self, Vector3 origin, float distance, out RaycastHit hitInfo)
         {
-            return Cast(origin, Vector3.down, 0f, distance, c => c == self || c.isTrigger || c.transform.IsChildOf(self.transform) || ignored.Contains(Key(self, c)), out hitInfo);
+            // Another character that holds its origin is no floor: two that walk into each other stay on what is below them.
+            return Cast(origin, Vector3.down, 0f, distance, c => c == self || c.isTrigger || c.transform.IsChildOf(self.transform) || ignored.Contains(Key(self, c))
+                || (c is CharacterController && Inside(origin, c.Min(), c.Max())), out hitInfo);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

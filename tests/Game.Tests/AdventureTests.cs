@@ -98,6 +98,32 @@ public class AdventureTests
     }
 
     [Fact]
+    public void InTheMedalChallengeAFallenCpuComesBackOnceAndScoresOneForThePlayer()
+    {
+        Fresh();
+        wr_manager w = NewAdventure(name: "Debug");
+        Match.Enter(GameObject.Find("pad_0"), w.playerObject);
+        Right(3);
+        Confirm();
+        ThroughLoading();
+        Assert.Equal(3, Gm().advItemType);
+        round_behaviour r = GameObject.Find("game_manager").GetComponent<round_behaviour>();
+        Match.Countdown();
+        GameObject fallen = r.playerObjects[2];
+        Match.Fall(fallen);
+        Engine.Run(3f);
+        Assert.True(r.playerObjects[2] && r.playerObjects[2] != fallen);
+        Assert.Equal(4, Object.FindObjectsOfType<arena_crate_controller>().Length);
+        Assert.Equal(1, Gm().playerScore[1]);
+
+        // The new fighter walking into player 1: both stay on the stage.
+        r.playerObjects[2].transform.position = r.playerObjects[1].transform.position;
+        Engine.Run(3f);
+        Assert.All(Object.FindObjectsOfType<arena_crate_controller>(), f => Assert.True(f.transform.position.y < 10f));
+        Assert.True(Engine.errors.Count == 0, Errors());
+    }
+
+    [Fact]
     public void BackClosesTheSelectionAndAShutDoorCallsLockedDoor()
     {
         Fresh();

@@ -61,6 +61,18 @@ public class CrateTests
     }
 
     /// <summary>A power-up of the given kind dropped in the arena and walked into by the fighter.</summary>
+    [Fact]
+    public void TheAssistantPlayingAPunchingCharacterPunchesWithItsFistAndArm()
+    {
+        Match.Start(3, "crate", characters: new[] { 1, 12, 12, 12 });
+        Match.Countdown();
+        arena_crate_controller a = Enumerable.Range(2, 3).Select(Fighter).First(f => f.Char == 7 || f.Char == 8);
+        Assert.True(a.isLabguy);
+        for (int i = 0; i < 1800 && !a.fist.activeSelf; i++) Engine.Frame();
+        Assert.True(a.punching && a.arm_extension.activeSelf);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
     static GameObject PickUp(string kind, GameObject fighter)
     {
         GameObject prefab = Arenas.Powerup(kind);

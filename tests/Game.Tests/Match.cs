@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Match
 {
-    public static gamemodes Start(int build, string gamemode, Action scene = null, int humans = 1, int scoreLimit = 3, bool team = false, int count = 4, string sceneName = null)
+    public static gamemodes Start(int build, string gamemode, Action scene = null, int humans = 1, int scoreLimit = 3, bool team = false, int count = 4, string sceneName = null, int[] characters = null)
     {
         Scenes.Fresh();
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(Prefabs.GamemodeManager(), Vector3.zero, Quaternion.identity);
@@ -25,7 +25,7 @@ public static class Match
         gm.isTeamBattle = team;
         for (int p = 1; p <= 4; p++)
         {
-            gm.playerChars[p] = p;
+            gm.playerChars[p] = characters == null ? p : characters[p - 1];
             gm.playerAI[p] = p > humans;
         }
         gm.LoadPrefabsIntoGamemode();
