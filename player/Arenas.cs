@@ -226,7 +226,9 @@ public static class Arenas
     static void Hud(GameObject manager, Transform cam)
     {
         int bar = manager.GetComponent<round_behaviour>() ? 2 : manager.GetComponent<round_manager_polar>() ? 3 : manager.GetComponent<round_manager_royale>() ? 5 : 0;
-        for (int i = 1; i <= 4; i++)
+        // OXIDE RIDE's manager has players 1 and 2 only (2 in a team battle); the boss has its own bar.
+        int icons = manager.GetComponent<game_manager_boss_oxide>() ? 2 : 4;
+        for (int i = 1; i <= icons; i++)
         {
             Obj("hudicon_" + i, cam, typeof(SpriteRenderer)).AddComponent<hudicon_sprites>().playerDisplay = i;
             if (bar == 0) continue;

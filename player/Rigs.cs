@@ -121,7 +121,9 @@ public static class Rigs
         adv_item_manager items = c.adv_objects.AddComponent<adv_item_manager>();
         items.item_gem = Obj("item_gem", c.adv_objects.transform, false);
         items.item_crystal = Obj("item_crystal", c.adv_objects.transform, false);
+        // The medal's renderer takes the bronze, silver or gold material it is won in.
         items.item_medal = Obj("item_medal", c.adv_objects.transform, false);
+        items.item_medal.AddComponent<MeshRenderer>();
         items.item_relic_sap = Obj("item_relic_sap", c.adv_objects.transform, false);
         items.item_relic_gold = Obj("item_relic_gold", c.adv_objects.transform, false);
         items.item_relic_plat = Obj("item_relic_plat", c.adv_objects.transform, false);

@@ -97,8 +97,8 @@ public class AdventureTests
         Assert.True(Engine.errors.Count == 0, Errors());
     }
 
-    [Fact]
-    public void InTheMedalChallengeAFallenCpuComesBackOnceAndScoresOneForThePlayer()
+    /// <summary>JUNGLE BASH's medal challenge, from its pad, to GO.</summary>
+    static round_behaviour JungleBashMedal()
     {
         Fresh();
         wr_manager w = NewAdventure(name: "Debug");
@@ -107,8 +107,14 @@ public class AdventureTests
         Confirm();
         ThroughLoading();
         Assert.Equal(3, Gm().advItemType);
-        round_behaviour r = GameObject.Find("game_manager").GetComponent<round_behaviour>();
         Match.Countdown();
+        return GameObject.Find("game_manager").GetComponent<round_behaviour>();
+    }
+
+    [Fact]
+    public void InTheMedalChallengeAFallenCpuComesBackOnceAndScoresOneForThePlayer()
+    {
+        round_behaviour r = JungleBashMedal();
         GameObject fallen = r.playerObjects[2];
         Match.Fall(fallen);
         Engine.Run(3f);
@@ -120,6 +126,27 @@ public class AdventureTests
         r.playerObjects[2].transform.position = r.playerObjects[1].transform.position;
         Engine.Run(3f);
         Assert.All(Object.FindObjectsOfType<arena_crate_controller>(), f => Assert.True(f.transform.position.y < 10f));
+        Assert.True(Engine.errors.Count == 0, Errors());
+    }
+
+    [Fact]
+    public void AMedalChallengeEndedPastTheSecondGoalShowsTheSilverMedalAndAwardsIt()
+    {
+        round_behaviour r = JungleBashMedal();
+        Assert.True(Gm().items[0, 3] < 3);
+        for (int i = 0; i < arena_info.medal_goals[3, 1]; i++)
+        {
+            Match.Fall(r.playerObjects[2]);
+            Engine.Run(2f);
+        }
+        Match.Fall(r.playerObjects[1]);
+        Engine.Run(4f);
+        adv_item_manager items = Object.FindObjectOfType<adv_item_manager>();
+        Assert.True(items.item_medal.activeInHierarchy);
+        Assert.NotNull(items.item_medal.GetComponent<MeshRenderer>().material);
+        Assert.Equal(3, Gm().items[0, 3]);
+        Engine.Run(6f);
+        Assert.Equal(16, SceneManager.GetActiveScene().buildIndex);
         Assert.True(Engine.errors.Count == 0, Errors());
     }
 

@@ -42,7 +42,8 @@ public class BallsTests
     [Fact]
     public void OxideRideGoalsAgainstOxideWinAndGoalsAgainstThePlayerFail()
     {
-        gamemodes gm = Match.Start(12, "balls", sceneName: "boss_oxide");
+        // Two players, as in a medal challenge: the HUD has icons for the players the manager holds.
+        gamemodes gm = Match.Start(12, "balls", sceneName: "boss_oxide", count: 2);
         game_manager_boss_oxide r = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
         Match.Countdown();
         arena_balls_controller oxide = r.bossObject.GetComponent<arena_balls_controller>();
@@ -53,6 +54,7 @@ public class BallsTests
         OxideGoal("goal_oxide");
         Engine.Run(1f);
         Assert.Equal(1, r.won);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
 
         Match.Start(12, "balls", sceneName: "boss_oxide");
         r = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
