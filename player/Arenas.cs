@@ -592,6 +592,9 @@ public static class Arenas
             // The goal's electric barrier, which the round manager also raises and drops.
             g.goal_barrier = r.barriers[i - 1] = Obj("barrier", goal.transform, typeof(MeshRenderer), typeof(AudioSource), typeof(BoxCollider));
             g.goal_barrier.AddComponent<elec_behaviour>();
+            // On the arena's side of the goal: a ball bounces off it (trigger2) before it reaches the goal.
+            g.goal_barrier.tag = "trigger2";
+            g.goal_barrier.transform.position = Goal(i) * 0.9f;
             g.goal_barrier.SetActive(false);
             Art(g);
             Art(Obj("arrow_" + i, null, typeof(MeshRenderer)).AddComponent<crashballs_arrow>());

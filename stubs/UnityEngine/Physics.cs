@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics: colliders, Rigidbody, CharacterController and the Physics queries.
 // Each fixed step, after FixedUpdate, bodies move by their velocity and the contact messages
 // (OnTrigger*, OnCollision*) are sent from the overlap of the colliders' bounds; queries answer from
-// the colliders present by their bounds. No bounce, friction, rotation or mass response.
+// the colliders present by their bounds. A body that moves into the side of a solid collider that
+// physics does not move bounces off it at the same speed; no friction, rotation or mass response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -230,8 +231,40 @@ namespace UnityEngine
             b.transform.position = start + v * dt;
             Collider own = b.GetComponent<Collider>();
             RaycastHit hit;
-            if (v.y >= 0f || own == null || own.isTrigger || !own.enabled) return;
+            if (own == null || own.isTrigger || !own.enabled) return;
+            Bounce(b, own);
+            if (v.y >= 0f) return;
             if (Land(own, start, v * dt, out hit)) b.velocity = new Vector3(v.x, 0f, v.z);
+        }
+
+        /// <summary>
+        /// A body inside the side of a solid collider that no physics moves is put back at that side, its
+        /// speed into it turned back. Floors and ceilings, the shallowest overlap in height, are the landing's.
+        /// </summary>
+        static void Bounce(Rigidbody b, Collider own)
+        {
+            foreach (Collider c in All())
+            {
+                if (c == own || c.isTrigger || Dynamic(c) || !Apart(own, c) || !Touch(own, c)) continue;
+                Vector3 amin = own.Min(), amax = own.Max(), bmin = c.Min(), bmax = c.Max();
+                Vector3 depth = new Vector3(Math.Min(amax.x - bmin.x, bmax.x - amin.x), Math.Min(amax.y - bmin.y, bmax.y - amin.y), Math.Min(amax.z - bmin.z, bmax.z - amin.z));
+                if (depth.y <= depth.x && depth.y <= depth.z) continue;
+                Vector3 p = b.transform.position, v = b.velocity;
+                if (depth.x <= depth.z)
+                {
+                    float side = amax.x - bmin.x < bmax.x - amin.x ? -1f : 1f;
+                    p.x += side * depth.x;
+                    if (v.x * side < 0f) v.x = -v.x;
+                }
+                else
+                {
+                    float side = amax.z - bmin.z < bmax.z - amin.z ? -1f : 1f;
+                    p.z += side * depth.z;
+                    if (v.z * side < 0f) v.z = -v.z;
+                }
+                b.transform.position = p;
+                b.velocity = v;
+            }
         }
 
         /// <summary>

@@ -37,6 +37,32 @@ public class BallsTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 
+    [Fact]
+    public void AnOutPlayersBarrierSendsABallAtItsGoalBackIntoPlay()
+    {
+        Match.Start(7, "balls", humans: 4);
+        round_manager_balls r = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
+        Match.Countdown();
+        r.playerObjects[3].GetComponent<arena_balls_controller>().Health = 1;
+        Goal(3);
+        Engine.Run(1f);
+        Assert.False(r.playerObjects[3]);
+        GameObject goal = GameObject.Find("goal_3");
+        Assert.True(goal.GetComponent<goal_behaviour>().goal_barrier.activeSelf);
+
+        // A power-up ball, as every ball of the relic challenge, launched at the closed goal.
+        ball_behaviour[] before = Object.FindObjectsOfType<ball_behaviour>();
+        r.SpawnBall(2);
+        GameObject ball = Object.FindObjectsOfType<ball_behaviour>().Except(before).Single().gameObject;
+        ball.GetComponent<ball_behaviour>().type = 4;
+        float nearest = 0f;
+        for (int i = 0; i < 90; i++) { Engine.Frame(); nearest = Mathf.Min(nearest, ball.transform.position.x); }
+        Assert.True(ball && ball.GetComponent<SphereCollider>().enabled);
+        Assert.True(nearest > goal.transform.position.x + 1f);
+        Assert.True(ball.transform.position.x > nearest + 5f);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
+
     static void OxideGoal(string goal) { Into(GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>().ballPrefab, goal); }
 
     [Fact]
