@@ -3094,7 +3094,8 @@ public class arena_crate_controller : MonoBehaviour {
 	
 	/// <summary>
 	/// Only local instances reset and destroy themselves here. A fall sets both the death timer and
-	/// an Invoke of this; the first to run cancels the other, so one death respawns one fighter.
+	/// an Invoke of this, due in the same frame; the pending Invoke is dropped, so a death counts
+	/// and respawns once.
 	/// </summary>
 	public void KillPlayer()
 	{
