@@ -60,7 +60,6 @@ public class CrateTests
         Assert.Equal(1, gm.playerScore[3]);
     }
 
-    /// <summary>A power-up of the given kind dropped in the arena and walked into by the fighter.</summary>
     [Fact]
     public void TheAssistantPlayingAPunchingCharacterPunchesWithItsFistAndArm()
     {
@@ -73,6 +72,7 @@ public class CrateTests
         Assert.True(Engine.errors.Count == 0, Scenes.Errors());
     }
 
+    /// <summary>A power-up of the given kind dropped in the arena and walked into by the fighter.</summary>
     static GameObject PickUp(string kind, GameObject fighter)
     {
         GameObject prefab = Arenas.Powerup(kind);
