@@ -306,7 +306,7 @@ public static class Arenas
             belts[i].tag = "Floor";
             belts[i].transform.position = new Vector3(0f, -0.45f, i == 0 ? -12.5f : 12.5f);
             belts[i].transform.localScale = new Vector3(40f, 1f, 5f);
-            belts[i].AddComponent<conveyor_script>();
+            belts[i].AddComponent<conveyor_script>().direction = i == 0 ? "up" : "down";
         }
         g.factory_conveyor1 = belts[0];
         g.factory_conveyor2 = belts[1];

@@ -3125,13 +3125,13 @@ public class arena_crate_controller : MonoBehaviour {
 		}
 		if(isAI && boss_manager == null)
 		{
-			// In gamemodes with advItemType 3, an AI death scores for index 1 and respawns while
-			// the round is still undecided.
+			// In gamemodes with advItemType 3, an AI death scores for index 1 and, in BASH (the only
+			// mode with a round_manager), respawns while the round is still undecided.
 			gamemodes gm = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
 			if(gm.advItemType == 3)
 			{
 			gm.playerScore[1]++;
-				if(round_manager.won == 0)
+				if(round_manager && round_manager.won == 0)
 				{
 				round_manager.SpawnPlayer(playerUsing);
 				}

@@ -98,16 +98,21 @@ public class AdventureTests
     }
 
     /// <summary>JUNGLE BASH's medal challenge, from its pad, to GO.</summary>
-    static round_behaviour JungleBashMedal()
+    static void MedalChallenge(int pad)
     {
         Fresh();
         wr_manager w = NewAdventure(name: "Debug");
-        Match.Enter(GameObject.Find("pad_0"), w.playerObject);
+        Match.Enter(GameObject.Find("pad_" + pad), w.playerObject);
         Right(3);
         Confirm();
         ThroughLoading();
         Assert.Equal(3, Gm().advItemType);
         Match.Countdown();
+    }
+
+    static round_behaviour JungleBashMedal()
+    {
+        MedalChallenge(0);
         return GameObject.Find("game_manager").GetComponent<round_behaviour>();
     }
 
@@ -126,6 +131,19 @@ public class AdventureTests
         r.playerObjects[2].transform.position = r.playerObjects[1].transform.position;
         Engine.Run(3f);
         Assert.All(Object.FindObjectsOfType<arena_crate_controller>(), f => Assert.True(f.transform.position.y < 10f));
+        Assert.True(Engine.errors.Count == 0, Errors());
+    }
+
+    [Fact]
+    public void InMalletMashsMedalChallengeEachFallenCpuIsGoneOnceAndScoresOne()
+    {
+        MedalChallenge(13);
+        round_manager_mallet r = Object.FindObjectOfType<round_manager_mallet>();
+        GameObject fallen = r.playerObjects[2];
+        Match.Fall(fallen);
+        Engine.Run(3f);
+        Assert.False(fallen);
+        Assert.Equal(4 - Object.FindObjectsOfType<arena_crate_controller>().Length, Gm().playerScore[1]);
         Assert.True(Engine.errors.Count == 0, Errors());
     }
 

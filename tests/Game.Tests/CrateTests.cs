@@ -125,7 +125,7 @@ public class CrateHazardTests
     }
 
     [Fact]
-    public void FactoryBashTheBeltsCarryAFighterStandingOnThem()
+    public void FactoryBashTheBeltsCarryAFighterStandingOnThemTowardTheMiddle()
     {
         Match.Start(5, "crate", humans: 4);
         Match.Countdown();
@@ -133,7 +133,7 @@ public class CrateHazardTests
         GameObject one = Round().playerObjects[1];
         one.transform.position = belt.transform.position + new Vector3(0f, 1.6f, 0f);
         Engine.Run(1f);
-        Assert.True(one.transform.position.x > belt.transform.position.x + 2f);
+        Assert.True(Mathf.Abs(one.transform.position.z) < Mathf.Abs(belt.transform.position.z) - 2f);
     }
 
     [Fact]
