@@ -97,7 +97,7 @@ public class AdventureTests
         Assert.True(Engine.errors.Count == 0, Errors());
     }
 
-    /// <summary>JUNGLE BASH's medal challenge, from its pad, to GO.</summary>
+    /// <summary>The medal challenge of the given pad, from the warp room to GO.</summary>
     static void MedalChallenge(int pad)
     {
         Fresh();
