@@ -161,13 +161,14 @@ public class FadingAudioSource : MonoBehaviour
 		}
 		else if(fadeState == FadeState.FadingIn)
 		{
-			// Volume can overshoot the target by up to one frame's step before the fade ends.
+			// Volume is settled on the target once the fade ends.
 			if(audioSource.volume < nextClipVolume)
 			{
 				audioSource.volume += (FadeSpeed * Time.deltaTime);
 			}
 			else
 			{
+				audioSource.volume = nextClipVolume;
 				fadeState = FadeState.None;
 			}
 		}
