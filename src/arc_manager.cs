@@ -2642,9 +2642,8 @@ public class arc_manager : MonoBehaviour
             }
             // Append rule for the run plan: extra slot ex_id is filled while floor(level / 10) >=
             // ex_id, so level 9 gives one modifier, level 10 gives two and level 20 gives three.
-            // Past level 60 the second clause keeps filling until ex_id reaches 6, which caps the
-            // row at six entries.
-            if (Mathf.FloorToInt(level / 10) >= ex_id || (level > 60 && ex_id < 6)) //Append another mod (10 + 20 + ... + 60, up to max before ending loop, endurance support
+            // Past level 60 every slot is filled, and ex_id < 6 caps the row at six entries.
+            if ((Mathf.FloorToInt(level / 10) >= ex_id || level > 60) && ex_id < 6) //Append another mod (10 + 20 + ... + 60, up to max before ending loop, endurance support
             {
                 // Removes the previous pick by value, read back from the stored row, so a modifier
                 // never repeats within one row.
@@ -3007,12 +3006,12 @@ public class arc_manager : MonoBehaviour
             {
                 if (current == 1)
                 {
-                    gm_manager.arc_arenas_solo[0] = arena_decided;
+                    gm_manager.arc_arenas_solo[0] = arena;
                     arc_level_icons_solo[0].GetComponent<RawImage>().texture = arena_info.GetIcon(arena, false, 0).texture;
                 }
                 else
                 {
-                    gm_manager.arc_arenas_solo[1] = arena_decided;
+                    gm_manager.arc_arenas_solo[1] = arena;
                     arc_level_icons_solo[1].GetComponent<RawImage>().texture = arena_info.GetIcon(arena, false, 0).texture;
                 }
             }
@@ -3020,15 +3019,15 @@ public class arc_manager : MonoBehaviour
             {
                 if (path == 0)
                 {
-                    gm_manager.arc_arenas_left[current - 2] = arena_decided;
+                    gm_manager.arc_arenas_left[current - 2] = arena;
                 }
                 else if (path == 1)
                 {
-                    gm_manager.arc_arenas_center[current - 2] = arena_decided;
+                    gm_manager.arc_arenas_center[current - 2] = arena;
                 }
                 else if (path == 2)
                 {
-                    gm_manager.arc_arenas_right[current - 2] = arena_decided;
+                    gm_manager.arc_arenas_right[current - 2] = arena;
                 }
                 if (path == 0)
                 {
@@ -3053,14 +3052,14 @@ public class arc_manager : MonoBehaviour
                 {
                     for (int i = 0; i < 6; i++)
                     {
-                        gm_manager.arc_mods_solo[0, i] = mods_decided[i];
+                        gm_manager.arc_mods_solo[0, i] = modifiers[i];
                     }
                 }
                 else
                 {
                     for (int i = 0; i < 6; i++)
                     {
-                        gm_manager.arc_mods_solo[1, i] = mods_decided[i];
+                        gm_manager.arc_mods_solo[1, i] = modifiers[i];
                     }
                 }
             }
@@ -3070,21 +3069,21 @@ public class arc_manager : MonoBehaviour
                 {
                     for (int i = 0; i < 6; i++)
                     {
-                        gm_manager.arc_mods_left[current - 2, i] = mods_decided[i];
+                        gm_manager.arc_mods_left[current - 2, i] = modifiers[i];
                     }
                 }
                 else if (path == 1)
                 {
                     for (int i = 0; i < 6; i++)
                     {
-                        gm_manager.arc_mods_center[current - 2, i] = mods_decided[i];
+                        gm_manager.arc_mods_center[current - 2, i] = modifiers[i];
                     }
                 }
                 else if (path == 2)
                 {
                     for (int i = 0; i < 6; i++)
                     {
-                        gm_manager.arc_mods_right[current - 2, i] = mods_decided[i];
+                        gm_manager.arc_mods_right[current - 2, i] = modifiers[i];
                     }
                 }
             }
@@ -3093,26 +3092,26 @@ public class arc_manager : MonoBehaviour
             {
                 if (current == 1)
                 {
-                    gm_manager.arc_cpu_solo[0] = cpu_decided;
+                    gm_manager.arc_cpu_solo[0] = gm_manager.skill;
                 }
                 else
                 {
-                    gm_manager.arc_cpu_solo[1] = cpu_decided;
+                    gm_manager.arc_cpu_solo[1] = gm_manager.skill;
                 }
             }
             else
             {
                 if (path == 0)
                 {
-                    gm_manager.arc_cpu_left[current - 2] = cpu_decided;
+                    gm_manager.arc_cpu_left[current - 2] = gm_manager.skill;
                 }
                 else if (path == 1)
                 {
-                    gm_manager.arc_cpu_center[current - 2] = cpu_decided;
+                    gm_manager.arc_cpu_center[current - 2] = gm_manager.skill;
                 }
                 else if (path == 2)
                 {
-                    gm_manager.arc_cpu_right[current - 2] = cpu_decided;
+                    gm_manager.arc_cpu_right[current - 2] = gm_manager.skill;
                 }
             }
             // Re-enables input only after everything is stored. The player then confirms with
