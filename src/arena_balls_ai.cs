@@ -32,9 +32,9 @@ public class arena_balls_ai : MonoBehaviour {
         cont = gameObject.GetComponent<arena_balls_controller>();
         // Needs an arena_balls_controller on the same object, or this line throws.
         Char = cont.Char;
-        // Find returns null when no gamemode_manager exists, so GetComponent would throw before
-        // the check below runs.
-        gamemodes gm = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+        // Find returns null when no gamemode_manager exists; skill then keeps its default.
+        GameObject gmObject = GameObject.Find("gamemode_manager");
+        gamemodes gm = gmObject ? gmObject.GetComponent<gamemodes>() : null;
         if(gm)
         {
             skill = gm.skill;
@@ -280,7 +280,7 @@ public class arena_balls_ai : MonoBehaviour {
         Vector3 target = transform.position;
         // While grabbing, the ball heads for the random spot once the crate is its child, carrying
         // it there.
-        if(!targetObject || (action == 3 && targetObject.transform.parent != transform))
+        if(!targetObject || (action == 3 && targetObject.transform.parent == transform))
         {
             target = randomSpot;
         }
