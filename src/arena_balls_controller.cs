@@ -1336,10 +1336,9 @@ public class arena_balls_controller : MonoBehaviour
 
     public void Set_X_Range(float min, float max)
     {
-        // Both bounds are shifted by the same min argument, so the movement range keeps its
-        // 25-unit width and max is unused.
+        // The lower bound is shifted by min and the upper bound by max.
         min_local_x += min;
-        max_local_x += min;
+        max_local_x += max;
     }
 
     public void Reset()
