@@ -429,6 +429,7 @@ public class bearm_phase2_object : MonoBehaviour
 		Health = MaxHealth;
 		
 		awaitingSpawn = true;
+		waveTimer = 0.0f;
 		activeBears = 0;
 		activeBoxes = 0;
         dying = false;
