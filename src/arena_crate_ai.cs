@@ -745,7 +745,7 @@ public class arena_crate_ai : MonoBehaviour {
         {
             //Chance to prefer wumpa that belongs to this player
             int[] fear = new int[] { 30, 20, 10, 20 };
-            if (Random.Range(0, fear[skill]) < 8)
+            if (Random.Range(0, fear[Mathf.Min(skill, fear.Length - 1)]) < 8)
             {
                 //Find a wumpa with the same loon, if none pick any wumpa
                 bool config = false;
