@@ -96,8 +96,8 @@ public static class arena_info{
 			else return random_icons[10];
 		}
 		else if(!isCrystal){
-			// Only this branch checks icon.Length, so a normal request for an arena id past the
-			// bank returns the fallback. The crystal branch below indexes icon[arena_id] directly.
+			// This branch checks icon.Length, so a normal request for an arena id past the
+			// bank returns the fallback. The crystal branch below checks it the same way.
 			if(icon.Length > arena_id && icon[arena_id].icons.Length > 0){
 				return icon[arena_id].icons[0];
 			}
@@ -105,10 +105,10 @@ public static class arena_info{
 		else{
 			// The crystal icon is slot 1. With only one slot the normal icon is used, and with
 			// none the fallback is used.
-			if(icon[arena_id].icons.Length > 1 && icon[arena_id].icons.Length > 1){
+			if(icon.Length > arena_id && icon[arena_id].icons.Length > 1){
 				return icon[arena_id].icons[1];
 			}
-			else if(icon[arena_id].icons.Length > 0){
+			else if(icon.Length > arena_id && icon[arena_id].icons.Length > 0){
 				return icon[arena_id].icons[0];
 			}
 			else return random_icons[10];
