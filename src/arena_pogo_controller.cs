@@ -1538,9 +1538,9 @@ public class arena_pogo_controller : MonoBehaviour
         powerup_active = false;
         
         Transform received = transform.Find(powerup_type);
-        if(isLocal) {
+        if(isLocal && received) {
             Destroy(received.gameObject);
-        } else {
+        } else if(received) {
             Network.Destroy(received.gameObject.GetComponent<NetworkView>().viewID);
         }
         powerup_type = string.Empty;
