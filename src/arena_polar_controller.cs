@@ -2105,10 +2105,10 @@ public class arena_polar_controller : MonoBehaviour
 				mash.enabled = false;
 			}
 			dying = true;
-			// This indexes fallSound even when the array is empty, which the sound branch above
-			// guards against.
-			death_timer = fallSound[rand].length;
-			Invoke("KillPlayer", fallSound[rand].length);
+			// The death waits for the fall voice clip, or not at all when none is loaded.
+			float fallLength = fallSound.Length != 0 ? fallSound[rand].length : 0f;
+			death_timer = fallLength;
+			Invoke("KillPlayer", fallLength);
 			return;
 		}
 		
@@ -2510,7 +2510,7 @@ public class arena_polar_controller : MonoBehaviour
 				lowplayer.weight_timer = 0.5f;
 			}
 		}
-		else if (Health > 0 && lowplayer.idle_timer < 0 && lowplayer.powerup_active && (lowplayer.powerup_type == "powerup_weight(Clone)" || lowplayer.powerup_type == "powerup_lightning(Clone)"))
+		else if (Health > 0 && lowplayer.idle_timer <= 0 && lowplayer.powerup_active && (lowplayer.powerup_type == "powerup_weight(Clone)" || lowplayer.powerup_type == "powerup_lightning(Clone)"))
 		{
 			if(lowplayer.weight_timer <= 0)
 			{
