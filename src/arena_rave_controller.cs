@@ -1038,7 +1038,7 @@ public class arena_rave_controller : MonoBehaviour {
 		if(Char == 7) damage *= 2; //enigma always deals two dmg melee
 		if(powerup_active && powerup_type == "powerup_glove(Clone)") damage *= 4;
 		// Score steal moves one point from attacker to target before the hit lands.
-		if(scoreSteal) {
+		if(scoreSteal && Health > 0 && (player.GetComponent<arena_rave_controller>().idle_timer <= 0 || player.GetComponent<arena_rave_controller>().taunting)) {
 			Health --;
 			player.GetComponent<arena_rave_controller>().Health++;
 		}
