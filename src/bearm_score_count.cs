@@ -12,9 +12,12 @@ public class bearm_score_count : MonoBehaviour
 	
 	void Start ()
 	{
-		// GameObject.Find returns null when nothing matches, and calling GetComponent on that
-		// throws before the check below.
-		gm_manager = GameObject.Find("round_manager_boss_bearminator").GetComponent<round_manager_boss_bearminator>();
+		// GameObject.Find returns null when nothing matches, so the component is only
+		// fetched when the object exists.
+		GameObject rm = GameObject.Find("round_manager_boss_bearminator");
+		if (rm) {
+			gm_manager = rm.GetComponent<round_manager_boss_bearminator>();
+		}
 		if (!gm_manager) {
 			gameObject.SetActive(false);
 		}
