@@ -178,9 +178,9 @@ public class bearm_tnt_rigid : MonoBehaviour
     /// </summary>
     void CountdownStep()
     {
-        // Nitro crates never decrement, so their countdown stays 0 and the first step explodes
-        // them after one second.
-        if(!isNitro)
+        // Nitro crates without a started countdown never decrement, so their countdown stays 0
+        // and the first step explodes them after one second.
+        if(!isNitro || countdown > 0)
         {
             CountdownTexture();
         }
