@@ -825,7 +825,7 @@ public class boss_papu_object : MonoBehaviour
 
 					Invoke("SummonSound", 0.5f);
 					// The encore finale has two swarm waves and no floor attack. The kill handling
-					// for sub_phase 3 starts the second wave.
+					// for sub_phase 1 starts the second wave.
 					minion_count = 20;
 					float incrementer = 1f;
 					for(int i = 0; i < minion_count; i++)
@@ -1103,7 +1103,7 @@ public class boss_papu_object : MonoBehaviour
 	void SummonMinion()
 	{
 		List <int> spawnTemp = new List<int>();
-		if(encoreMode == false)
+		if(encoreMode == false && altArena == false)
 		{
 			for(int i = 0; i < summon_spawns.Length; i++)
 			{
@@ -1241,7 +1241,7 @@ public class boss_papu_object : MonoBehaviour
 				{
 					// Encore phase 4 moves on after its first swarm and opens the shield after its
 					// second.
-					if(sub_phase == 3)
+					if(sub_phase == 1)
 					{
 						sub_phase ++;
 					}
