@@ -7,12 +7,17 @@ public class camera_main_menu : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		// For example, at 4:3 the gap is 0.44, so the view starts 0.22 up and is 0.56 tall.
-		float aspectRatio = Mathf.Abs (newAspectRatio - Camera.main.aspect);
+		// For example, at 4:3 the ratio is 0.75, so the view starts 0.125 up and is 0.75 tall.
+		float aspectRatio = Camera.main.aspect / newAspectRatio;
 		
-		if (aspectRatio > 0.01) {
+		if (Mathf.Abs (1 - aspectRatio) > 0.01) {
 
-			Camera.main.rect = new Rect ( 0, aspectRatio * 0.5f, 1, 1 - aspectRatio);
+			if (aspectRatio < 1) {
+				Camera.main.rect = new Rect ( 0, (1 - aspectRatio) * 0.5f, 1, aspectRatio);
+			} else {
+				float scaleWidth = 1f / aspectRatio;
+				Camera.main.rect = new Rect ( (1 - scaleWidth) * 0.5f, 0, scaleWidth, 1);
+			}
 		}
 		
 	}
