@@ -161,8 +161,8 @@ public class crate_TNT_script : MonoBehaviour {
             spunTimer -= Time.deltaTime;
 
         // The spin ends once the one second timer has run out and the x and z velocity have
-        // dropped to 1.25 or less; the check is on signed values, not speed.
-        if (spun && spunTimer <= 0 && body.velocity.x <= 1.25f && body.velocity.z <= 1.25f)
+        // dropped to 1.25 or less; the check is on speed in either direction.
+        if (spun && spunTimer <= 0 && Mathf.Abs(body.velocity.x) <= 1.25f && Mathf.Abs(body.velocity.z) <= 1.25f)
         {
             spunTimer = 0;
             spun = false;
