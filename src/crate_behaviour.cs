@@ -155,7 +155,7 @@ public class crate_behaviour : MonoBehaviour {
         // stays spun.
         if(spunTimer == 1)
 		{
-            if (body.velocity.x <= 1.25f && body.velocity.z <= 1.25f)
+            if (Mathf.Abs(body.velocity.x) <= 1.25f && Mathf.Abs(body.velocity.z) <= 1.25f)
             {
                 spunTimer = 0;
                 spun = false;
