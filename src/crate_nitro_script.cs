@@ -168,11 +168,10 @@ public class crate_nitro_script : MonoBehaviour {
             {
                 if (spunTimer <= 0)
                 {
-                    // Only the positive side of each velocity is tested, so fast motion toward -x
-                    // or -z still counts as stopped.
-                    if (body.velocity.x <= 1.25f)
+                    // The speed along x and z is tested in both directions.
+                    if (Mathf.Abs(body.velocity.x) <= 1.25f)
                     {
-                        if (body.velocity.z <= 1.25f)
+                        if (Mathf.Abs(body.velocity.z) <= 1.25f)
                         {
                             spunTimer = 0;
                             spun = false;
@@ -356,11 +355,11 @@ public class crate_nitro_script : MonoBehaviour {
         if (target_player)
         {
             float f_1 = target_player.transform.position.x - transform.position.x;
-            float f_2 = Mathf.Abs(target_player.transform.position.z - transform.position.z);
+            float f_2 = target_player.transform.position.z - transform.position.z;
 
-            // Sideways force grows with the x gap to the target. The z term always pushes toward
-            // local -z, whatever side the target is on.
-            body.AddRelativeForce(f_1 * 70, 800, f_2 * -70);
+            // Sideways force grows with the x gap to the target. The z term pushes toward the
+            // side the target is on.
+            body.AddRelativeForce(f_1 * 70, 800, f_2 * 70);
         }
         else
         {
