@@ -29,7 +29,7 @@ public class escape_pod_cameo : MonoBehaviour {
 		else if(transform.position.x < spawn_x + 200){
 			// The pod travels until it is 200 units past its spawn x. It then snaps back, hides
 			// and waits for a new random delay.
-			transform.Translate(transform.forward * speed * Time.deltaTime);
+			transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
 		}
 		else{		
 			transform.position = new Vector3(spawn_x, transform.position.y, transform.position.z);
