@@ -45,6 +45,9 @@ public class explosion_script : MonoBehaviour {
 				aud.clip = snd1;
 				aud.Play();
 			}
+		} else if(snd2) {
+			aud.clip = snd2;
+			aud.Play();
 		}
 		if(GetComponent<MeshRenderer>()) {
 			mesh = GetComponent<MeshRenderer>();
