@@ -611,6 +611,12 @@ public class game_manager_boss : MonoBehaviour {
 			} else if (CheckMod ("BIG CRATES")) {
 				spawnBox.transform.localScale = new Vector3 (spawnBox.transform.localScale.x * 1.5f, spawnBox.transform.localScale.y * 1.5f, spawnBox.transform.localScale.z * 1.5f);
 			}
+		} else if (type == 4) {
+			if (!isLocal) {
+				spawnBox = Network.Instantiate (crate_powerup_prefab, newSpawn, Quaternion.identity, 0) as GameObject;
+			} else {
+				spawnBox = Instantiate (crate_powerup_prefab, newSpawn, Quaternion.identity) as GameObject;
+			}
 		} else {
 			if (!isLocal) {
 				spawnBox = Network.Instantiate (crate_nitro_prefab, newSpawn, Quaternion.identity, 0) as GameObject;
@@ -673,11 +679,11 @@ public class game_manager_boss : MonoBehaviour {
 		}
 
 		if (!round_end) {
-			float[] playerHealths = new float [players + 1];
-			bool[] player_death = new bool [players + 1];
+			float[] playerHealths = new float [Mathf.Max (players + 1, 3)];
+			bool[] player_death = new bool [Mathf.Max (players + 1, 3)];
 			int play_over = 0;
-			// Only slots 1 and 2 are checked. The arrays are sized players + 1, so fewer than two
-			// players would put slot 2 out of range.
+			// Only slots 1 and 2 are checked. The arrays always hold at least slots 0 to 2, so
+			// slot 2 is in range even with a single player.
 			for (int count = 1; count < 3; count++) {
 				if (playerObjects [count] == null) {
 					playerHealths [count] = 0.0f;
