@@ -487,12 +487,12 @@ public class game_manager_boss_oxide : MonoBehaviour {
 		if(!round_end) {
 			
 			
-			float[] currLives = new float[players+1];
-			bool[] dead = new bool[players+1];
+			float[] currLives = new float[3];
+			bool[] dead = new bool[3];
 			int dyingCount = 0;
 			
-			// Only slots 1 and 2 are checked; the arrays are sized players+1, so this assumes at
-			// least two players.
+			// Only slots 1 and 2 are checked; the arrays always hold slots 1 and 2, whatever the
+			// player count.
 			for (int i=1; i<3; i++) {
 				if (!playerObjects[i]) {
 					currLives[i] = 0;
