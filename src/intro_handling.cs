@@ -70,6 +70,7 @@ public class intro_handling : MonoBehaviour {
 		txt_ntro.gameObject.SetActive(false);
 		txt_pres.gameObject.SetActive(false);
 		intro_logo.SetActive(false);
+		state = 3;
 		menu_manager.Remote_Starter();
 		}
 
