@@ -37,8 +37,8 @@ public class intro_text : MonoBehaviour {
         if (mode == 0)
         {
             Debug.Log(grad.topColor.a);
-            // Color alpha is in the 0 to 1 range, so this compares against 255, not 1.
-            if (grad.topColor.a < 255)
+            // Color alpha is in the 0 to 1 range, so this compares against 1.
+            if (grad.topColor.a < 1)
             {
                 
                 // Gradient and outline alpha all rise by 0.005 per frame, so they stay in step.
@@ -56,7 +56,7 @@ public class intro_text : MonoBehaviour {
             
         else if (mode == 2)
         {
-            if (grad.topColor.a > 255)
+            if (grad.topColor.a > 0)
             {
 
                 grad.topColor = new Color(grad.topColor.r, grad.topColor.g, grad.topColor.b, grad.topColor.a - 0.002f);
