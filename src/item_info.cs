@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,17 @@ public static class item_info
     public static List<InventoryItem> inventory = new List<InventoryItem>();
 
     public static int inventory_limit = 100;
+
+    private sealed class InventoryBinder : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            System.Type t = System.Type.GetType(typeName + ", " + assemblyName);
+            if (t == typeof(List<InventoryItem>) || t == typeof(InventoryItem) || t == typeof(InventoryItem[]) || t == typeof(bool[]))
+                return t;
+            throw new SerializationException("Unexpected type in save file: " + typeName);
+        }
+    }
 
     public static void Save_Items(int profile)
     {
@@ -26,6 +38,8 @@ public static class item_info
         if (File.Exists(Application.dataPath + "/saves/inventory_" + profile + ".sav"))
         {
             BinaryFormatter bf = new BinaryFormatter();
+
+            bf.Binder = new InventoryBinder();
 
             FileStream loadFile = File.Open(Application.dataPath + "/saves/inventory_" + profile + ".sav", FileMode.Open);
 
