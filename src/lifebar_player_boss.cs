@@ -28,12 +28,12 @@ public class lifebar_player_boss : MonoBehaviour {
 		GameObject gm = GameObject.Find ("gamemode_manager");
 		// The second slot is only shown in team battles, and the boss slot is hidden when
 		// advItemType is 3.
-		if(playerDisplay == 2 && !gm.GetComponent<gamemodes>().isTeamBattle) {
+		if(playerDisplay == 2 && gm && !gm.GetComponent<gamemodes>().isTeamBattle) {
 			gameObject.SetActive(false);
 			return;
 		}
 
-		if(playerDisplay == 3 && gm.GetComponent<gamemodes>().advItemType == 3) {
+		if(playerDisplay == 3 && gm && gm.GetComponent<gamemodes>().advItemType == 3) {
 			gameObject.SetActive(false);
 			return;
 		}
