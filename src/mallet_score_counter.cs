@@ -15,7 +15,8 @@ public class mallet_score_counter : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		manager = GameObject.Find ("round_manager_mallet").GetComponent<round_manager_mallet> ();
+		GameObject manager_obj = GameObject.Find ("round_manager_mallet");
+		manager = manager_obj ? manager_obj.GetComponent<round_manager_mallet> () : null;
 		if (!manager)
 		{
 			gameObject.SetActive (false);
