@@ -15,17 +15,18 @@ public class menu_announcer : MonoBehaviour {
     public AudioClip title_presents;
 
     AudioSource snd;
+    float baseVolume;
 
 	// Use this for initialization
 	void Start () {
         snd = GetComponent<AudioSource>();
+        baseVolume = snd.volume;
 	}
 
     public void CheckVolume()
     {
-        // Multiplies the current volume, so each call lowers it again; it is not based on a fixed
-        // starting level.
-        snd.volume = snd.volume * options_manager.announcerVolume * options_manager.masterVolume;
+        // Scales the starting volume recorded in Start, so repeated calls give the same level.
+        snd.volume = baseVolume * options_manager.announcerVolume * options_manager.masterVolume;
     }
 
     public void Sound_Costume_Unlock()
