@@ -238,8 +238,8 @@ public partial class menu_manager : MonoBehaviour
             // Every slot filled here is marked as computer controlled. Human slots are never
             // reached, because ReadyPlayers starts at LocalPlayers.
             gm_manager.playerAI[pl_num] = true;
-            // Free battle picks a random costume from those unlocked in row 0 of
-            // costumes_unlocked. The list is indexed by costume slot across the length of the
+            // Free battle picks a random costume from those unlocked in the chosen character's row
+            // of costumes_unlocked. The list is indexed by costume slot across the length of the
             // chosen character's crate prefabs.
             if (!arcadeActive && !adventureActive)
             {
@@ -248,12 +248,12 @@ public partial class menu_manager : MonoBehaviour
                 List<int> availableCosutmes = new List<int>();
                 for (int i = 0; i < prefabs_players[ran2-1].prefab_crate.Length; i++)
                 {
-                    if (options_manager.costumes_unlocked[0, i])
+                    if (options_manager.costumes_unlocked[ran2 - 1, i])
                     {
                       availableCosutmes.Add(i);
                     }
                 }
-                // This indexes the list of unlocked costumes, so at least one costume in row 0
+                // This indexes the list of unlocked costumes, so at least one costume in that row
                 // must be unlocked. An empty list would make the index invalid.
                 costume = availableCosutmes[Random.Range(0, availableCosutmes.Count)];
                 cpu_pic = prefabs_players[ran2 - 1].prefab_crate[costume];
