@@ -70,8 +70,8 @@ public class menu_spawner_main : MonoBehaviour {
         foreach (SkinnedMeshRenderer smr in skin_renders)
         {
             // Only renderers two levels below this spawner belong to the spawned model; a renderer
-            // without that parent chain throws here.
-            if (smr.gameObject.transform.parent.parent.gameObject == this.gameObject)
+            // without that parent chain is skipped.
+            if (smr.gameObject.transform.parent != null && smr.gameObject.transform.parent.parent != null && smr.gameObject.transform.parent.parent.gameObject == this.gameObject)
             {
                 // The materials array is a copy, so edits only take effect once it is assigned
                 // back.
