@@ -167,15 +167,15 @@ public class nb_middle : MonoBehaviour {
                 {
                     //right
                     min = -75f;
-                    // Only min is set here, so max keeps 215 and the window becomes 5 to 215.
-                    min = 5f;
+                    // The right window runs from -75 to 5.
+                    max = 5f;
                 }
                 else
                 {
                     //topright
                     min = 35f;
-                    // As above, max stays 215, giving a window of 105 to 215.
-                    min = 105f;
+                    // The top right window runs from 35 to 105.
+                    max = 105f;
                 }
             }
             else if (targ == 3)
@@ -189,7 +189,7 @@ public class nb_middle : MonoBehaviour {
                 //chars 8 to 11
                 //right
                 min = -75f;
-                min = 5f;
+                max = 5f;
             }
 
             // eulerAngles.y is 0 to 360, so a window with a negative bound can never be left on
