@@ -10,7 +10,8 @@ public class oxide_score_count : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        gm_manager = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>();
+        GameObject gmo = GameObject.Find("game_manager_boss_oxide");
+        gm_manager = gmo ? gmo.GetComponent<game_manager_boss_oxide>() : null;
         if (!gm_manager) {
             gameObject.SetActive(false);
         }
