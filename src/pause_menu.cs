@@ -36,8 +36,8 @@ bool first_setup;
 bool warp_room;
 public RectTransform score_full_transform;
 /// <summary>
-/// Volumes when the options page was opened. Leaving the page divides every source by these, so
-/// they must stay non-zero or volumes become NaN or infinity.
+/// Volumes when the options page was opened. Leaving the page divides every source by these
+/// when they are non-zero.
 /// </summary>
 float oldMaster = 1;
 float oldMusic = 1;
@@ -419,7 +419,9 @@ void Update () {
             if (oldMaster != options_manager.masterVolume) {
                 AudioSource[] audioSources = FindObjectsOfType<AudioSource>();
                 for (int i=0;i<audioSources.Length;i++) {
-                    audioSources[i].volume = audioSources[i].volume/oldMaster;
+                    if (oldMaster > 0) {
+                        audioSources[i].volume = audioSources[i].volume/oldMaster;
+                    }
                     audioSources[i].volume = audioSources[i].volume*options_manager.masterVolume;
                 }
                 option_saveload.Options_Saver();
@@ -428,7 +430,9 @@ void Update () {
             // announcer changes reach no live source here.
             if (oldMusic != options_manager.musicVolume) {
                 AudioSource temp_audioSources = Camera.main.GetComponent<AudioSource>();
-                temp_audioSources.volume = temp_audioSources.volume/oldMusic;
+                if (oldMusic > 0) {
+                    temp_audioSources.volume = temp_audioSources.volume/oldMusic;
+                }
                 temp_audioSources.volume = temp_audioSources.volume*options_manager.musicVolume;
                 option_saveload.Options_Saver();
             }
