@@ -145,7 +145,7 @@ public class penguin_script : MonoBehaviour {
 			Vector3 targetPos = start_pos;
 			// Rotates the vector (-reach,0,0) by reach_rot radians about start_pos, so the penguin
 			// orbits at radius reach while reach_rot keeps advancing.
-			Vector3 rot = Vector3.RotateTowards(new Vector3(-reach,0,0), new Vector3(reach,0,0), reach_rot, 0f);
+			Vector3 rot = Quaternion.AngleAxis(reach_rot * Mathf.Rad2Deg, Vector3.up) * new Vector3(-reach,0,0);
 			targetPos = start_pos + rot;
 			transform.position = targetPos;
 			if(spinMode == 0)
