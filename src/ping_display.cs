@@ -40,7 +40,7 @@ public class ping_display : MonoBehaviour {
          ++frames;
          
          // Interval ended - update GUI text and start new interval
-         if( timeleft <= 0.0 )
+         if( timeleft <= 0.0 && Network.connections.Length > 0 )
          {
              int showNum;
              showNum = Network.GetLastPing(Network.connections[0]);
