@@ -397,6 +397,7 @@ public class powerup_pickup : MonoBehaviour {
 				transform.position = orig_pos;
 				rbody.velocity = Vector3.zero;
 				rbody.constraints=RigidbodyConstraints.FreezeAll;
+				GetComponent<CapsuleCollider>().isTrigger=true;
 				fell=false;
 				isMoving=false;
 			}
