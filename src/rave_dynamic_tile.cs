@@ -157,7 +157,12 @@ public class rave_dynamic_tile : MonoBehaviour
     /// Cancels only the timers set by StartTimer, not beats already queued.
     /// </summary>
     public void Reset () {
-        CancelInvoke("TriggerTile");
+        CancelInvoke("TimerTrigger");
+    }
+
+    void TimerTrigger()
+    {
+        TriggerTile(type);
     }
 
     public void StartTimer (int typ, int r, int c) {
@@ -168,11 +173,11 @@ public class rave_dynamic_tile : MonoBehaviour
         // two seconds; other types set no timer.
         if(type == 2)
         {
-            InvokeRepeating("TriggerTile", 1, 1);
+            InvokeRepeating("TimerTrigger", 1, 1);
         }
         else if (type == 3)
         {
-            Invoke("TriggerTile", 2);
+            Invoke("TimerTrigger", 2);
         }
     }
 }
