@@ -115,6 +115,7 @@ public class rocket_deployed : MonoBehaviour
         else if (other.tag == "Player" && other.GetComponent<arena_crate_controller>() && other.GetComponent<arena_crate_controller>().playerUsing != source_player)
         {
             other.GetComponent<arena_crate_controller>().DamagePlayer(4, this.transform.position, false);
+            Explode();
         }
         else if (other.tag == "Player" && other.GetComponent<arena_pogo_controller>() && other.GetComponent<arena_pogo_controller>().playerUsing != source_player)
         {
