@@ -48,7 +48,9 @@ public class rocket_tower : MonoBehaviour {
     }
 
     void Fire() {
-        rocket_current.GetComponent<rocket_oxide>().Fire();
+        if (rocket_current) {
+            rocket_current.GetComponent<rocket_oxide>().Fire();
+        }
         ammo--;
         // A replacement rocket is only made while ammo remains, so the wave ends after ammo_cap
         // rockets.
