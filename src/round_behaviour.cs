@@ -969,7 +969,7 @@ public class round_behaviour : MonoBehaviour
         }
 
         //Randomly grab one of the valid positions.
-        decideSpawn = (int)(Random.Range(0, wumpaCount / 10.0f)) * 10;
+        decideSpawn = Random.Range(0, wumpaCount);
         spot = WumpaList[decideSpawn];
 
         if(!isLocal)
@@ -1138,7 +1138,7 @@ public class round_behaviour : MonoBehaviour
             }
 
             //Grab a random one of the valid positions, and start box spawning.
-            int rand = (int)(Random.Range(0, crateCount / 10.0f)) * 10;
+            int rand = Random.Range(0, crateCount);
             spawnAt = CrateList[rand];
         }
         else
@@ -1418,7 +1418,7 @@ public class round_behaviour : MonoBehaviour
         }
 
         //Grab a random one of the valid positions, and start producing this character.
-        int rand = (int)(Random.Range(0, spotCount / 10.0f)) * 10;
+        int rand = Random.Range(0, spotCount);
         spot = charSpawnList[rand];
 
         // The character is always spawned locally, even when isLocal is false. The spawned player
