@@ -1076,7 +1076,7 @@ public class round_manager_balls : MonoBehaviour {
             }
             else
             {
-                if(won != 6){
+                if(won != 6 && won != 5){
                     if (playerDead[1] && playerDead[2])
                     {
                         round_end = true;
