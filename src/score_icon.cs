@@ -101,6 +101,9 @@ public class score_icon : MonoBehaviour {
 			}
 		}
 		
+		if(!gameManager){
+			return;
+		}
 		//Get character
 		int selectedCharacter = 0;
 		// Each branch must match the gMode set by the search above.
