@@ -2876,6 +2876,9 @@ public class arena_polar_controller : MonoBehaviour
 	
 	public void KillPlayer ()
 	{
+		// A fall sets both the death timer and an Invoke of this, due in the same frame; the
+		// pending Invoke is dropped, so a death counts and respawns once.
+		CancelInvoke("KillPlayer");
 		if (isLocal == false)
 		{
 			return;
