@@ -202,9 +202,9 @@ public class crate_powerup : MonoBehaviour
 
             if (spunTimer == 1)
             {
-                if (body.velocity.x <= 1.25f)
+                if (Mathf.Abs(body.velocity.x) <= 1.25f)
                 {
-                    if (body.velocity.z <= 1.25f)
+                    if (Mathf.Abs(body.velocity.z) <= 1.25f)
                     {
                         spunTimer = 0;
                         spun = false;
