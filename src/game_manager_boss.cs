@@ -523,10 +523,8 @@ public class game_manager_boss : MonoBehaviour {
 				return;
 			}
 
-			// Only multiples of 10 can be picked, and the cast truncates toward zero, so unless at
-			// least 10 spots were collected this is always index 0. With spawnAt 25: Range(0, 2.5)
-			// truncates to 0, 1 or 2, giving index 0, 10 or 20.
-			winningSpawn = (int)(Random.Range (0.0f, (float)(spawnAt) / 10.0f)) * 10;
+			// Any of the collected spots can be picked.
+			winningSpawn = Random.Range (0, spawnAt);
 			newSpawn = spawnLocations [winningSpawn];
 		} else {
 
