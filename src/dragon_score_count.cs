@@ -16,7 +16,8 @@ public class dragon_score_count : MonoBehaviour
 
     void Start()
     {
-        manager = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
+        GameObject manager_obj = GameObject.Find("round_manager_dragon");
+        manager = manager_obj ? manager_obj.GetComponent<round_manager_dragon>() : null;
         if(!manager)
         {
             gameObject.SetActive(false);
