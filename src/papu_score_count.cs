@@ -16,7 +16,8 @@ public class papu_score_count : MonoBehaviour {
 	void Start() {
 
 		// get game manager
-		gm_manager = GameObject.Find("game_manager_boss").GetComponent<game_manager_boss>();
+		GameObject gmo = GameObject.Find("game_manager_boss");
+		gm_manager = gmo ? gmo.GetComponent<game_manager_boss>() : null;
 		if(!gm_manager) {
 			gameObject.SetActive(false);
 		}
