@@ -12,9 +12,11 @@ public class ring_score_counter : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		//check and set the reference to the round_manager
-		manager = GameObject.Find("round_manager_ring").GetComponent<round_manager_ring>();
+		GameObject manager_obj = GameObject.Find("round_manager_ring");
+		manager = manager_obj ? manager_obj.GetComponent<round_manager_ring>() : null;
 		if (!manager) {
 			gameObject.SetActive(false);
+			return;
 		}
 		
 		//hide this counter if it's not part of the game
