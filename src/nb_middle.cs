@@ -28,7 +28,8 @@ public class nb_middle : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         start_rot = transform.rotation;
-        gm_manager = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+        GameObject gmObject = GameObject.Find("gamemode_manager");
+        gm_manager = gmObject ? gmObject.GetComponent<gamemodes>() : null;
         rnd_manager = GameObject.Find("round_manager_balls").GetComponent<round_manager_balls>();
         if (gm_manager)
         {
