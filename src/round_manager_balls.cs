@@ -92,7 +92,8 @@ public class round_manager_balls : MonoBehaviour {
     void Awake()
     {
         aud = this.GetComponent<AudioSource>();
-        gm_manager = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+        GameObject gmObject = GameObject.Find("gamemode_manager");
+        gm_manager = gmObject ? gmObject.GetComponent<gamemodes>() : null;
         isLocal = true;
         if (!gm_manager)
         {
