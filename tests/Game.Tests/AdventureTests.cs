@@ -148,6 +148,18 @@ public class AdventureTests
     }
 
     [Fact]
+    public void InAPolarMedalChallengeAFallenCpuComesBackOnceAndScoresOne()
+    {
+        MedalChallenge(14);
+        round_manager_polar r = Object.FindObjectOfType<round_manager_polar>();
+        Match.Fall(r.playerObjects[2]);
+        Engine.Run(3f);
+        Assert.Equal(4, Object.FindObjectsOfType<arena_polar_controller>().Length);
+        Assert.Equal(1, Gm().playerScore[1]);
+        Assert.True(Engine.errors.Count == 0, Errors());
+    }
+
+    [Fact]
     public void AMedalChallengeEndedPastTheSecondGoalShowsTheSilverMedalAndAwardsIt()
     {
         round_behaviour r = JungleBashMedal();

@@ -37,6 +37,9 @@ public class ArcadeTests
         Assert.True(a.arc_randomizer_finished);
         int arena = gm.arena;
         Assert.InRange(arena, 2, 39);
+        Assert.Equal(arena, gm.arc_arenas_solo[0]);
+        Assert.Equal(gm.modifiers[0], gm.arc_mods_solo[0, 0]);
+        Assert.Equal(gm.skill, gm.arc_cpu_solo[0]);
         Press("Jump1");
         Engine.Run(2f);
         Assert.True(a.tut_man.isActive);

@@ -206,6 +206,16 @@ public class OxideRideTests
         Match.Start(12, "balls", sceneName: "boss_oxide");
         arena_balls_controller one = GameObject.Find("game_manager_boss_oxide").GetComponent<game_manager_boss_oxide>().playerObjects[1].GetComponent<arena_balls_controller>();
         Match.Countdown();
+        rocket_oxide waiting = null;
+        for (int i = 0; i < 300 && waiting == null; i++)
+        {
+            Engine.Run(0.1f);
+            waiting = Object.FindObjectOfType<rocket_oxide>();
+        }
+        // Player 1 running into a rocket still waiting under its tower: that rocket is gone, and the tower fires on.
+        one.transform.position = waiting.transform.position;
+        Engine.Frames(2);
+        Assert.False(waiting);
         rocket_oxide fired = null;
         for (int i = 0; i < 300 && fired == null; i++)
         {
