@@ -160,8 +160,7 @@ public class wr_manager : MonoBehaviour {
             gm.playerChars[4] = 11;
         }
         gm.LoadPrefabsIntoGamemode();
-        string t = gm.time_at_start;
-        LoadingScreenManager.LoadScene(gm.arena, t, arena_info.name_by_build_index[gm.arena]);
+        LoadingScreenManager.LoadScene(gm.arena, gm.time_at_start, arena_info.name_by_build_index[gm.arena]);
         gm.Load_Starter();
         gm.time_at_start = System.DateTime.Now.ToString("HH:mm");
     }
