@@ -144,6 +144,8 @@ public static class Prefabs
         arena_crate_controller cont = p.AddComponent<arena_crate_controller>();
         cont.Char = character;
         cont.Costume = costume;
+        // The push a spin or strike gives a crate, per character as Awake sets it when the assistant rerolls.
+        cont.AttackForce = character == 2 || character == 6 ? 2800 : character == 5 || character == 10 ? 2600 : character == 11 ? 3000 : 3200;
         cont.voice = Obj("voice", p.transform).AddComponent<AudioSource>();
         foreach (string b in bones) Obj(b, p.transform);
         cont.malletPrefab = Engine.Prefab("mallet");
