@@ -61,6 +61,25 @@ public class CrateTests
     }
 
     [Fact]
+    public void ASpunCrateKeepsGoingTowardMinusXPastTheSpinTimer()
+    {
+        Match.Start(3, "crate", humans: 4);
+        Match.Countdown();
+        GameObject crate = Object.FindObjectOfType<crate_behaviour>().gameObject;
+        float start = crate.transform.position.x;
+        Fighter(1).transform.position = crate.transform.position + new Vector3(1.5f, -0.5f, 0f);
+        Engine.Run(0.1f);
+        Input.Press("attack1");
+        Engine.Run(0.5f);
+        Assert.True(crate.transform.position.x < start - 5f);
+        // Still fast toward -x when the spin timer has run out: it goes on, not frozen where it was.
+        Engine.Run(0.7f);
+        float x = crate.transform.position.x;
+        Engine.Run(0.2f);
+        Assert.True(crate.transform.position.x < x - 5f);
+    }
+
+    [Fact]
     public void TheAssistantPlayingAPunchingCharacterPunchesWithItsFistAndArm()
     {
         Match.Start(3, "crate", characters: new[] { 1, 12, 12, 12 });
