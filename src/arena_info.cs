@@ -452,7 +452,7 @@ public static class arena_info{
 
 		// Ballistix
 		{50, 45, 40}, // Dragon Drop
-		{45, 55, 60}, // Joust Desserts
+		{60, 55, 45}, // Joust Desserts
 		{80, 70, 50}, // Fight Knight
 		{0, 0, 0}, // Cutscene (null)
 		{0, 0, 0}, // Bash Royale (null)

@@ -181,6 +181,27 @@ public class AdventureTests
     }
 
     [Fact]
+    public void AJoustDessertsRelicWonBetweenItsSecondAndThirdGoalsAwardsTheGoldRelic()
+    {
+        Fresh();
+        wr_manager w = NewAdventure(name: "Debug");
+        Match.Enter(GameObject.Find("pad_32"), w.playerObject);
+        Right(4);
+        Confirm();
+        ThroughLoading();
+        Assert.Equal(4, Gm().advItemType);
+        Match.Countdown();
+        // 50 s on the relic clock: inside the gold goal's 55 s, slower than the platinum goal's 45 s.
+        GameObject.Find("gui_arcade_timer").GetComponent<arc_timer>().game_time = 50f;
+        round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
+        r.playerObjects[1].GetComponent<arena_polar_controller>().Health = 0;
+        Engine.Run(4f);
+        Assert.Equal(1, r.won);
+        Assert.True(Object.FindObjectOfType<adv_item_manager>().item_relic_gold.activeInHierarchy);
+        Assert.Equal(3, Gm().items[32, 4]);
+    }
+
+    [Fact]
     public void BackClosesTheSelectionAndAShutDoorCallsLockedDoor()
     {
         Fresh();
