@@ -1694,7 +1694,7 @@ public class round_manager_rave : MonoBehaviour
 					{
 						if(picked_pos == 1 || picked_pos == 3 || picked_pos == 5 || picked_pos == 7)
 						{
-							picked_pos = 0;
+							picked_pos = -1;
 							plv = 0.0f;
 							plh = 0.0f;
 						}

@@ -118,6 +118,30 @@ public class RaveTests
         Input.SetAxis("Vertical1", 0f);
         Assert.True(r.playerObjects[1].transform.position.z - start.z > 4f);
     }
+
+    [Fact]
+    public void InTheArcadesViscountBoutNoDiagonalsLeavesADiagonalStickStanding()
+    {
+        Match.Start(34, "rave", () =>
+        {
+            gamemodes g = GameObject.Find("gamemode_manager").GetComponent<gamemodes>();
+            g.arcActive = true;
+            g.modifiers = new[] { "NO DIAGONALS", "", "", "", "", "" };
+            g.time_limit = 90;
+            Arenas.Viscount();
+        });
+        round_manager_rave r = Round();
+        Match.Countdown();
+        Engine.Run(2f);
+        Vector3 start = r.playerObjects[1].transform.position;
+        Input.SetAxis("Horizontal1", 1f);
+        Input.SetAxis("Vertical1", 1f);
+        Engine.Run(3f);
+        Input.SetAxis("Horizontal1", 0f);
+        Input.SetAxis("Vertical1", 0f);
+        Assert.Equal(start, r.playerObjects[1].transform.position);
+        Assert.True(Engine.errors.Count == 0, Scenes.Errors());
+    }
 }
 
 public class JamArenaTests
