@@ -97,22 +97,22 @@ public class AdventureTests
         Assert.True(Engine.errors.Count == 0, Errors());
     }
 
-    /// <summary>The medal challenge of the given pad, from the warp room to GO.</summary>
-    static void MedalChallenge(int pad)
+    /// <summary>The given challenge (3 medal, 4 relic) of the given pad, from the warp room to GO.</summary>
+    static void Challenge(int pad, int selection)
     {
         Fresh();
         wr_manager w = NewAdventure(name: "Debug");
         Match.Enter(GameObject.Find("pad_" + pad), w.playerObject);
-        Right(3);
+        Right(selection);
         Confirm();
         ThroughLoading();
-        Assert.Equal(3, Gm().advItemType);
+        Assert.Equal(selection, Gm().advItemType);
         Match.Countdown();
     }
 
     static round_behaviour JungleBashMedal()
     {
-        MedalChallenge(0);
+        Challenge(0, 3);
         return GameObject.Find("game_manager").GetComponent<round_behaviour>();
     }
 
@@ -137,7 +137,7 @@ public class AdventureTests
     [Fact]
     public void InMalletMashsMedalChallengeEachFallenCpuIsGoneOnceAndScoresOne()
     {
-        MedalChallenge(13);
+        Challenge(13, 3);
         round_manager_mallet r = Object.FindObjectOfType<round_manager_mallet>();
         GameObject fallen = r.playerObjects[2];
         Match.Fall(fallen);
@@ -150,7 +150,7 @@ public class AdventureTests
     [Fact]
     public void InAPolarMedalChallengeAFallenCpuComesBackOnceAndScoresOne()
     {
-        MedalChallenge(14);
+        Challenge(14, 3);
         round_manager_polar r = Object.FindObjectOfType<round_manager_polar>();
         Match.Fall(r.playerObjects[2]);
         Engine.Run(3f);
@@ -183,14 +183,7 @@ public class AdventureTests
     [Fact]
     public void AJoustDessertsRelicWonBetweenItsSecondAndThirdGoalsAwardsTheGoldRelic()
     {
-        Fresh();
-        wr_manager w = NewAdventure(name: "Debug");
-        Match.Enter(GameObject.Find("pad_32"), w.playerObject);
-        Right(4);
-        Confirm();
-        ThroughLoading();
-        Assert.Equal(4, Gm().advItemType);
-        Match.Countdown();
+        Challenge(32, 4);
         // 50 s on the relic clock: inside the gold goal's 55 s, slower than the platinum goal's 45 s.
         GameObject.Find("gui_arcade_timer").GetComponent<arc_timer>().game_time = 50f;
         round_manager_dragon r = GameObject.Find("round_manager_dragon").GetComponent<round_manager_dragon>();
